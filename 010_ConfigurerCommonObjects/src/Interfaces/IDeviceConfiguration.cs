@@ -1,0 +1,16 @@
+using System;
+
+namespace Configurer.CommonObjects.Interfaces
+{
+    /// <summary>
+    /// The type of Bundle is up to the protocol that supplies the configuration.
+    /// </summary>
+    public interface IDeviceConfiguration
+    {
+        string Name { get; }
+        string Version { get; }
+        string Category { get; }
+        string IdentityHash { get; }
+        object Bundle { get; }
+    }
+}

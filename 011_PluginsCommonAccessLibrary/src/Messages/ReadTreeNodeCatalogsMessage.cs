@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace PluginsCommonAccessLibrary.Messages
+{
+    public class ReadTreeNodeCatalogsMessage : BaseOperateTreeNodeMessage
+    {
+        /// <summary>
+        /// Keeps the caller's list itself, not a copy; null or empty lists pass unchecked.
+        /// </summary>
+        public ReadTreeNodeCatalogsMessage(List<object> treeNodeCatalogsGuids)
+        {
+            ItemsGuids = treeNodeCatalogsGuids;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+/*
+ * Parses a colour string into a new solid brush using Avalonia's Color.Parse.
+ */
+using Avalonia.Media;
+
+namespace GraphicsUtility.App.Extensions; 
+
+public static class BrushExtensions
+{
+    public static SolidColorBrush ParseBrush(this string color) => new(Color.Parse(color));
+}

@@ -1,0 +1,44 @@
+/*
+ * One vertical zoom level: it stores the value step, span and start value, and builds a YAxisModel
+ * from them and the chart height.
+ */
+using GraphicsUtility.App.Models.Chart.Axis;
+
+namespace GraphicsUtility.App.Models.Chart.Zoom;
+
+public class YZoom : IZoom
+{
+    public YZoom(int zoomId,
+        double minValue,
+        double maxValuesInScreen,
+        double stepInValues,
+        double stepInPixels,
+        double markCounter,
+        double chartHeight)
+    {
+        ZoomId = zoomId;
+        StepInValues = stepInValues;
+        MaxValue = maxValuesInScreen;
+        StepInPixels = stepInPixels;
+        StartValue = minValue;
+        Axis = new YAxisModel(stepInValues, stepInPixels, minValue, maxValuesInScreen, chartHeight, markCounter);
+    }
+    
+    public YAxisModel Axis { get; }
+    public double StartValue { get; }
+    public double MaxValue { get; }
+    public double StepInPixels { get; }
+    public int ZoomId { get; private set; }
+    public double StepInValues { get; }
+    /// <summary>
+    /// As in the horizontal zoom, the limits are exact comparisons of MaxValue with literals; the
+    /// larger span counts as the minimum zoom.
+    /// </summary>
+    public bool IsMinZoom() => MaxValue.Equals(2e6);
+    public bool IsMaxZoom() => MaxValue.Equals(2e-6);
+    
+    public void ResetAxis(double initialPositionInPixels)
+    {
+        Axis.ResetAxis(initialPositionInPixels);
+    }
+}

@@ -1,0 +1,90 @@
+/*
+ * Shows pop-up notification windows stacked upward from the bottom-right corner of the screen and
+ * keeps the open ones in a list. The id and position of a new window are worked out from that list
+ * on the calling thread, while the window is built, added and shown on the UI thread, and its
+ * close callback takes it back out of the list.
+ */
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Avalonia;
+using Avalonia.Threading;
+using GraphicsUtility.App.Extensions;
+using GraphicsUtility.App.Models.Enums;
+using GraphicsUtility.App.UserControls.Notification;
+
+namespace GraphicsUtility.App.Services
+{
+    public class NotificationService : INotificationService
+    {
+        private readonly List<NotificationBox> _visibleNotifications = [];
+
+        public void ShowError(string caption, string text)
+        {
+            ShowNotification(caption, text, NotificationType.Error);
+        }
+
+        public void ShowMessage(string caption, string text)
+        {
+            ShowNotification(caption, text, NotificationType.Default);
+        }
+
+        private void ShowNotification(string caption, string text, NotificationType type)
+        {
+            var windowId = GetNotificationBoxId();
+            var position = GetPosition();
+
+            // Not awaited, so ShowError and ShowMessage return before the window exists.
+            Dispatcher.UIThread.InvokeAsync(() =>
+            {
+                var notificationBox = new NotificationBox(windowId, caption, text, type, position, OnClose);
+
+                _visibleNotifications.Add(notificationBox);
+
+                notificationBox.Show();
+                notificationBox.Topmost = true;
+                notificationBox.ShowInTaskbar = false;
+
+                return Task.CompletedTask;
+            });
+        }
+
+        private void OnClose(object? sender, int closedWindowId)
+        {
+            var closedWindow = _visibleNotifications.FirstOrDefault(n => n.WindowId == closedWindowId);
+            if (closedWindow != null)
+            {
+                _visibleNotifications.Remove(closedWindow);
+            }
+        }
+
+        private int GetNotificationBoxId()
+        {
+            var lastWindow = _visibleNotifications.LastOrDefault();
+
+            if (lastWindow == null)
+            {
+                // Ids continue from the newest open window: with windows 1 and 2 open the next is
+                // 3, and once all are closed numbering restarts at 1.
+                return 1;
+            }
+
+            return lastWindow.WindowId + 1;
+        }
+
+        private PixelPoint GetPosition()
+        {
+            var screenScaledSize = WindowExtensions.GetScreenScaledSize(397, 137);
+            var screenSize = WindowExtensions.GetScreenSize();
+
+            var xPosition = screenSize.Width - screenScaledSize.Width;
+            // Each open window takes one slot of scaled height plus 13 pixels, and the new window
+            // goes one slot above them: with two open, y is the screen height minus three slots.
+            var yPostion = screenSize.Height - (_visibleNotifications.Count * (screenScaledSize.Height + 13) + (screenScaledSize.Height + 13));
+
+            var position = new PixelPoint(xPosition, yPostion);
+
+            return position;
+        }
+    }
+}

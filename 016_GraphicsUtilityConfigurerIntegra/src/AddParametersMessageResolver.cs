@@ -1,0 +1,37 @@
+/*
+ * Recognizes add-parameters requests and answers each with a reply that pairs the named device
+ * with its parameters, using the device and parameter services injected at construction.
+ */
+using GraphicsUtility.Services.Device;
+using GraphicsUtility.Services.Parameter;
+using GraphicsUtility.Common;
+using GraphicsUtility.Messages;
+using GraphicsUtility.Models;
+using GraphicsUtility.Models.Parameters;
+
+namespace GraphicsUtility.ConfigurerIntegration.Services.Resolvers;
+
+public class AddParametersMessageResolver(
+    IParameterService parameterService,
+    IDeviceService deviceService)
+    : IConfigurerMessageResolver
+{
+    private readonly IParameterService _parameterService = parameterService;
+    private readonly IDeviceService _deviceService = deviceService;
+
+    public bool IsDataSatisfied(string data)
+    {
+        return data.GetConfigurerMessageType() == ConfigurerMessageTypeDto.AddParameters;
+    }
+
+    public ConfigurerMessageBase GetMessage(string data)
+    {
+        // The whole trimmed data string serves as the device name, so surrounding whitespace never
+        // affects either lookup.
+        var deviceName = data.Trim();
+        var device = _deviceService.GetDevice(deviceName);
+        // Parameters are fetched by the same trimmed name, not through the device object.
+        var parameters = _parameterService.GetParameters(deviceName);
+        return new AddParametersMessage(device, parameters);
+    }
+}

@@ -1,0 +1,6 @@
+/*
+ * Start message; carries only the type tag and creation time.
+ */
+namespace GraphicsUtility.Models;
+
+public class InitialConfigurerMessage() : ConfigurerMessageBase(ConfigurerMessageType.Start);

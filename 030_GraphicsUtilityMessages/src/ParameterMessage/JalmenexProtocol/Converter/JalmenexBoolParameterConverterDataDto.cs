@@ -1,0 +1,15 @@
+/*
+ * Bool converter data holding a struct of two ushort values, one for false and one for true.
+ */
+namespace GraphicsUtility.Messages.ParameterMessage.JalmenexProtocol.Converter;
+
+public class JalmenexBoolParameterConverterDataDto : JalmenexParameterConverterDataDto
+{
+    public JalmenexBoolValueDto BoolValue { get; set; }
+}
+
+public struct JalmenexBoolValueDto
+{
+    public ushort FalseValue { get; }
+    public ushort TrueValue { get; }
+}

@@ -1,0 +1,30 @@
+namespace Calibration.Configuration.DataTypes
+{
+    /// <summary>
+    /// The kind of value a setting holds, which decides how it is edited and shown.
+    /// </summary>
+    public enum ConfigValueType
+    {
+        Integer,
+        Uinteger,
+        Float,
+        String,
+        Date,
+        DateTime,
+        TimeSpan,
+        FixPoint,
+        Enumeration
+    }
+
+    public enum DesiredView
+    {
+        None,
+        DecimalWithErrorCode
+    }
+
+    public enum TypeScenario
+    {
+        Standard,
+        Custom
+    }
+}

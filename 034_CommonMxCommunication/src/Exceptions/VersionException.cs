@@ -1,0 +1,11 @@
+using System;
+
+namespace CommonMxCommunication.Exceptions
+{
+    public class VersionException : Exception
+    {
+        public VersionException(string message) : base(message)
+        {
+        }
+    }
+}

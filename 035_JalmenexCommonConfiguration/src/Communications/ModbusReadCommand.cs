@@ -1,0 +1,24 @@
+namespace Jalmenex.CommonConfiguration.Communications
+{
+    /// <summary>
+    /// Операция modbus для чтения
+    /// </summary>
+    public enum ModbusReadCommand {
+        /// <summary>
+        /// read coils
+        /// </summary>
+        ReadCoil,
+        /// <summary>
+        /// Чтение ячеек статуса
+        /// </summary>
+        ReadDiscreteInputs,
+        /// <summary>
+        /// Чтение регистров хранения
+        /// </summary>
+        ReadHoldingRegisters,
+        /// <summary>
+        /// Чтение регистров ввода
+        /// </summary>
+        ReadInputRegisters
+    }
+}

@@ -1,0 +1,9 @@
+using System.Windows.Controls;
+
+namespace RenroRel.Views {
+    public partial class ReplaceView : UserControl {
+        public ReplaceView() {
+            InitializeComponent();
+        }
+    }
+}
