@@ -25,7 +25,7 @@ public static class JOjectExtensions
     /// This overload accepts a token obtained by indexing, as GetDeviceConnectionType and
     /// GetParamType pass.
     /// </summary>
-    public static T GetJObjectField<T>(this JToken jObject, string name, T defaultVal)
+    public static T GetJObjectField<T>(this JToken jObject, string name, T defaultVal = default!)
     {
         if (jObject[name] is not { } e)
         {

@@ -1,6 +1,6 @@
 /*
  * Reads a parameter's ElementType, or null when it is missing. It also extracts a configurer
- * message's ParameterMessage section as a JObject.
+ * message's parameter section (AddParameterMessageDto.ParameterDto) as a JObject.
  */
 using GraphicsUtility.Messages.ParameterMessage.Common;
 using Newtonsoft.Json.Linq;
@@ -15,5 +15,5 @@ public static class ParameterExtensions
     }
 
     public static JObject? GetParamMessage(this JObject configurerMessage)
-     => configurerMessage["ParameterMessage"]?.ToObject<JObject>();
+     => configurerMessage["ParameterDto"]?.ToObject<JObject>();
 }

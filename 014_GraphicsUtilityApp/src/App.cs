@@ -11,7 +11,6 @@ using GraphicsUtility.App.ViewModels;
 using GraphicsUtility.App.Views;
 using GraphicsUtility.App.Extensions;
 using Microsoft.Extensions.DependencyInjection;
-using GraphicsUtility.Common.Enums;
 using Avalonia.Controls;
 
 namespace GraphicsUtility.App;

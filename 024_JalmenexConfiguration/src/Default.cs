@@ -50,6 +50,8 @@ namespace Jalmenex.Configuration
 
         public static readonly string JalmenexFirmwareFilesPath = Path.Combine(ProgramDataPath, AppDataPath, "Firmware");
         public static readonly string JalmenexFirmwareLocalConfigsPath = Path.Combine(ProgramDataPath, AppDataPath, "FirmwarePath");
+        public static readonly string AutoDetectionDevicesConfigurationPath = Path.Combine(ProgramDataPath, AppDataPath, "Configurations", "AutoDetectionConfigurations");
+        public static readonly string AutoDetectionFirmwareFilesPath = Path.Combine(ProgramDataPath, AppDataPath, "Firmware", "AutoDetection");
 
         public static readonly string AdjustmentAppDataPath = @"Jalmenex\CalibrationUtility";
 

@@ -39,7 +39,7 @@ public class ParameterMessageResolverBase : IParameterMessageResolver
         var paramMessageTyped = GetParamMessage<ParameterDto>(parameterMessageJObj);
 
         // FullName is trimmed, so whitespace around it in the message never reaches the model.
-        return new ParameterModel(paramMessageTyped.Id, paramMessageTyped.Name, paramMessageTyped.ElementType, paramMessageTyped.FullName.Trim());
+        return new ParameterModel(paramMessageTyped.Id, paramMessageTyped.Name, (ElementType)paramMessageTyped.ElementType, paramMessageTyped.FullName.Trim());
     }
 
     /// <summary>

@@ -18,7 +18,7 @@ public class ParameterResolverBase : IParameterResolver
     /// <summary>
     /// FullName is passed on as it is, without trimming.
     /// </summary>
-    public virtual ParameterModel GetParameter(ParameterDto parameterDto) => new ParameterModel(parameterDto.Id, parameterDto.Name, parameterDto.ElementType, parameterDto.FullName);
+    public virtual ParameterModel GetParameter(ParameterDto parameterDto) => new ParameterModel(parameterDto.Id, parameterDto.Name, (ElementType)parameterDto.ElementType, parameterDto.FullName);
 
     protected virtual ParameterDto? GetTypedParamMessage(ParameterDto parameterDto) => parameterDto;
 }

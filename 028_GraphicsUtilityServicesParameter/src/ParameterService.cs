@@ -21,6 +21,10 @@ public class ParameterService : IParameterService
     private readonly IEnumerable<IParameterMessageResolver> _parameterMessageResolvers;
     private readonly IEnumerable<IParameterValueResolver> _parameterValueResolvers;
     private const string _className = nameof(ParameterService);
+    /// <summary>
+    /// The parameters built by GetParameter, by the name of their device, for GetParameters.
+    /// </summary>
+    private readonly Dictionary<string, List<ParameterModel>> _deviceParameters = new();
 
     /// <summary>
     /// Both collections come from dependency injection and are searched again on every call.
@@ -58,7 +62,29 @@ public class ParameterService : IParameterService
         // The default value is read from the raw message after resolving, so resolvers never
         // handle it themselves.
         parameterModel.DefaultValue = GetDefaultValue(paramMessageJObj, parameterModel);
+        AddDeviceParameter(deviceJObj.GetJObjectField("DeviceName", string.Empty), parameterModel);
         return parameterModel;
+    }
+
+    /// <summary>
+    /// A parameter built again with the same id replaces the earlier one.
+    /// </summary>
+    private void AddDeviceParameter(string deviceName, ParameterModel parameterModel)
+    {
+        lock (_deviceParameters)
+        {
+            var parameters = _deviceParameters.TryGetValue(deviceName, out var list) ? list : _deviceParameters[deviceName] = [];
+            parameters.RemoveAll(p => p.Id == parameterModel.Id);
+            parameters.Add(parameterModel);
+        }
+    }
+
+    public List<ParameterModel> GetParameters(string deviceName)
+    {
+        lock (_deviceParameters)
+        {
+            return _deviceParameters.TryGetValue(deviceName, out var parameters) ? [..parameters] : [];
+        }
     }
 
     /// <summary>

@@ -14,6 +14,7 @@ public enum ConfigurerMessageType
     Position,
     CloseChart,
     UpdateDeviceConnection,
+    Parameters,
 }
 
 public class ConfigurerMessageBase(ConfigurerMessageType type)

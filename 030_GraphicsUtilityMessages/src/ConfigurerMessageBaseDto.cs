@@ -18,5 +18,7 @@ public enum ConfigurerMessageTypeDto
     Start,
     Position,
     CloseChart,
-    UpdateDeviceConnection
+    UpdateDeviceConnection,
+    AddParameters,
+    Undefined = -1
 }

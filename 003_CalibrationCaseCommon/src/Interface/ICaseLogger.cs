@@ -9,7 +9,7 @@ namespace CalibrationCaseCommon.Interface
         /// <summary>
         /// Severity is Trace when omitted. typeLog marks an entry as Log or Instruction.
         /// </summary>
-        void PushMessage(string message, TypeCaseLog typeLog, TypeCaseLogMessage typeMessage = TypeCaseLogMessage.Trace);
+        void PushMessage(string message, TypeCaseLog typeLog = TypeCaseLog.Log, TypeCaseLogMessage typeMessage = TypeCaseLogMessage.Trace);
         IReadOnlyList<CaseLogMessage> Messages { get; }
         void ClearMessages();
 

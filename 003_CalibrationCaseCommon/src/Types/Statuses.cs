@@ -11,6 +11,8 @@ namespace CalibrationCaseCommon.Types
         Unknown = 0,
         Normal,
         Changed,
-        Error
+        Error,
+        Ok,
+        Fail
     }
 }

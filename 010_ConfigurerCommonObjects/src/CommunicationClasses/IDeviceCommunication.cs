@@ -17,7 +17,18 @@ namespace Configurer.CommonObjects.CommunicationClasses
         Online,
         OnlineProtected,
         OnlineTreeMismatch,
-        OnlineVersionMismatch
+        OnlineVersionMismatch,
+        /// <summary>
+        /// На адресе отвечает другое устройство (или устройство занято другим мастером).
+        /// </summary>
+        Conflict,
+        Another = Conflict,
+        AnotherMaster = Conflict,
+        CorruptedConfiguration,
+        Undefined,
+        NotSet,
+        NotDetected,
+        Detected
     }
 
     /// <summary>
@@ -66,6 +77,11 @@ namespace Configurer.CommonObjects.CommunicationClasses
         /// Should not throw any exceptions. 
         /// </summary>
         Task<DeviceOnlineStatus> CheckIsOnline();
+
+        /// <summary>
+        /// Определяет, подходит ли отвечающее устройство к конфигурации (Detected/NotDetected/Conflict).
+        /// </summary>
+        Task<DeviceOnlineStatus> CheckIsAutoDetected() => Task.FromResult(DeviceOnlineStatus.NotSet);
 
         /// <summary>
         /// The result's Status and lists tell which parameters went through. Fail and

@@ -36,5 +36,10 @@ namespace Configurer.CommonObjects.CommunicationClasses
         public IReadOnlyList<Parameter> FailedParameters { get; private set; }
 
         public ReadWriteStatus Status { get; private set; }
+
+        /// <summary>
+        /// Parameters the device refused as out of range; null when the protocol does not tell.
+        /// </summary>
+        public IReadOnlyList<Parameter> FailedOutOfRangeParameters { get; set; }
     }
 }

@@ -7,6 +7,10 @@ namespace Configurer.CommonObjects.CommunicationClasses
     {
         Success,
         Fail,
-        PartialSuccess
+        PartialSuccess,
+        Failed = Fail,
+        Partial = PartialSuccess,
+        PartialSuccessful = PartialSuccess,
+        Some = PartialSuccess
     }
 }

@@ -61,7 +61,7 @@ namespace Configurer.CommonObjects.CommunicationClasses
                         // equal to a WMI DeviceId are skipped.
                         if (serialServices.Count < portNames.Length)
                         {
-                            serialServices.AddRange(portNames.Except(serialServices.Select(serial => serial.PortName)).Select(name => new SerialPortChannel(name, name, name)));
+                            serialServices.AddRange(portNames.Except(serialServices.Select(serial => serial.PortName)).Select(name => new SerialPortChannel(name, name, name, priority)));
                         }
                     }
                 }

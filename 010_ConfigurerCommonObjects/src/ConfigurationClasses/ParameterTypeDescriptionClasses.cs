@@ -8,7 +8,13 @@ namespace Configurer.CommonObjects.ConfigurationClasses
         ReadWrite,
         Read,
         Write,
-        None
+        None,
+        IsHumanReadable,
+        RW = ReadWrite,
+        All = ReadWrite,
+        R = Read,
+        ReadOnly = Read,
+        Hidden = None
     }
 
     public enum ElementType
@@ -23,7 +29,26 @@ namespace Configurer.CommonObjects.ConfigurationClasses
         Time,
         String,
         Stream,
-        IpAddress
+        IpAddress,
+        CfgFloat,
+        CfgFix,
+        CfgUInt,
+        CfgInt,
+        CfgDate,
+        CfgDateTime,
+        CfgTime,
+        CfgString,
+        CfgEnum,
+        CfgMacIp,
+        CfgIp,
+        PPM,
+        Int,
+        Integer,
+        DecDot,
+        Bool,
+        Clock,
+        Frame,
+        Binary
     }
 
     /// <summary>
@@ -37,6 +62,16 @@ namespace Configurer.CommonObjects.ConfigurationClasses
         Hex,
         Ipv4,
         Bin,
-        Phone
+        Phone,
+        MacAddress,
+        IpAddress,
+        IpAddress4,
+        IpAddress6,
+        Ip,
+        Bpulse,
+        Bcode,
+        Seconds,
+        Default = None,
+        Binary = Bin
     }
 }

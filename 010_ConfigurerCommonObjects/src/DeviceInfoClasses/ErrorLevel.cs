@@ -7,6 +7,11 @@ namespace Configurer.CommonObjects.DeviceInfoClasses
     {
         Critical,
         AuthenticationRequired,
-        Waring
+        Waring,
+        Error,
+        Warning = Waring,
+        CRITICAL = Critical,
+        Fatal = Critical,
+        FatalError = Critical
     }
 }

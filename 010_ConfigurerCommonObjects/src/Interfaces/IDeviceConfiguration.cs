@@ -7,6 +7,7 @@ namespace Configurer.CommonObjects.Interfaces
     /// </summary>
     public interface IDeviceConfiguration
     {
+        string Id { get; }
         string Name { get; }
         string Version { get; }
         string Category { get; }

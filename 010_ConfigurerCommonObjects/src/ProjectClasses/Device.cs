@@ -39,25 +39,25 @@ namespace Configurer.CommonObjects.ProjectClasses
         /// <summary>
         /// Инициализатор устройства.
         /// </summary>
-        /// <param name="rootParameterCatalogue">корневой справочник параметров.</param>
-        /// <param name="comDevice">коммуникационное устройство.</param>
-        /// <param name="deviceName">имя устройства.</param>
+        /// <param name="parameterCatalogue">корневой справочник параметров.</param>
+        /// <param name="communication">коммуникационное устройство.</param>
+        /// <param name="projectConfigurationName">имя устройства.</param>
         /// <param name="statuses">дополнительные статусы.</param>
-        /// <param name="cryptoKey">Ключ, предназначенный для хранения пароля</param>
-        public Device(ParameterCatalogue rootParameterCatalogue, IDeviceCommunication comDevice, string deviceName,
-            IList<AdditionalStatus> statuses = null, object cryptoKey = null)
+        /// <param name="unknownData">Ключ, предназначенный для хранения пароля</param>
+        public Device(ParameterCatalogue parameterCatalogue, IDeviceCommunication communication, string projectConfigurationName,
+            IList<AdditionalStatus> statuses = null, object unknownData = null)
         {
-            this.DeviceName = deviceName;
+            this.DeviceName = projectConfigurationName;
             // A null catalogue becomes the empty catalogue, so the tree walks never start from
             // null after construction.
-            this.RootParameterCatalogue = rootParameterCatalogue ?? ParameterCatalogue.Empty;
-            this.DeviceCommunication = comDevice;
+            this.RootParameterCatalogue = parameterCatalogue ?? ParameterCatalogue.Empty;
+            this.DeviceCommunication = communication;
             // The communication object keeps a back reference to this device; the property setter
             // below does the same whenever it is replaced.
-            this.DeviceCommunication.CurrentDevice = this;
+            this.DeviceCommunication?.CurrentDevice = this;
             this.Id = Guid.NewGuid();
             this.Statuses = statuses ?? new List<AdditionalStatus>();
-            Key = cryptoKey;
+            Key = unknownData;
             this.LazyInitialization();
         }
 
@@ -89,7 +89,7 @@ namespace Configurer.CommonObjects.ProjectClasses
             set
             {
                 _deviceCommunication = value;
-                _deviceCommunication.CurrentDevice = this;
+                _deviceCommunication?.CurrentDevice = this;
             }
         }
 
@@ -417,7 +417,8 @@ namespace Configurer.CommonObjects.ProjectClasses
             typeof (ValueTypes.Enum),
             typeof (FixPoint),
             typeof(List<ValueTypes.Enum>),
-            typeof (System.Net.IPAddress),
+            // System.Net.IPAddress stood here: on .NET it has no data contract, and a known type
+            // the serializer cannot handle makes every project fail to save.
             typeof (ParameterCatalogue),
             typeof(ConfigurationClasses.Attribute),
             typeof(AccessRights),

@@ -103,13 +103,13 @@ namespace Configurer.CommonObjects.ValueTypes
 		    }
             if (PointPosition < 0)
             {
-                string valueString = Value.ToString(CultureInfo.CurrentCulture);
+                // Знак ставится перед всем числом, цифры обрабатываются без него
+                string sign = Value < 0 ? CultureInfo.CurrentCulture.NumberFormat.NegativeSign : string.Empty;
+                string valueString = Math.Abs(Value).ToString(CultureInfo.CurrentCulture);
                 // Если значение имеет достаточную длину, то просто пердвигаем точку в нем
                 if (valueString.Length > Math.Abs(PointPosition))
                 {
-                    return Value > 0
-                        ? valueString.Insert(valueString.Length + PointPosition, CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)
-                        : valueString.Insert(valueString.Length + PointPosition, String.Format("0{0}", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
+                    return sign + valueString.Insert(valueString.Length + PointPosition, CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
                 }
 
                 var zeroPart = new StringBuilder();
@@ -120,7 +120,7 @@ namespace Configurer.CommonObjects.ValueTypes
                 for (int i = 0; i < Math.Abs(valueString.Length + PointPosition); i++)
                     zeroPart.Append("0");
 
-                return String.Format("{0}{1}", zeroPart, valueString);
+                return String.Format("{0}{1}{2}", sign, zeroPart, valueString);
             }
             return Value.ToString(CultureInfo.CurrentCulture);
 		}

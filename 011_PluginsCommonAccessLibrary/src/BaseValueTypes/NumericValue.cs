@@ -48,9 +48,9 @@ namespace PluginsCommonAccessLibrary.BaseValueTypes
 
         public int CompareTo(object obj)
         {
-            // Passes obj straight to T.CompareTo, so obj must be a T rather than a
-            // NumericValue<T>.
-            return _value.CompareTo(obj);
+            // Another NumericValue<T> is compared by its value; anything else goes straight to
+            // T.CompareTo.
+            return _value.CompareTo(obj is NumericValue<T> other ? other._value : obj);
         }
 
         public override string ToString()

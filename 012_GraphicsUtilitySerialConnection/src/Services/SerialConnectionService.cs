@@ -58,7 +58,8 @@ namespace GraphicsUtility.SerialConnection.Services
         public ConcurrentSerialPort(string portName, int baudRate, Parity parity, int dataBits, StopBits stopBits)
         {
             // A count of one of one makes this a single-holder lock, named after the port.
-            _sync = new Semaphore(1, 1, portName + "Sync");
+            // Named (system-wide) semaphores exist only on Windows; elsewhere the lock is in-process.
+            _sync = new Semaphore(1, 1, OperatingSystem.IsWindows() ? portName + "Sync" : null);
             SerialPort = new SerialPort(portName, baudRate, parity, dataBits, stopBits);
         }
 

@@ -158,14 +158,16 @@ public static class ParameterConstants
     };
     
     /// <summary>
-    /// A HashSet gives constant-time membership checks against these five element types.
+    /// A HashSet gives constant-time membership checks against these element types: the numeric
+    /// kinds, whose values the display resolvers turn into numbers.
     /// </summary>
     public static readonly HashSet<ElementType> VisibleInChartTypes = new ()
     {
-        ElementType.ActiveCheckBox,
-        ElementType.Indicator,
-        ElementType.StatusIndicator,
-        ElementType.Readonly,
-        ElementType.Editable
+        ElementType.Float,
+        ElementType.FixPoint,
+        ElementType.Unsigned,
+        ElementType.Signed,
+        ElementType.Enum,
+        ElementType.Bool
     };
 }

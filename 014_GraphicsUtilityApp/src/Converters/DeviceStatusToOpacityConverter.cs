@@ -20,7 +20,7 @@ public class DeviceStatusToOpacityConverter : IValueConverter
             return 1;
         }
         
-        if (state == DeviceStatus.Normal) 
+        if (state == DeviceStatus.Online) 
         {
             return 1;
         }

@@ -7,5 +7,5 @@ namespace GraphicsUtility.App.Extensions;
 
 public static class BrushExtensions
 {
-    public static SolidColorBrush ParseBrush(this string color) => new(Color.Parse(color));
+    public static SolidColorBrush ParseBrush(string color) => new(Color.Parse(color));
 }

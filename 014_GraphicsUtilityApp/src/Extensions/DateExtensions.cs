@@ -98,7 +98,7 @@ public static class DateExtensions
         return resText;
     }
 
-    public static DateTime Max(DateTime date1, DateTime date2)
+    public static DateTime Max(this DateTime date1, DateTime date2)
     {
         if (date1 > date2)
             return date1;

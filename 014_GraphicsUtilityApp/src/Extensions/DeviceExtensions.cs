@@ -5,7 +5,7 @@
 using System.Linq;
 using GraphicsUtility.Models.Connection;
 using GraphicsUtility.Models.Device;
-using GraphicsUtility.Models.Parameter;
+using GraphicsUtility.Models.Parameters;
 
 namespace GraphicsUtility.App.Extensions
 {

@@ -49,10 +49,10 @@ public partial class DeviceUserControl : UserControl
 
         switch (dataContext.DeviceStatus)
         {
-            case DeviceStatus.Active:
+            case DeviceStatus.Online:
                 dataContext.ManuallyRequestTermination();
                 break;
-            case DeviceStatus.Terminated:
+            case DeviceStatus.Offline:
                 dataContext.ManuallyRequestReconnection();
                 break;
             // Any other status leaves the device untouched.

@@ -12,20 +12,11 @@ using GraphicsUtility.App.ViewModels;
 
 namespace GraphicsUtility.App.UserControls;
 
-public class ParameterUserControl : UserControl
+public partial class ParameterUserControl : UserControl
 {
-    internal Border ParameterNamePanel;
-
     public ParameterUserControl()
     {
         InitializeComponent();
-    }
-
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml) AvaloniaXamlLoader.Load(this);
-
-        ParameterNamePanel = this.FindNameScope()?.Find<Border>("ParameterNamePanel");
     }
 
     private void InputElement_OnPointerPressed(object? sender, PointerPressedEventArgs e)

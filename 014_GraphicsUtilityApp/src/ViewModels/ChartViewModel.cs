@@ -614,6 +614,15 @@ namespace GraphicsUtility.App.ViewModels
         /// </summary>
         public List<ChartPause> GetGaps() => _chartGaps;
 
+        /// <summary>
+        /// The gap that overlaps the start, or the end, of a parameter's data pause, or null.
+        /// </summary>
+        public ChartPause? GetChartPauseIntersectInStart(ParameterChartDataPause chartDataPause) =>
+            _chartGaps.FirstOrDefault(chartDataPause.IsIntersectedInStart);
+
+        public ChartPause? GetChartPauseIntersectInEnd(ParameterChartDataPause chartDataPause) =>
+            _chartGaps.FirstOrDefault(chartDataPause.IsIntersectedInEnd);
+
         public List<ChartPause> GetVisibleGaps()
         {
             var visibleGaps = new List<ChartPause>();

@@ -40,7 +40,7 @@ public class DeviceListViewModel : ViewModelBase
     /// <summary>
     /// Caps the total number of parameters across all devices, not the number per device.
     /// </summary>
-    private const int MaxParamtersInList = 10;
+    internal const int MaxParamtersInList = 10;
 
     private bool _isShiftPressed = false;
     private bool _isCtrlPressed = false;
@@ -352,7 +352,8 @@ public class DeviceListViewModel : ViewModelBase
         
         if (paramCount >= MaxParamtersInList)
         {
-            _notificationService.ShowError(GraphicsUtility.App.Localization.Notifications.ParameterNotAddedToChart, parameterModel.Name);
+            _notificationService.ShowError(GraphicsUtility.App.Localization.Notifications.ParameterNotAddedToChart.Replace("{param}", parameterModel.Name)
+                .Replace("{device}", deviceModel.DeviceName).Replace("{count}", MaxParamtersInList.ToString()), parameterModel.Name);
             return;
         }
         
@@ -548,14 +549,14 @@ public class DeviceListViewModel : ViewModelBase
         
         var currentDeviceId = e.DeviceId;
         // The first other selected item in set order serves as the anchor for a Shift range.
-        Guid? lastSelectedItemId = GetSelectedItemIds().FirstOrDefault(x => x != currentDeviceId);
+        Guid? lastSelectedItemId = GetSelectedItemIds().Where(x => x != currentDeviceId).Cast<Guid?>().FirstOrDefault();
 
         // Here && binds tighter than ||. Shift alone takes this branch, and so does Ctrl when an
         // anchor exists. With Ctrl, nothing is deselected, so the selection grows. With neither
         // key, the else branch keeps only the clicked device selected.
         if (_isShiftPressed || _isCtrlPressed && lastSelectedItemId != null)
         {
-            if (_isShiftPressed)
+            if (_isShiftPressed && lastSelectedItemId != null)
             {
                 MultiselectItems(currentDeviceId, lastSelectedItemId.Value);
             }
@@ -581,11 +582,11 @@ public class DeviceListViewModel : ViewModelBase
         }
         
         var currentParamId = e.ParameterId;
-        Guid? lastSelectedItemId = GetSelectedItemIds().FirstOrDefault(x => x != currentParamId);
+        Guid? lastSelectedItemId = GetSelectedItemIds().Where(x => x != currentParamId).Cast<Guid?>().FirstOrDefault();
 
         if (_isShiftPressed || _isCtrlPressed && lastSelectedItemId != null)
         {
-            if (_isShiftPressed)
+            if (_isShiftPressed && lastSelectedItemId != null)
             {
                 MultiselectItems(currentParamId, lastSelectedItemId.Value);
             }

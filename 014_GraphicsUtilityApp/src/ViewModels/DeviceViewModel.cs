@@ -54,7 +54,7 @@ public class DeviceViewModel : ViewModelBase
     private bool _isDefault = true;
     private bool _isHighlighted;
 
-    private DeviceStatus _deviceStatus = DeviceStatus.ONLINE;
+    private DeviceStatus _deviceStatus = DeviceStatus.Online;
 
     /// <summary>
     /// Private, so only the constructor's handlers can subscribe; they fire from the IsSelected
@@ -72,8 +72,8 @@ public class DeviceViewModel : ViewModelBase
         string userDeviceName,
         EventHandler<DeviceEventArgs> onDeviceSelected,
         EventHandler<DeviceEventArgs> onDeviceDeselected,
-        EventHandler<DeviceEventArgs> onDeleteDeviceClicked,
-        EventHandler<DeviceEventArgs> onDviceLostConnectionRequestedManually,
+        EventHandler<DeviceEventArgs> onDelete,
+        EventHandler<DeviceEventArgs> onDeviceLostConnectionRequestedManually,
         EventHandler<DeviceEventArgs> onDeviceBecomeOnlineRequestedManually)
     {
         DeviceId = id;
@@ -95,7 +95,7 @@ public class DeviceViewModel : ViewModelBase
 
         DeviceSelected += onDeviceSelected;
         DeviceDeselected += onDeviceDeselected;
-        DeviceLostConnectionRequestedManually += onDviceLostConnectionRequestedManually;
+        DeviceLostConnectionRequestedManually += onDeviceLostConnectionRequestedManually;
         DeviceBecomeOnlineRequestedManually += onDeviceBecomeOnlineRequestedManually;
 
         // Selecting before raising the delete callback fires DeviceSelected first, so the owner
@@ -106,7 +106,7 @@ public class DeviceViewModel : ViewModelBase
 
             DeviceEventArgs args = GetDeviceEventArgs();
 
-            onDeleteDeviceClicked.Invoke(this, args);
+            onDelete.Invoke(this, args);
         });
     }
 
@@ -432,12 +432,12 @@ public class DeviceViewModel : ViewModelBase
 
     public void SetOnline()
     {
-        this.DeviceStatus = DeviceStatus.ONLINE;
+        this.DeviceStatus = DeviceStatus.Online;
     }
 
     public void SetOffline()
     {
-        this.DeviceStatus = DeviceStatus.OFFLINE;
+        this.DeviceStatus = DeviceStatus.Offline;
     }
 
     public DeviceStatus DeviceStatus
@@ -445,9 +445,10 @@ public class DeviceViewModel : ViewModelBase
         get => _deviceStatus;
         set
         {
+            var isChanged = !value.Equals(_deviceStatus);
             this.RaiseAndSetIfChanged(ref _deviceStatus, value);
 
-            if (value.Equals(_deviceStatus))
+            if (!isChanged)
             {
                 return;
             }
@@ -455,10 +456,10 @@ public class DeviceViewModel : ViewModelBase
             DeviceStatus status = value;
             switch (status)
             {
-                case DeviceStatus.OFFLINE:
+                case DeviceStatus.Offline:
                     AnimateDeviceOffline();
                     break;
-                case DeviceStatus.ONLINE:
+                case DeviceStatus.Online:
                     AnimateDeviceOnline();
                     break;
                 default:

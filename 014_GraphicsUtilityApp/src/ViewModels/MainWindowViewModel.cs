@@ -27,6 +27,7 @@ using GraphicsUtility.Models.Parameters.ParameterValues;
 using GraphicsUtility.Services;
 using GraphicsUtility.Services.Extensions;
 using GraphicsUtility.Services.Parameter;
+using GraphicsUtility.SystemPowerNotification;
 using GraphicsUtility.TestProtocol.Models;
 using ReactiveUI;
 using System;
@@ -153,6 +154,46 @@ public class MainWindowViewModel : ViewModelBase
     }
 
     #endregion
+
+    /// <summary>
+    /// Creates the timer, the device list and the chart with this class's handlers, offers the
+    /// frequencies with the default selected, creates the menu commands and subscribes to the
+    /// suspended-mode notice. The window starts stopped, with nothing to reset.
+    /// </summary>
+    public MainWindowViewModel(
+        IDevicePoller devicePoller,
+        IDeviceStatusService deviceStatusService,
+        IParameterValueService parameterValueService,
+        INotificationService notificationService,
+        ISystemPowerNotificationService systemPowerNotificationService)
+    {
+        _devicePoller = devicePoller;
+        _deviceStatusService = deviceStatusService;
+        _parameterValueService = parameterValueService;
+        _notificationService = notificationService;
+
+        MainWindowTimer = new MainWindowTimerViewModel(ParameterConstants.DefaultFrequencyItem, OnMainWindowTimerTimeCompleted, OnMainWindowTimerTick);
+        deviceListViewModel = new DeviceListViewModel(OnDeviceRemoved, OnParameterRemoved, OnParameterChecked,
+            OnParameterUnchecked, OnParameterSelected, OnParameterDeselected, OnParameterPointerOver,
+            OnParameterPointerReleased, OnParameterUpdated, OnParameterAdded, OnDeviceLostConnectionRequestedManually,
+            OnDeviceReconnectionRequestedManually, notificationService);
+        chartViewModel = new ChartViewModel(OnChartItemPointerOverChanged, GetBaseDate());
+
+        FrequencyItems = new ObservableCollection<FrequencyItem>(ParameterConstants.FrequencyItems);
+        SelectedFrequency = ParameterConstants.DefaultFrequencyItem;
+
+        StartCommand = ReactiveCommand.Create(Start);
+        PauseCommand = ReactiveCommand.Create(OnPause);
+        StopCommand = ReactiveCommand.Create(Stop);
+        AddTestParameterCommand = ReactiveCommand.Create(AddTestParameter);
+        AdjustScaleCommand = ReactiveCommand.Create(AdjustScale);
+        OpenSavedFilesCommand = ReactiveCommand.Create(OpenSavedFiles);
+
+        systemPowerNotificationService.SuspendedModeStarted += OnSuspendedMode;
+
+        IsStarted = false;
+        ResetDisabled = true;
+    }
 
     #region View model properties
 
@@ -459,7 +500,7 @@ public class MainWindowViewModel : ViewModelBase
             {
                 _className.LogInfo(nameof(OnParameterValueReceived), "Pass value to chart", doubleValue);
                 // The point keeps the raw double together with the parameter's CoeffK and CoeffB.
-                var chartDataItem = new ChartDataItem(requestStartDate, doubleValue, parameter.CoeffK, parameter.CoeffB);
+                var chartDataItem = new ChartDataItem(requestStartDate, doubleValue, (double)parameter.CoeffK, (double)parameter.CoeffB);
                 chartViewModel.AddChartDataItem(parameterId, chartDataItem);
                 _className.LogInfo(nameof(OnParameterValueReceived), "Value passed to chart", doubleValue);
             }
@@ -478,8 +519,8 @@ public class MainWindowViewModel : ViewModelBase
     /// </summary>
     private void AddParameterError(string deviceName, Guid parameterId, DateTime requestDate)
     {
-        var errorText = Notifications.DeviceConnectionLost;
-        var warningLogText = Notifications.DeviceConnectionLost + $" ({deviceName})";
+        var errorText = Notifications.DeviceConnectionLost.Replace("{device}", deviceName);
+        var warningLogText = errorText + $" ({deviceName})";
         chartViewModel.AddParameterError(parameterId, requestDate, errorText, warningLogText);
     }
 
@@ -498,7 +539,7 @@ public class MainWindowViewModel : ViewModelBase
         var deviceId = deviceOnlineEventArgs.DeviceId;
         var deviceName = deviceOnlineEventArgs.DeviceName;
         deviceListViewModel.SetDeviceOnline(deviceId);
-        var infoText = Notifications.DeviceIsOnline;
+        var infoText = Notifications.DeviceIsOnline.Replace("{device}", deviceName);
         _notificationService.ShowMessage(deviceName, infoText);
         _devicePoller.SetDeviceOnline(deviceId);
         _deviceStatusService.SetDeviceOnline(deviceId);
@@ -529,7 +570,7 @@ public class MainWindowViewModel : ViewModelBase
         deviceListViewModel.SetDeviceOffline(deviceId);
         _devicePoller.SetDeviceOffline(deviceId); // should set offline in dictionary to prevent parameter from being requested
         _deviceStatusService.SetDeviceOffline(deviceId);
-        var errorText = Notifications.DeviceConnectionLost;
+        var errorText = Notifications.DeviceConnectionLost.Replace("{device}", deviceName);
         _notificationService.ShowError(deviceName, errorText);
         var parameterIds = GetDeviceParameterIds(deviceId);
 
@@ -629,7 +670,7 @@ public class MainWindowViewModel : ViewModelBase
 
         var parameter = new TestParameterModel(parameterId,
                                                      templateParameterName,
-                                                     ElementType.Test,
+                                                     ElementType.Float,
                                                      templateParameterName);
 
         // The same device and parameter pair is registered in the device list, the poller and the
@@ -769,6 +810,7 @@ public class MainWindowViewModel : ViewModelBase
         // Kept outside the try so the error notification can name the parameter, which stays empty
         // when the failure comes before it is read.
         var parameterName = string.Empty;
+        var deviceName = string.Empty;
 
         try
         {
@@ -781,6 +823,7 @@ public class MainWindowViewModel : ViewModelBase
             var device = addParameterMessage.DeviceModel;
             var parameter = addParameterMessage.ParameterModel;
             parameterName = parameter.Name;
+            deviceName = device.DeviceName;
             deviceListViewModel.AddParameter(parameter, device);
             _devicePoller.Add(device, parameter);
             _deviceStatusService.Add(device, parameter);
@@ -791,7 +834,8 @@ public class MainWindowViewModel : ViewModelBase
         catch (Exception exc)
         {
             Console.WriteLine(exc);
-            _notificationService.ShowError(Notifications.ParameterNotAddedToChart, parameterName);
+            _notificationService.ShowError(Notifications.ParameterNotAddedToChart.Replace("{param}", parameterName)
+                .Replace("{device}", deviceName).Replace("{count}", DeviceListViewModel.MaxParamtersInList.ToString()), parameterName);
             LogExtensions.LogException(exc, _className, nameof(AddParameterMessageReceived), configurerMessageBase);
         }
     }
@@ -873,7 +917,7 @@ public class MainWindowViewModel : ViewModelBase
     /// </summary>
     private void OnParameterUpdated(object sender, ParameterUpdatedEventArgs e)
     {
-        var chartItem = new UpdateChartItemModel(e.ParameterName, e.ParameterId, e.Color, e.LineId, e.СoeffK, e.СoeffB);
+        var chartItem = new UpdateChartItemModel(e.ParameterName, e.ParameterId, e.Color, e.LineId, (double)e.СoeffK, (double)e.СoeffB);
         chartViewModel.UpdateChartItem(chartItem);
         UpdateTimeStamp();
     }
@@ -953,7 +997,7 @@ public class MainWindowViewModel : ViewModelBase
             return;
         }
 
-        var chartItem = new UpdateChartItemModel(parameterModel.Name, parameterModel.ParameterId, parameterModel.SelectedColor, parameterModel.SelectedLine, parameterModel.CoeffK, parameterModel.CoeffB);
+        var chartItem = new UpdateChartItemModel(parameterModel.Name, parameterModel.ParameterId, parameterModel.SelectedColor, parameterModel.SelectedLine, (double)parameterModel.CoeffK, (double)parameterModel.CoeffB);
         chartViewModel.AddChartItem(chartItem);
     }
 

@@ -68,8 +68,8 @@ namespace GraphicsUtility.App.ViewModels
 
         public ParameterViewModel(
             ParameterModel parameterModel,
-            string color,
-            int selectedLineId,
+            string leastUsedColor,
+            int leastUsedLine,
             EventHandler<ParameterEventArgs> onParameterChecked,
             EventHandler<ParameterEventArgs> onParameterUnchecked,
             EventHandler<ParameterEventArgs> onParameterSelected,
@@ -77,7 +77,7 @@ namespace GraphicsUtility.App.ViewModels
             EventHandler<ParameterEventArgs> onParameterPointerEntered, 
             EventHandler<ParameterEventArgs> onParameterPointerExited,
             EventHandler<ParameterUpdatedEventArgs> onParameterUpdated,
-            EventHandler<ParameterEventArgs> onDeleteParameterClicked)
+            EventHandler<ParameterEventArgs> onDelete)
         {
             // Handlers are attached before SelectColor and SelectLine run below, so an initial
             // colour or line that differs from the defaults already reaches onParameterUpdated.
@@ -111,8 +111,8 @@ namespace GraphicsUtility.App.ViewModels
             // Compared against the "#000000" field default, so any other colour raises
             // ParameterUpdated once here, carrying K = 1 and B = 0; the same holds for a line
             // number other than the default.
-            SelectColor(color);
-            SelectLine(selectedLineId);
+            SelectColor(leastUsedColor);
+            SelectLine(leastUsedLine);
 
             HighlightParameter();
 
@@ -122,7 +122,7 @@ namespace GraphicsUtility.App.ViewModels
             {
                 Select();
                 var parameterEventArgs = GetParameterEventArgs();
-                onDeleteParameterClicked.Invoke(this, parameterEventArgs);
+                onDelete.Invoke(this, parameterEventArgs);
             });
 
             ParameterSubPanelHeight = 0;

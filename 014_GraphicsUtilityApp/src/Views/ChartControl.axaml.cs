@@ -54,7 +54,7 @@ public partial class ChartControl : UserControl
     /// label, pin labels and the pause geometry.
     /// </summary>
     public static readonly StyledProperty<bool> ShowDurationProperty =
-        AvaloniaProperty.Register<ChartControl, bool>("HighlightChartItem");
+        AvaloniaProperty.Register<ChartControl, bool>(nameof(ShowDuration));
 
     /// <summary>
     /// Свойство DataContext, которое анализирует RenderTimeStampProperty. У нее периодически изменяется значение
@@ -464,7 +464,7 @@ public partial class ChartControl : UserControl
         // second time.
         paramChartData.AddPin(pinModel);
 
-        var brush = paramChartData.Color.ParseBrush();
+        var brush = Extensions.BrushExtensions.ParseBrush(paramChartData.Color);
         DrawPin(pinModel, brush);
 
         var pinsCount = vmodel.GetPinsCount();
@@ -477,7 +477,7 @@ public partial class ChartControl : UserControl
     /// </summary>
     private void ProcessPins(ParameterChartData parameterChartData)
     {
-        var chartItemBrush = parameterChartData.Color.ParseBrush();
+        var chartItemBrush = Extensions.BrushExtensions.ParseBrush(parameterChartData.Color);
 
         var pins = parameterChartData.Pins;
         foreach (var pinModel in pins)
@@ -1417,7 +1417,7 @@ public partial class ChartControl : UserControl
             return ZoomArea.X;
         }
 
-        return _yZoomArea.IsPointerOver ? ZoomArea.Y : ZoomArea.XAndY;
+        return _yZoomArea.IsPointerOver ? ZoomArea.Y : ZoomArea.XY;
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 /*
  * Helpers for reading Jalmenex parameter data from the host's models and from JSON. Model-side lookups
  * never fail on a non-Jalmenex parameter: they go through a fresh Jalmenex model with default settings.
- * JSON-side lookups read the JalmenexConverterData and JalmenexType properties of a parameter token.
+ * JSON-side lookups read the ConvertDataDto and JalmenexType properties of a parameter token.
  */
 using GraphicsUtility.Common;
 using GraphicsUtility.Messages.ParameterMessage.JalmenexProtocol;
@@ -14,7 +14,7 @@ namespace GraphicsUtility.Jalmenex.Extensions;
 public static class JalmenexParameterExtensions
 {
     private static JToken? GetConvertData(this JToken parameterJObject) =>
-        parameterJObject["JalmenexConverterData"];
+        parameterJObject["ConvertDataDto"];
 
 
     /// <summary>
@@ -40,7 +40,7 @@ public static class JalmenexParameterExtensions
     }
 
     /// <summary>
-    /// Returns default when the token has no JalmenexConverterData property. Otherwise the property is
+    /// Returns default when the token has no ConvertDataDto property. Otherwise the property is
     /// deserialized with Json.NET, which can throw on data that does not fit T.
     /// </summary>
     internal static T? GetConverterData<T>(this JToken parameterJObject)

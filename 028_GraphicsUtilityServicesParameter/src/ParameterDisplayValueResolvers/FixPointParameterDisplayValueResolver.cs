@@ -1,5 +1,5 @@
 /*
- * Handles FloatingPoint elements held as a FixPointParameterValue. The number is the raw long from
+ * Handles FloatingPoint elements held as a FixPointParameterValue. The number is the scaled value from
  * GetValue, while the text comes from the value object's own ToString. Values of any other class
  * give 0 or empty text.
  */
@@ -22,13 +22,13 @@ public class FixPointParameterDisplayValueResolver : ParameterDisplayValueResolv
             return resultValue;
         }
 
-        long value = fixPointParameterValue.GetValue();
+        double value = fixPointParameterValue.GetValue();
         if (double.IsNaN(value))
         {
             return 0;
         }
 
-        // The stored long is returned as it is, with no scaling applied here.
+        // GetValue already applies the point position, so no scaling is applied here.
         resultValue = value;
         return resultValue;
     }

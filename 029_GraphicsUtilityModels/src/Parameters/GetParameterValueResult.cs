@@ -10,6 +10,8 @@ public enum GetParameterValueStatus
 {
     Ok,
     Error,
+    Timeout,
+    Success = Ok,
 }
 
 public class GetParameterValueResult

@@ -19,6 +19,22 @@ public enum ElementType
     Stream,
     IpAddress,
     Bool,
+    Test,
+    NOT,
+    ActiveCheckBox,
+    Indicator,
+    StatusIndicator,
+    Readonly,
+    Editable,
+    TimeZone,
+    // Names used by the protocol modules for the members above.
+    FloatingPoint = FixPoint,
+    Boolean = Bool,
+    Int = Signed,
+    UInt = Unsigned,
+    UnsignedInt = Unsigned,
+    TimeInSeconds = DateTime,
+    TimeInMilliseconds = Time,
 }
 
 public class ParameterModel(Guid id, string name, ElementType type, string fullName)

@@ -447,7 +447,7 @@ namespace CommonFileConfigurationCommunication.Communications
             }
             finally
             {
-                JalmenexLogging.LogMethodStartingFinished(type, method, isStartingOrFinishing:false);
+                JalmenexLogging.LogMethodStartingFinished(type, method, isStart:false);
                 sw.Stop();
                 JalmenexLogging.LogElapsedTime(type, method, sw.Elapsed);
             }

@@ -248,7 +248,7 @@ namespace CommonFileConfigurationCommunication.Communications
 			{
 				#region Log
 
-				JalmenexLogging.LogMethodStartingFinished(type, method, eventStart: false);
+				JalmenexLogging.LogMethodStartingFinished(type, method, isStart: false);
 				sw.Stop();
 				JalmenexLogging.LogElapsedTime(type, method, sw.Elapsed);
 

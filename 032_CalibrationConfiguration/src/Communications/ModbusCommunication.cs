@@ -72,7 +72,8 @@ namespace Calibration.Configuration.Communications
         ReadCoil,
         ReadDiscreteInputs,
         ReadHoldingRegisters,
-        ReadInputRegisters
+        ReadInputRegisters,
+        ReadMultipleHoldings
     }
 
     public enum ModbusWriteCommand
@@ -80,6 +81,7 @@ namespace Calibration.Configuration.Communications
         WriteSingleCoil,
         WriteSingleRegister,
         WriteMultipleCoils,
-        WriteMultipleRegisters
+        WriteMultipleRegisters,
+        WriteMultipleHoldings
     }
 }

@@ -13,13 +13,16 @@ namespace Calibration.Configuration.DataTypes
         DateTime,
         TimeSpan,
         FixPoint,
-        Enumeration
+        Enumeration,
+        UInt32,
+        Int32
     }
 
     public enum DesiredView
     {
         None,
-        DecimalWithErrorCode
+        DecimalWithErrorCode,
+        Dec
     }
 
     public enum TypeScenario

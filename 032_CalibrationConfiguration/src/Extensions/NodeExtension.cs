@@ -12,7 +12,7 @@ namespace Calibration.Configuration.Extensions
 		/// <summary>
 		/// Получить родителя определённого типа
 		/// </summary>
-		public static T GetParentNodeByType<T>(Node src, IList<Node> list) where T : Node
+		public static T GetParentNodeByType<T>(this Node src, IList<Node> list) where T : Node
 		{
 			// Walks up by TreeParentId and matches the exact type, so a subclass of T does not
 			// count. Returns null if a parent id is missing. The ids must not form a cycle, or
@@ -34,7 +34,7 @@ namespace Calibration.Configuration.Extensions
 		/// <summary>
 		/// Перечень потомков узла
 		/// </summary>
-		public static IEnumerable<T> GetСhildrenNode<T>(T src, IList<T> list) where T : Node
+		public static IEnumerable<T> GetСhildrenNode<T>(this T src, IList<T> list) where T : Node
 		{
 			// Direct children only, evaluated lazily against the list.
 			return list.Where(e => e.TreeParentId == src.TreeId);

@@ -6,6 +6,7 @@ namespace Calibration.Configuration.TreeNodes
     public enum TypeDirectionIO
     {
         Input,
-        Output
+        Output,
+        Out
     }
 }

@@ -31,9 +31,9 @@ public class StringHartConverter : BaseSimpleTypeConverter
 
     public override ParameterValueBase Convert(byte[] rawValue)
     {
-        // The code page number comes from _table. GetEncoding throws for a number the runtime does
-        // not support.
-        var encoding = Encoding.GetEncoding(_table);
+        // The code page number comes from _table, 1251 when none is set. GetEncoding throws for a
+        // number the runtime does not support.
+        var encoding = Encoding.GetEncoding(_table == 0 ? 1251 : _table);
         var converted = encoding.GetString(new ReadOnlySpan<byte>(new ReadOnlySpan<byte>(rawValue).ToArray()));
 
         // Control characters split the text and are dropped, so "AB\0\0" becomes "AB" and "A\tB"

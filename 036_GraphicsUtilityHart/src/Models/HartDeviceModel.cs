@@ -16,7 +16,7 @@ public class HartDeviceModel: DeviceModel
     {
     }
 
-    public required ShortAddress ShortAddress { get; init; }
-    public required LongAddress LongAddress { get; init; }
+    public required Communication.HartLite.ShortAddress ShortAddress { get; init; }
+    public required Communication.HartLite.LongAddress LongAddress { get; init; }
     public required SharedReadBuffer SharedReadBuffer { get; init; }
 }

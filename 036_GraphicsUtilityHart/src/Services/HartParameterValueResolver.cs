@@ -44,8 +44,9 @@ public class HartParameterValueResolver : IParameterValueResolver
         {
             hartMaster = GetHartMaster(deviceModel);
             // The semaphore is named after the port and has one slot, so every caller using the
-            // same port name waits here until the previous read has closed the port.
-            semaphore  = new(1,1, $"{hartMaster.Port.PortName}Sync");
+            // same port name waits here until the previous read has closed the port. Named semaphores
+            // exist only on Windows.
+            semaphore  = new(1,1, OperatingSystem.IsWindows() ? $"{hartMaster.Port.PortName}Sync" : null);
 
             semaphore.WaitOne();
 

@@ -5,7 +5,7 @@ using System.Linq.Expressions;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using Calibration.Statistics.Common;
+using Calibration.Configuration.TreeNodes;
 using CalibrationCaseCommon.Interface;
 using CalibrationUtilityTool.CommonResources.Extensions;
 using CalibrationUtilityTool.Config.Logging;
@@ -26,7 +26,24 @@ namespace CalibrationCaseCommon.ViewModels.GridViewModel
 		private ICalibrationCaseUi _uiIteraction;
 		private readonly List<double> _rollingAverage;
 		public object ParentViewModel { get; set; }
-		public int Index { get; set; }
+		private int _index;
+
+		/// <summary>
+		/// Номер контрольной точки; the button captions show it, so they are set here, after the
+		/// constructor.
+		/// </summary>
+		public int Index
+		{
+			get => _index;
+			set
+			{
+				_index = value;
+				PointFixed.Title = string.Format(Properties.Resources.CalibrationGridCheckpointBtnFixed_Txt, value);
+				PointResetFixed.Title = string.Format(Properties.Resources.CalibrationGridCheckpointBtnUnfixed_Txt, value);
+			}
+		}
+
+		public TypeDirectionIO Direction { get; }
 		public string Unit { get; set; }
 
 		#region Checkpoint flag
@@ -170,6 +187,13 @@ namespace CalibrationCaseCommon.ViewModels.GridViewModel
 				Command = pointResetFixedCommand,
 				Tooltip = Properties.Resources.CalibrationGridColumnUnfixed_Txt
 			});
+		}
+
+		public CheckPointViewModel(ICalibrationCaseUi uiInteraction, string calibParamName, int index, TypeDirectionIO direction)
+			: this(uiInteraction, calibParamName)
+		{
+			Index = index;
+			Direction = direction;
 		}
 
 		private async Task PointFixedExecute()

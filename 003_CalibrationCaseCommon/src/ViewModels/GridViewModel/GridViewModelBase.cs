@@ -30,6 +30,10 @@ namespace CalibrationCaseCommon.ViewModels.GridViewModel
         public ObservableCollection<GridRowViewModelBase> Rows { get; } =
             new ObservableCollection<GridRowViewModelBase>();
 
+        public string BeginCalibrationInstructionText { get; set; }
+
+        public string EndCalibrationInstructionText { get; set; }
+
         protected GridViewModelBase()
         {
             #region КОМАНДЫ

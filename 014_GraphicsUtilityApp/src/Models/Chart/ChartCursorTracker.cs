@@ -29,7 +29,7 @@ namespace GraphicsUtility.App.Models.Chart
         /// </summary>
         private readonly AvaloniaList<double> _trackDashArray = new() { 5, 2 };
 
-        private readonly IBrush _fontColor = "rgb(0,0,0)".ParseBrush();
+        private readonly IBrush _fontColor = Extensions.BrushExtensions.ParseBrush("rgb(0,0,0)");
 
         private const double _fontSize = 8.6;
         private Line Line1 { get; set; }

@@ -21,6 +21,7 @@ using GraphicsUtility.App.Models.Chart.ChartData;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Path = Avalonia.Controls.Shapes.Path;
 
 namespace GraphicsUtility.App.Models.Chart
 {
@@ -59,7 +60,7 @@ namespace GraphicsUtility.App.Models.Chart
             _seriesId = seriesId;
             OnParameterChartItemPointerEntered = onParameterChartItemPointerEntered;
             OnParameterChartItemPointerExited = onParameterChartItemPointerExited;
-            Brush = parameterChartData.Color.ParseBrush();
+            Brush = Extensions.BrushExtensions.ParseBrush(parameterChartData.Color);
 
             StrokeThickness = parameterChartData.GetChartLineThickness();
             StrokeDashArray = parameterChartData.GetDashStyle();
@@ -135,7 +136,7 @@ namespace GraphicsUtility.App.Models.Chart
         /// </summary>
         public void Update(List<ChartLineControl> lineControls, ParameterChartData parameterChartData, Canvas canvas)
         {
-            Brush = parameterChartData.Color.ParseBrush();
+            Brush = Extensions.BrushExtensions.ParseBrush(parameterChartData.Color);
 
             StrokeThickness = parameterChartData.GetChartLineThickness();
             StrokeDashArray = parameterChartData.GetDashStyle();

@@ -13,7 +13,7 @@ using GraphicsUtility.Services.Extensions;
 
 namespace GraphicsUtility.App.Services.LogFileService;
 
-using Localization = App.Localization.Logging;
+using Localization = global::GraphicsUtility.App.Localization.Logging;
 
 public class LogFileService : ILogFileService, IDisposable
 {

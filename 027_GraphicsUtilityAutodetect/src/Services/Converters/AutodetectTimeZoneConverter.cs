@@ -13,7 +13,7 @@ namespace GraphicsUtility.Autodetect.Services.Converters;
 [DebuggerDisplay("{GetType().Name} (для {SupportedParameterType})")]
 public class AutodetectTimeZoneConverter : AutodetectConverterBase
 {
-    public AutodetectTimeZoneConverter() : base(ElementType.Time)
+    public AutodetectTimeZoneConverter() : base(ElementType.TimeZone)
     {
     }
 

@@ -27,5 +27,7 @@ public enum ElementTypeDto
     String,
     Stream,
     IpAddress,
-    Bool
+    Bool,
+    // Same number as ElementType.TimeZone, which follows the chart program's own members.
+    TimeZone = 19
 }

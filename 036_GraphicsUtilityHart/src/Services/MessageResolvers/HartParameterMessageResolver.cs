@@ -5,6 +5,7 @@
  * shared buffer and the converter input.
  */
 using GraphicsUtility.Hart.Models;
+using GraphicsUtility.Hart.Models.Enums;
 using GraphicsUtility.Messages.ParameterMessage.Common;
 using GraphicsUtility.Messages.ParameterMessage.HartProtocol;
 using GraphicsUtility.Models.Parameters;
@@ -25,11 +26,11 @@ public class HartParameterMessageResolver : ParameterMessageResolverBase
 
         var result = new HartParameterModel(paramMessage.Id,
                                             paramMessage.Name,
-                                            paramMessage.ElementType,
+                                            (ElementType)paramMessage.ElementType,
                                             paramMessage.FullName)
                      {
-                         HartReadCommand  = paramMessage.HartReadCommand,
-                         ReadParameter = paramMessage.ReadParameter
+                         HartReadCommand  = (HartReadCommand)paramMessage.HartReadCommand,
+                         ReadParameter = (HartParameter)paramMessage.ReadParameterMessageDto
                      };
         return result;
     }

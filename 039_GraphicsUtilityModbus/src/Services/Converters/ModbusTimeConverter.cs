@@ -1,6 +1,6 @@
 /*
  * Registered for ElementType.TimeInMilliseconds. Reads raw bytes as an unsigned number and returns
- * a TimeSpan of that many seconds as a TimeParameterValue.
+ * a TimeSpan of that many milliseconds as a TimeParameterValue.
  */
 using GraphicsUtility.Common;
 using GraphicsUtility.Models.Parameters;
@@ -20,8 +20,8 @@ public class ModbusTimeConverter : ModbusConverterBase
         var seconds = rawValue.ToUlong();
         
         // The ulong is converted to double here; a result beyond TimeSpan's range makes
-        // FromSeconds throw OverflowException.
-        var time = TimeSpan.FromSeconds(seconds);
+        // FromMilliseconds throw OverflowException.
+        var time = TimeSpan.FromMilliseconds(seconds);
 
         var value = new TimeParameterValue(time);
 

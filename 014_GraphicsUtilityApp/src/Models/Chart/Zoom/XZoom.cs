@@ -4,26 +4,27 @@
  */
 using GraphicsUtility.App.Models.Chart.Axis;
 
-namespace GraphicsUtility.App.Models.Chart.Zoom;
+namespace GraphicsUtility.App.Models.Chart;
 
 public class XZoom : IZoom
 {
     public XZoom(int zoomId,
-        double stepInNanosecs,
-        double maxNanosecsInScreen,
+        double stepInValues,
+        double maxNanosecs,
         double stepInPixels,
         double marksAfterNanosecs,
-        DateTime startDate,
-        double width,
-        double height)
+        double chartWidth,
+        double chartHeight,
+        bool isBaseZoom,
+        DateTime startDate)
     {
         ZoomId = zoomId;
-        StepInValues = stepInNanosecs;
+        StepInValues = stepInValues;
         StepInPixels = stepInPixels;
-        MaxValue = maxNanosecsInScreen;
+        MaxValue = maxNanosecs;
         MarksAfterNanosecs = marksAfterNanosecs;
         
-        Axis = new XAxisModel(stepInNanosecs, stepInPixels, startDate, width, height, marksAfterNanosecs);
+        Axis = new XAxisModel(stepInValues, stepInPixels, startDate, chartWidth, chartHeight, marksAfterNanosecs);
     }
     
     public void ResetAxis(double initialPositionInPixels)
@@ -37,6 +38,7 @@ public class XZoom : IZoom
     public int ZoomId { get; private set; }
     public double StepInValues { get; }
     public XAxisModel Axis { get; }
+    public XAxisModel GetAxis() => Axis;
 
     /// <summary>
     /// Both limits compare MaxValue exactly with a literal, so only a zoom built with exactly that

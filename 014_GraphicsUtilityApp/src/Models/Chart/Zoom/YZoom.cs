@@ -4,27 +4,29 @@
  */
 using GraphicsUtility.App.Models.Chart.Axis;
 
-namespace GraphicsUtility.App.Models.Chart.Zoom;
+namespace GraphicsUtility.App.Models.Chart;
 
 public class YZoom : IZoom
 {
     public YZoom(int zoomId,
         double minValue,
-        double maxValuesInScreen,
+        double maxValue,
         double stepInValues,
         double stepInPixels,
-        double markCounter,
-        double chartHeight)
+        double marksAfterValue,
+        double chartHeight,
+        bool isBaseZoom)
     {
         ZoomId = zoomId;
         StepInValues = stepInValues;
-        MaxValue = maxValuesInScreen;
+        MaxValue = maxValue;
         StepInPixels = stepInPixels;
         StartValue = minValue;
-        Axis = new YAxisModel(stepInValues, stepInPixels, minValue, maxValuesInScreen, chartHeight, markCounter);
+        Axis = new YAxisModel(stepInValues, stepInPixels, minValue, maxValue, chartHeight, marksAfterValue);
     }
     
     public YAxisModel Axis { get; }
+    public YAxisModel GetYAxis() => Axis;
     public double StartValue { get; }
     public double MaxValue { get; }
     public double StepInPixels { get; }

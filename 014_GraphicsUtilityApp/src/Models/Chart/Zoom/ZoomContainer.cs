@@ -2,7 +2,7 @@
  * Keeps zoom levels keyed by ZoomId around a base level and tracks the id range, so callers can
  * walk outward from the base in either direction.
  */
-namespace GraphicsUtility.App.Models.Chart.Zoom;
+namespace GraphicsUtility.App.Models.Chart;
 
 public class ZoomContainer<TZoom> where TZoom : class, IZoom
 {

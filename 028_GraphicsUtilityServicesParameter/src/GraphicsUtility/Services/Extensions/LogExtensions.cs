@@ -2,6 +2,7 @@
  * Writes NLog entries for the services. Info lines and exception entries begin with "Class.Method
  * -" and end with each extra argument serialized to JSON, joined with "; ".
  */
+using GraphicsUtility.Models.Parameters;
 using Newtonsoft.Json;
 using NLog;
 using LogLevel = NLog.LogLevel;
@@ -29,10 +30,25 @@ public static class LogExtensions
         logger.Error(eSerialized ?? "");
     }
 
-    public static void LogInfo(string className, string methodName, string message, params object[] data)
+    public static void LogInfo(this string className, string methodName, string message, params object[] data)
     {
         logger.Info($"{FormatMethodName(className, methodName)} {message} {FormatDataString(data)}");
     }
+
+    /// <summary>
+    /// Info line about one parameter: its name and id come first, then each named value.
+    /// </summary>
+    public static void LogParameterEvent(this ParameterModel parameterModel, string className, string methodName, string message, params KeyValuePair<string, object?>[] data)
+    {
+        logger.Info($"{FormatMethodName(className, methodName)} {FormatParameter(parameterModel)} {message} {FormatDataString(data.Cast<object>())}");
+    }
+
+    public static void LogParameterException(this ParameterModel parameterModel, Exception e, string className, string methodName, params KeyValuePair<string, object?>[] data)
+    {
+        e.LogException(className, methodName, $"{FormatParameter(parameterModel)}; {FormatDataString(data.Cast<object>())}");
+    }
+
+    private static string FormatParameter(ParameterModel parameterModel) => $"parameter {parameterModel.Name} ({parameterModel.Id})";
 
     private static string FormatDataString(IEnumerable<object> data)
     {

@@ -10,6 +10,6 @@ public class JalmenexBoolParameterConverterDataDto : JalmenexParameterConverterD
 
 public struct JalmenexBoolValueDto
 {
-    public ushort FalseValue { get; }
-    public ushort TrueValue { get; }
+    public ushort FalseValue { get; set; }
+    public ushort TrueValue { get; set; }
 }

@@ -1,0 +1,9 @@
+namespace CalibrationCaseCommon.Model.GridModel.CellValueContainer
+{
+    /// <summary>
+    /// Holds a namespace that the calibration cases import; none of its types is used by them.
+    /// </summary>
+    internal static class ModelGridModelCellValueContainerNamespace
+    {
+    }
+}

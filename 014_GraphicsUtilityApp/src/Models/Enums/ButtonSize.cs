@@ -1,0 +1,10 @@
+/*
+ * Size of the expand button.
+ */
+namespace GraphicsUtility.App.Models.Enums;
+
+public enum ButtonSize
+{
+    Small,
+    Big
+}

@@ -1,0 +1,18 @@
+namespace CalibrationUtilityTool.CommonObject.ValueTypes
+{
+    /// <summary>
+    /// Тип значения параметра прибора
+    /// </summary>
+    public enum ElementType
+    {
+        Double,
+        Unit,
+        ULong,
+        Long,
+        String,
+        Enum,
+        Boolean,
+        Date,
+        FixPoint
+    }
+}
