@@ -179,7 +179,7 @@ namespace CommonMxCommunication
             // A unit modificator of Промилли overrides the device value type with PPM.
             if (unitModificator.Value != null && unitModificator.Value[0] == (int)UnitOfMeasurement.Промилли)
                 return ElementType.PPM;
-            return deviceType;
+            return deviceType.ToElementType();
         }
 
         private string GetName(IEnumerable<NodeModificator> modificators, int currentStep)

@@ -14,7 +14,7 @@ namespace CommonMxCommunication.Helpers
             return stuff;
         }
 
-        public static byte[] StringToByteArray(string hex)
+        public static byte[] StringToByteArray(this string hex)
         {
             return Enumerable.Range(0, hex.Length)
                              .Where(x => x%2 == 0)

@@ -17,11 +17,9 @@ using CommonMxCommunication.Properties;
 using CommonMxCommunication.Strategies;
 using CommonMxCommunication.Strategies.Auxiliary;
 using Jalmenex.Common.Tools.Logging;
-using Jalmenex.Common.Tools.ObjectTests;
 using FenleLix.Localization.Properties;
 using Modbus.Device;
 using CommonMxCommunication.Interfaces.Auxiliary;
-using CommonMxCommunication.Interfaces.Converters;
 using CommonMxCommunication.Converters;
 using Configurer.CommonObjects.ConfigurationClasses;
 

@@ -272,7 +272,7 @@ namespace CommonMxCommunication.Services
                 {
                     "Time",
                     new Tuple<string, BaseSimpleTypeConverter>(
-                        Resources.ConfigurationProtocol_TimeInfo, new DateTimeConveter(ElementDesiredView.Seconds))
+                        Resources.ConfigurationProtocol_TimeInfo, new DateTimeConveter(4))
                 }
             };
 

@@ -145,7 +145,7 @@ namespace CommonMxCommunication.Strategies.Auxiliary
                     }
                     else if (NodeModificator.IsPropertyBasedSize(header))
                     {
-                        innerSize = property.ValueSize;
+                        innerSize = (int)property.ValueSize;
                     }
                     else
                     {

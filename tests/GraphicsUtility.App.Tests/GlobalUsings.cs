@@ -1,0 +1,3 @@
+global using FluentAssertions;
+global using Avalonia.LogicalTree;
+global using Xunit;

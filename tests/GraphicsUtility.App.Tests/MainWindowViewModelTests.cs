@@ -1,0 +1,40 @@
+using Avalonia.Headless.XUnit;
+using GraphicsUtility.App.Views;
+
+namespace GraphicsUtility.App.Tests;
+
+public class MainWindowViewModelTests
+{
+    [AvaloniaFact]
+    public async Task TestParameter_IsPolledAndCharted_ThroughStartPauseAndReset()
+    {
+        var (window, vm) = TestApp.OpenMainWindow();
+        var list = window.DeviceList();
+        var chart = window.Chart();
+
+        await vm.AddTestParameterCommand.Execute();
+        vm.CanStartDevicePolling.Should().BeTrue();
+        var parameter = list.GetParameter(list.GetParameterIds().Single())!;
+
+        await vm.StartCommand.Execute();
+        vm.IsStarted.Should().BeTrue();
+        await TestApp.WaitFor(() => parameter.CurrentValue != "-" && chart.GetActiveChartData().Count == 1);
+
+        await vm.PauseCommand.Execute();
+        await TestApp.WaitFor(() => vm.IsPaused && chart.GetGaps().Count == 1);
+        var itemsAtPause = chart.GetActiveChartData().Single().ItemsCount;
+        await Task.Delay(400);
+        chart.GetActiveChartData().Single().ItemsCount.Should().Be(itemsAtPause);
+
+        await vm.StartCommand.Execute();
+        await TestApp.WaitFor(() => chart.GetActiveChartData().Single().ItemsCount > itemsAtPause);
+        chart.GetGaps().Single().IsActive.Should().BeFalse();
+
+        _ = vm.StopCommand.Execute().Subscribe();
+        await TestApp.WaitFor(() => window.OwnedWindows.Count == 1);
+        window.AnswerYes();
+        await TestApp.WaitFor(() => !vm.IsStarted && vm.ResetDisabled && chart.GetActiveChartData().Count == 0);
+        chart.GetGaps().Should().BeEmpty();
+        window.Close();
+    }
+}
