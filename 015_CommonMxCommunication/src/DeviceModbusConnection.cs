@@ -5,17 +5,17 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using Adjustment.CommonMxCommunication;
-using Adjustment.CommonMxCommunication.DeviceStructs;
-using Adjustment.CommonMxCommunication.Factories;
-using CalibrationUtilityTool.CommonObject;
-using CalibrationUtilityTool.CommonObject.Communication;
-using CalibrationUtilityTool.Config.Logging;
-using CalibrationUtilityTool.Localization.Properties;
 using CommonMxCommunication.Communications;
+using CommonMxCommunication.Converters;
 using CommonMxCommunication.DeviceStructs;
 using CommonMxCommunication.Exceptions;
 using CommonMxCommunication.Factories;
+using CommonMxCommunication.Services;
+using CommonMxCommunication.Validators;
+using Configurer.CommonObjects.DeviceInfoClasses;
+using Configurer.CommonObjects.ProjectClasses;
+using FenleLix.Localization.Properties;
+using Jalmenex.Common.Tools.Logging;
 using Modbus;
 using Modbus.Device;
 using static System.Text.Encoding;
@@ -62,6 +62,21 @@ namespace CommonMxCommunication
         public const int DeviceProtocolVerRegistry = 0xF030;
 
         /// <summary>
+        /// Types of the device objects (converters, services, validators) for data-contract
+        /// serialization of a project.
+        /// </summary>
+        public static List<Type> KnownTypes { get; } = new List<Type>
+        {
+            typeof(ParameterCommunication), typeof(StringValidator),
+            typeof(UnsignedModbusConverter), typeof(SignedModbusConverter), typeof(FloatModbusConveter),
+            typeof(DecimalWithErrorCodeConveter<FloatModbusConveter>), typeof(FixPointConverter), typeof(EnumConverter),
+            typeof(DateConveter), typeof(DateTimeConveter), typeof(TimeConverter), typeof(TimeZoneConverter),
+            typeof(StringConverter), typeof(StreamConveter), typeof(IpAddressConverter),
+            typeof(FirmwareUpdateService), typeof(PasswordService), typeof(InfoService), typeof(ReadWriteService),
+            typeof(TimeService), typeof(ArchiveService), typeof(ProtocolInfoService)
+        };
+
+        /// <summary>
         /// инициализация modbus-мастера,
         /// адреса устройства,
         /// дополнительных данных
@@ -80,10 +95,11 @@ namespace CommonMxCommunication
         /// </summary>
         /// <param name="communication"></param>
         /// <param name="password"></param>
+        /// <param name="additionalStatuses"></param>
         /// <param name="cancellationToken"></param>
         /// <returns>конфигурацию</returns>
         /// <exception cref="VersionException">версия не поддерживается</exception>
-        public async Task<Device> ReadConfigurationAsync(MxDeviceCommunication communication, string password, CancellationToken cancellationToken)
+        public async Task<Device> ReadConfigurationAsync(MxDeviceCommunication communication, string password, List<AdditionalStatus> additionalStatuses, CancellationToken cancellationToken)
         {
             Device result = null;
             string method = nameof(DeviceModbusConnection);
@@ -102,36 +118,17 @@ namespace CommonMxCommunication
                 string deviceFactoryNumber = await GetStringFromRegister(_master, _slaveAddress, DeviceFactoryNumberRegistry, 16);
                 string deviceProtocolVer = await GetStringFromRegister(_master, _slaveAddress, DeviceProtocolVerRegistry, 16);
 
-                communication.Id = deviceFactoryNumber;
-                communication.Ver = deviceFirmwareVer;
+                communication.DeviceNumber = deviceFactoryNumber;
+                communication.Version = deviceFirmwareVer;
                 communication.ProtocolVersion = deviceProtocolVer;
-                communication.Dev = deviceName;
 
                 // This placeholder is returned only when one of the logged, swallowed exceptions
                 // below ends the read early; a full read returns the constructed device instead.
-                result = new Device(null, communication, new CustomParameterFactory());
+                result = new Device(null, communication, deviceName, additionalStatuses);
 
 
                 MxProtocolDevice mxDevice =
-                    await GetMxDevice(_master, _slaveAddress, deviceProtocolVer, password, cancellationToken);
-
-                // A calibration read failure is logged and swallowed so that the configuration can
-                // still be built without calibration files.
-                try
-                {
-                    IEnumerable<string> files =
-                        await GetMxDeviceCalibration(_master, _slaveAddress, deviceProtocolVer, password, cancellationToken);
-                    if (Addition is DeviceCommunicationExtension ext)
-                    {
-                        // The files may be null when GetMxDeviceCalibration swallowed a slave or
-                        // timeout error, and UpdateCalibrationsFiles receives that null as it is.
-                        await ext?.Serializer?.UpdateCalibrationsFiles(files);
-                    }
-                }
-                catch (Exception ex)
-                {
-                    JalmenexLogging.LogErrorException(type, method, ex.Message, ex, Resources.ConfigurationProtocol_DeviceReadCalibrFile);
-                }
+                    await GetMxDevice(_master, _slaveAddress, deviceProtocolVer, password, additionalStatuses, cancellationToken);
 
 
 
@@ -143,20 +140,20 @@ namespace CommonMxCommunication
                 // Service analysis and node option setup depend on the protocol version, so both
                 // analysts are chosen by the same version string.
                 AnalystsFactory.GetDeviceFunctionAnalyst(deviceProtocolVer, Addition)
-                    .ServiceAnalysys(mxDevice, communication);
+                    .ServiceAnalysys(mxDevice, communication, additionalStatuses);
 
                 {
                     var treeAnalysis = AnalystsFactory.GetTreeOptionAnalist(deviceProtocolVer);
                     foreach (Node node in mxDevice.AllNodesFlatten)
                     {
-                        treeAnalysis.SetNodeOptions(node);
+                        treeAnalysis.SetNodeOptions(node, additionalStatuses);
                     }
                 }
 
 
 
                 DeviceConstructor deviceConstructor = new DeviceConstructor();
-                Device device = deviceConstructor.ConstructDevice(mxDevice, communication, password);
+                Device device = deviceConstructor.ConstructDevice(mxDevice, communication, additionalStatuses, password);
                 // Parameter values are read only after the tree is built, because the device's
                 // parameter list comes from the constructed device.
                 await DeviceConstructor.ReadParametersValue(device.AllDeviceParameters, _master, _slaveAddress);
@@ -209,7 +206,7 @@ namespace CommonMxCommunication
         /// </summary>
         /// <returns>устройство РМ</returns>
         private async Task<MxProtocolDevice> GetMxDevice(ModbusMaster master, byte slaveAddress,
-            string deviceProtocolVer, string password, CancellationToken cancellationToken)
+            string deviceProtocolVer, string password, List<AdditionalStatus> additionalStatuses, CancellationToken cancellationToken)
         {
             bool isCurrentPrgReadFailed = false;
             MxProtocolDevice res = null;
@@ -220,7 +217,7 @@ namespace CommonMxCommunication
                 // The current working program is tried first; on a slave error, timeout or parse
                 // failure the user program is read instead.
                 byte[] workingProgramBytes = await master.ReadFileRecordAsync(slaveAddress, 0xFFF0, cancellationToken); //Рабочая программа (текущая)
-                DeviceSerializer ser = new DeviceSerializer(workingProgramBytes, deviceProtocolVer);
+                DeviceSerializer ser = new DeviceSerializer(workingProgramBytes, deviceProtocolVer, additionalStatuses);
                 res = ser.ReadConfiguration(password);
             }
             catch (SlaveException)//ошибка 
@@ -243,7 +240,7 @@ namespace CommonMxCommunication
                 try
                 {
                     byte[] programmBytes = await master.ReadFileRecordAsync(slaveAddress, 0xFFE0, cancellationToken); // Программа (пользовательская)
-                    DeviceSerializer ser = new DeviceSerializer(programmBytes, deviceProtocolVer);
+                    DeviceSerializer ser = new DeviceSerializer(programmBytes, deviceProtocolVer, additionalStatuses);
                     res = ser.ReadConfiguration(password);
                 }
                 catch (System.Security.Cryptography.CryptographicException)
@@ -267,35 +264,6 @@ namespace CommonMxCommunication
             return res;
         }
 
-        /// <summary>
-        /// метод для получения калибровок платы РМ
-        /// </summary>
-        /// <param name="master"></param>
-        /// <param name="slaveAddress"></param>
-        /// <param name="deviceProtocolVer"></param>
-        /// <returns>файл калибровки</returns>
-        private async Task<IEnumerable<string>> GetMxDeviceCalibration(ModbusMaster master, byte slaveAddress, string deviceProtocolVer, string password, CancellationToken cancellationToken)
-        {
-            string method = nameof(GetMxDeviceCalibration);
-            Type type = GetType();
-
-            try
-            {
-                byte[] calibrationBytes = await master.ReadFileRecordAsync(slaveAddress, 0xFFA0, cancellationToken);
-                return new CalibDeviceSerializer(calibrationBytes, deviceProtocolVer).ReadCalibration(password);
-            }
-            catch (SlaveException)
-            {
-                JalmenexLogging.LogInfoMessage(type, method, String.Empty, Resources.ConfigurationProtocol_LogCalibDownloadError);
-            }
-            catch (TimeoutException)
-            {
-                JalmenexLogging.LogInfoMessage(type, method, String.Empty, Resources.ConfigurationProtocol_LogCalibDownloadError);
-            }
-            // Null here means the calibration could not be downloaded; other exceptions, such as a
-            // wrong password, propagate to the caller.
-            return null;
-        }
         /// <summary>
         /// методы для чтения строк из регистров
         /// </summary>

@@ -8,7 +8,7 @@ using Calibration.Configuration.NodeOptions;
 using Calibration.Configuration.TreeNodes;
 using CalibrationCalculation;
 using CalibrationCalculation.Factories;
-using CalibrationCaseCommon;
+using CalibrationCaseCommon.ViewModels;
 using CalibrationCaseCommon.Logging;
 using CalibrationCaseCommon.ViewModels.GridViewModel;
 using CalibrationCaseCommon.ViewModels.LoggingViewModels;

@@ -1,3 +1,4 @@
 global using FluentAssertions;
 global using Avalonia.LogicalTree;
 global using Xunit;
+global using System.Reactive.Linq;

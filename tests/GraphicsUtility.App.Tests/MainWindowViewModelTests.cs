@@ -16,24 +16,27 @@ public class MainWindowViewModelTests
         vm.CanStartDevicePolling.Should().BeTrue();
         var parameter = list.GetParameter(list.GetParameterIds().Single())!;
 
-        await vm.StartCommand.Execute();
+        await await vm.StartCommand.Execute();
         vm.IsStarted.Should().BeTrue();
         await TestApp.WaitFor(() => parameter.CurrentValue != "-" && chart.GetActiveChartData().Count == 1);
 
-        await vm.PauseCommand.Execute();
+        await await vm.PauseCommand.Execute();
         await TestApp.WaitFor(() => vm.IsPaused && chart.GetGaps().Count == 1);
         var itemsAtPause = chart.GetActiveChartData().Single().ItemsCount;
         await Task.Delay(400);
         chart.GetActiveChartData().Single().ItemsCount.Should().Be(itemsAtPause);
 
-        await vm.StartCommand.Execute();
+        await await vm.StartCommand.Execute();
         await TestApp.WaitFor(() => chart.GetActiveChartData().Single().ItemsCount > itemsAtPause);
         chart.GetGaps().Single().IsActive.Should().BeFalse();
 
-        _ = vm.StopCommand.Execute().Subscribe();
+        var stop = await vm.StopCommand.Execute();
         await TestApp.WaitFor(() => window.OwnedWindows.Count == 1);
         window.AnswerYes();
-        await TestApp.WaitFor(() => !vm.IsStarted && vm.ResetDisabled && chart.GetActiveChartData().Count == 0);
+        await stop;
+        vm.IsStarted.Should().BeFalse();
+        vm.ResetDisabled.Should().BeTrue();
+        chart.GetActiveChartData().Should().BeEmpty();
         chart.GetGaps().Should().BeEmpty();
         window.Close();
     }

@@ -18,7 +18,8 @@ namespace GraphicsUtility.App.Tests;
 public static class TestApp
 {
     public static AppBuilder BuildAvaloniaApp() =>
-        AppBuilder.Configure<App>().UseHeadless(new AvaloniaHeadlessPlatformOptions()).UseReactiveUI();
+        AppBuilder.Configure<App>().UseHeadless(new AvaloniaHeadlessPlatformOptions()).UseReactiveUI()
+            .AfterSetup(b => b.Instance!.ApplicationLifetime = new ClassicDesktopStyleApplicationLifetime());
 
     /// <summary>
     /// The main window as the program builds it: services from AddServices, the view model from
@@ -30,7 +31,7 @@ public static class TestApp
         services.AddServices();
         var vm = services.BuildServiceProvider().GetRequiredService<MainWindowViewModel>();
         var window = new MainWindow { DataContext = vm, Width = 1000, Height = 500 };
-        Application.Current!.ApplicationLifetime = new ClassicDesktopStyleApplicationLifetime { MainWindow = window };
+        ((ClassicDesktopStyleApplicationLifetime)Application.Current!.ApplicationLifetime!).MainWindow = window;
         window.Show();
         return (window, vm);
     }

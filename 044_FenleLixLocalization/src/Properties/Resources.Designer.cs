@@ -108,6 +108,69 @@ namespace FenleLix.Localization.Properties {
         }
         
         /// <summary>
+        ///   Ищет локализованную строку, похожую на В устройстве нет программы.
+        /// </summary>
+        public static string ConfigurationProtocol_AdditionalInfoNoProgramOnDevice {
+            get {
+                return ResourceManager.GetString("ConfigurationProtocol_AdditionalInfoNoProgramOnDevice", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Требуется пароль.
+        /// </summary>
+        public static string ConfigurationProtocol_AdditionalInfoPasswordRequired {
+            get {
+                return ResourceManager.GetString("ConfigurationProtocol_AdditionalInfoPasswordRequired", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Версия протокола устройства не поддерживается.
+        /// </summary>
+        public static string ConfigurationProtocol_AdditionalInfoProtocolVersionNotSupported {
+            get {
+                return ResourceManager.GetString("ConfigurationProtocol_AdditionalInfoProtocolVersionNotSupported", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Устройство не отвечает.
+        /// </summary>
+        public static string ConfigurationProtocol_DeviceDisconnectedError {
+            get {
+                return ResourceManager.GetString("ConfigurationProtocol_DeviceDisconnectedError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Ошибка построения дерева конфигурации.
+        /// </summary>
+        public static string ConfigurationProtocol_LogConfigurationTreeConstructionError {
+            get {
+                return ResourceManager.GetString("ConfigurationProtocol_LogConfigurationTreeConstructionError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Не удалось прочитать рабочую программу устройства.
+        /// </summary>
+        public static string ConfigurationProtocol_LogCurrentPrgDownloadError {
+            get {
+                return ResourceManager.GetString("ConfigurationProtocol_LogCurrentPrgDownloadError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Произошла неизвестная ошибка..
+        /// </summary>
+        public static string ConfigurationProtocol_UnknownError {
+            get {
+                return ResourceManager.GetString("ConfigurationProtocol_UnknownError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Ищет локализованную строку, похожую на Канал CODESYS.
         /// </summary>
         public static string ConfigurationProtocol_CodesysChannelModificator {

@@ -4,7 +4,7 @@ using CalibrationUtilityTool.CommonResources.ViewModel;
 using CalibrationUtilityTool.Config.Logging;
 using DevExpress.Mvvm;
 
-namespace CalibrationCaseCommon
+namespace CalibrationCaseCommon.ViewModels
 {
     /// <summary>
     /// Службы интерфейса модуля калибровки и журнал. The services come from the main view once it
