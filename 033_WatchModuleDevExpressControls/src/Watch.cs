@@ -106,16 +106,17 @@ namespace WatchModule.DevExpressControls
             // fresh loop; PauseWatch needs a prior StartWatch.
             _cancellationTokenSource = new CancellationTokenSource();
             // LongRunning gives the loop its own thread, since it keeps running until cancelled.
-            _watchCycle = new Task(Action, _cancellationTokenSource.Token, TaskCreationOptions.LongRunning);
+            var token = _cancellationTokenSource.Token;
+            _watchCycle = new Task(() => Action(token), token, TaskCreationOptions.LongRunning);
             _watchCycle.Start();
         }
 
         /// <summary>
         /// Watch Loop
         /// </summary>
-        private void Action()
+        private void Action(CancellationToken token)
         {
-            while (!_cancellationTokenSource.Token.IsCancellationRequested)
+            while (!token.IsCancellationRequested)
             {
                 // Copied before grouping so the pass works on a fixed list of rows rather than on
                 // the live collection.

@@ -16,3 +16,14 @@ namespace System.Windows.Input
     {
     }
 }
+
+namespace System.Windows
+{
+    // Named in the watch module's view-model signatures (tests/Watch.Tests).
+    public enum Visibility
+    {
+        Visible,
+        Hidden,
+        Collapsed
+    }
+}

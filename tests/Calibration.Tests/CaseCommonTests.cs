@@ -96,6 +96,7 @@ namespace Calibration.Tests
         public async Task GridRow_FixesSteadyPoints_CalculatesAndWritesCoefficients()
         {
             var (row, com) = CreateRow(10, 20);
+            row.CheckPoints[1].PointFixed.Title.Should().Contain("2"); // the caption names its own point
 
             await Fix(row, com, 0, 4, 4, 4, 4, 4);
             await Fix(row, com, 1, 9, 9, 9, 9, 9);

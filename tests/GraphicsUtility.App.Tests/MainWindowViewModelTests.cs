@@ -12,6 +12,11 @@ public class MainWindowViewModelTests
         var list = window.DeviceList();
         var chart = window.Chart();
 
+        var frequencyBox = window.GetLogicalDescendants().OfType<Avalonia.Controls.ComboBox>().Single();
+        frequencyBox.SelectedIndex = 1;
+        vm.SelectedFrequency!.IntervalInMilisecs.Should().Be(500);
+        window.GetLogicalDescendants().OfType<Avalonia.Controls.TextBox>().Single(x => x.IsReadOnly).Text.Should().Be("02:00:00");
+
         await vm.AddTestParameterCommand.Execute();
         vm.CanStartDevicePolling.Should().BeTrue();
         var parameter = list.GetParameter(list.GetParameterIds().Single())!;

@@ -18,17 +18,31 @@ namespace GraphicsUtility.App.Tests;
 public static class TestApp
 {
     public static AppBuilder BuildAvaloniaApp() =>
-        AppBuilder.Configure<App>().UseHeadless(new AvaloniaHeadlessPlatformOptions()).UseReactiveUI()
-            .AfterSetup(b => b.Instance!.ApplicationLifetime = new ClassicDesktopStyleApplicationLifetime());
+        AppBuilder.Configure<DesktopApp>().UseSkia().UseHeadless(new AvaloniaHeadlessPlatformOptions { UseHeadlessDrawing = false })
+            .WithInterFont().UseReactiveUI();
+
+    /// <summary>
+    /// The program's App in a desktop lifetime (headless sessions set none), so the message boxes
+    /// find their owner window. The lifetime can be set only before the services are registered.
+    /// </summary>
+    public class DesktopApp : App
+    {
+        public override void RegisterServices()
+        {
+            ApplicationLifetime = new ClassicDesktopStyleApplicationLifetime();
+            base.RegisterServices();
+        }
+    }
 
     /// <summary>
     /// The main window as the program builds it: services from AddServices, the view model from
     /// the container, shown in a desktop lifetime so message boxes have an owner.
     /// </summary>
-    public static (MainWindow Window, MainWindowViewModel Vm) OpenMainWindow()
+    public static (MainWindow Window, MainWindowViewModel Vm) OpenMainWindow(Action<IServiceCollection>? replace = null)
     {
         var services = new ServiceCollection();
         services.AddServices();
+        replace?.Invoke(services);
         var vm = services.BuildServiceProvider().GetRequiredService<MainWindowViewModel>();
         var window = new MainWindow { DataContext = vm, Width = 1000, Height = 500 };
         ((ClassicDesktopStyleApplicationLifetime)Application.Current!.ApplicationLifetime!).MainWindow = window;

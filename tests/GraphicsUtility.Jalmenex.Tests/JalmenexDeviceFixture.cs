@@ -8,6 +8,7 @@ namespace GraphicsUtility.Jalmenex.Tests;
 public sealed class JalmenexDeviceFixture : IDisposable
 {
     private readonly List<Process> _processes = [];
+    private readonly string _directory = Directory.CreateTempSubdirectory("jalmenex").FullName;
 
     public string PortName { get; }
 
@@ -18,9 +19,8 @@ public sealed class JalmenexDeviceFixture : IDisposable
 
     public JalmenexDeviceFixture()
     {
-        var directory = Directory.CreateTempSubdirectory("jalmenex").FullName;
-        PortName = Path.Combine(directory, "program");
-        var devicePort = Path.Combine(directory, "device");
+        PortName = Path.Combine(_directory, "program");
+        var devicePort = Path.Combine(_directory, "device");
         if (!HasSocat)
             return;
         Start("socat", $"pty,raw,echo=0,link={devicePort} pty,raw,echo=0,link={PortName}");
@@ -53,6 +53,7 @@ public sealed class JalmenexDeviceFixture : IDisposable
             process.Kill();
             process.WaitForExit();
         }
+        Directory.Delete(_directory, true);
     }
 }
 

@@ -74,11 +74,11 @@ namespace CommonMxCommunication.Converters
         public object Convert(byte[] rawValue)
         {
             var enums = new List<Enum>();
-            // Builds max minus min entries, which is one fewer than _strings holds, with a minimum
-            // of 1 entry. Values are numbered from 1.
-            for (int i = 0; i < Math.Max(_maximumValue - _minimumValue, 1); i++)
+            // Builds max minus min plus 1 entries, one per name in _strings, with a minimum of 1
+            // entry. Each entry's value is its raw device value, min plus its index.
+            for (int i = 0; i < Math.Max(_maximumValue - _minimumValue + 1, 1); i++)
             {
-                enums.Add(new Enum(_strings != null ? _strings[i] : i.ToString(), (i + 1)));
+                enums.Add(new Enum(_strings != null ? _strings[i] : i.ToString(), (int)(i + _minimumValue)));
             }
 
             // Takes the raw value relative to the minimum. A value out of range selects the first

@@ -28,6 +28,8 @@ public class ModbusSlave(RegisterTable table, byte slaveAddress)
                     6 => WriteSingleRegister(pdu),
                     15 => WriteMultipleCoils(pdu),
                     16 => WriteMultipleRegisters(pdu),
+                    20 => FileRecords.Read(table.Files, pdu),
+                    21 => FileRecords.Write(table.Files, pdu),
                     _ => Exception(fc, 1)
                 };
             }

@@ -18,6 +18,7 @@ public class RegisterTable
     public Dictionary<ushort, ushort> InputRegisters { get; } = new();
     public Dictionary<ushort, bool> Coils { get; } = new();
     public Dictionary<ushort, bool> DiscreteInputs { get; } = new();
+    public Dictionary<ushort, byte[]> Files { get; } = new();
 
     /// <summary>Entries from arguments and from files (one entry a line, '#' starts a comment).</summary>
     public static RegisterTable Parse(IEnumerable<string> entries)
@@ -51,6 +52,7 @@ public class RegisterTable
         {
             case "coil": Coils[address] = ParseLong(value) != 0; return;
             case "di": DiscreteInputs[address] = ParseLong(value) != 0; return;
+            case "file": Files[address] = Convert.FromHexString(value.Replace("hex:", "").Replace(" ", "")); return;
             case "hr": Store(HoldingRegisters, address, value); return;
             case "ir": Store(InputRegisters, address, value); return;
             default: throw new FormatException($"Unknown area '{area}' in '{entry}'");

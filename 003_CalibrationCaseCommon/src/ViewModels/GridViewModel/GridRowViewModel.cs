@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -55,6 +56,13 @@ namespace CalibrationCaseCommon.ViewModels.GridViewModel
                 checkPoint.ParentViewModel = this;
                 checkPoint.FixedChanged += (s, e) => OnCheckpointFixedChanged(checkPoint.Index, checkPoint.Fixed);
                 checkPoint.FixedError += (s, e) => SetCalibrationStatus(Status.Error);
+                // Sampling a point shows the row as fixing that point.
+                if (checkPoint is INotifyPropertyChanged notifying)
+                    notifying.PropertyChanged += (s, e) =>
+                    {
+                        if (e.PropertyName == nameof(CheckPointViewModel.IsBusy) && checkPoint.IsBusy)
+                            SetCalibrationStatus(Status.InFixation, checkPoint.Index);
+                    };
             }
         }
 

@@ -13,15 +13,20 @@ namespace CommonMxCommunication.Strategies.Auxiliary
             var fileCount = BitConverter.ToInt32(workingProgram.Skip(16).Take(4).ToArray(), 0);
             var offset = 20;
 
-            for (var i = 0; i < fileCount && offset >= 0 && offset < workingProgram.Length; i++)
+            for (var i = 0; i < fileCount; i++)
             {
+                // A record (id and length, 8 bytes) or a container outside the program is rejected.
+                if (offset < 0 || offset > workingProgram.Length - 8)
+                {
+                    throw new ArgumentException();
+                }
                 var id = BitConverter.ToInt32(workingProgram.Skip(offset).Take(4).ToArray(), 0);
                 var fileLenght = BitConverter.ToInt32(workingProgram.Skip(offset + 4).Take(4).ToArray(), 0);
-                offsetSize.Add(new Tuple<int, int>(id, offset));
-                if (fileLenght <= 0)
+                if (fileLenght <= 0 || fileLenght > workingProgram.Length - offset)
                 {
-                    break;
+                    throw new ArgumentException();
                 }
+                offsetSize.Add(new Tuple<int, int>(id, offset));
                 offset += fileLenght;
             }
 
