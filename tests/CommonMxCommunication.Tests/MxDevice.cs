@@ -16,14 +16,19 @@ namespace CommonMxCommunication.Tests;
 public static class MxImage
 {
     [ModuleInitializer]
-    public static void Init() => Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+    public static void Init()
+    {
+        Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+    }
 
     /// <summary>Node: property index (0x80 marks a folder), descriptor index, children.</summary>
     public record N(byte Prop, byte Desc, params N[] Children);
 
     // Properties: 0 folder, 1 time folder (30), 2 date-time 4 bytes, 3 unsigned 2, 4 signed 2,
-    // 5 float 4, 6 enum of 2 bits, 7 string 16 (bit 4 of byte 1: writable; byte 2: always one).
-    static readonly uint[] Props = [1, 30, 0x11045, 0x11022, 0x11023, 0x11040, 0x11024, 0x11108];
+    // 5 float 4, 6 enum of 2 bits, 7 string 16 (bit 4 of byte 1: writable; byte 2: always one),
+    // 8 archive folder (32).
+    static readonly uint[] Props = [1, 30, 0x11045, 0x11022, 0x11023, 0x11040, 0x11024, 0x11108, 32];
 
     static byte[] Mod(int header, params byte[] value) => [(byte)header, .. value];
     static byte[] Name(string name) => [129, (byte)name.Length, .. Encoding.ASCII.GetBytes(name)];
@@ -37,7 +42,7 @@ public static class MxImage
     ];
 
     public static readonly N Tree = new(0x80, 0, new N(0x81, 1, new N(2, 2), new N(2, 3), new N(3, 4), new N(4, 5)),
-        new N(5, 6), new N(6, 7), new N(7, 8));
+        new N(5, 6), new N(6, 7), new N(7, 8), new N(0x88, 0xFF));
 
     static byte[] Area(IEnumerable<byte> data) => [.. BitConverter.GetBytes((short)data.Count()), .. data];
     static void Put(byte[] target, int at, int value) => BitConverter.GetBytes(value).CopyTo(target, at);
@@ -97,7 +102,7 @@ public sealed class MxStandIn : IDisposable
         MxImage.Put(hr, 0xF084, MxImage.Text("12345"));
         MxImage.Put(hr, 0xF030, MxImage.Text("3"));
         MxImage.Put(hr, 100, BitConverter.GetBytes((uint)(Clock - ProtocolDefaultValues.BaseProtocolDate).TotalSeconds));
-        MxImage.Put(hr, 102, new byte[6]);
+        MxImage.Put(hr, 102, new byte[8]);
         MxImage.Put(hr, 200, BitConverter.GetBytes(2.5f));
         MxImage.Put(hr, 202, [2, 0]);
         MxImage.Put(hr, 210, MxImage.Text("Hi", 16));
@@ -120,6 +125,7 @@ public sealed class MxStandIn : IDisposable
 }
 
 /// <summary>The TCP device communication of the plug-ins, reduced to what the tests call.</summary>
+[System.Runtime.Serialization.DataContract(IsReference = true)]
 public class TcpMx(int port) : MxDeviceCommunication(1, "127.0.0.1")
 {
     private readonly List<ModbusMaster> _masters = [];

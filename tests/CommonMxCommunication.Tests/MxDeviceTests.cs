@@ -2,7 +2,7 @@
 // configurer Device, the value converters, and the Modbus side (configuration read, parameter
 // values, time and password services) against the device stand-in over TCP.
 using System.Globalization;
-using System.Net;
+using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
 using CommonMxCommunication.Communications;
@@ -10,10 +10,13 @@ using CommonMxCommunication.Converters;
 using CommonMxCommunication.DeviceStructs;
 using CommonMxCommunication.Helpers;
 using CommonMxCommunication.Interfaces;
+using Configurer.CommonObjects.CommunicationClasses;
 using Configurer.CommonObjects.ConfigurationClasses;
 using Configurer.CommonObjects.DeviceInfoClasses;
+using Configurer.CommonObjects.ProjectClasses;
 using Configurer.CommonObjects.Services;
 using Configurer.CommonObjects.ValueTypes;
+using FenleLix.Localization.Properties;
 using FluentAssertions;
 using Xunit;
 
@@ -47,10 +50,10 @@ public class MxDeviceTests
         var root = device.RootParameterCatalogue;
         root.Name.Should().Be("Root");
         root.AccessRights.Should().Be(AccessRights.ReadWrite);
-        root.SubCatalogues.Single().Name.Should().Be("Clock");
-        root.SubCatalogues.Single().Parameters.Select(p => p.ParameterType).Should()
+        root.SubCatalogues.Select(c => c.Name).Should().Equal("Clock", "1");
+        root.SubCatalogues[0].Parameters.Select(p => p.ParameterType).Should()
             .Equal(ElementType.CfgDateTime, ElementType.CfgDateTime, ElementType.CfgUInt, ElementType.CfgInt);
-        root.SubCatalogues.Single().Parameters[0].AccessRights.Should().Be(AccessRights.Read);
+        root.SubCatalogues[0].Parameters[0].AccessRights.Should().Be(AccessRights.Read);
         root.Parameters.Select(p => p.Name).Should().Equal("Temp", "Mode", "Name");
         root.Parameters.Select(p => p.ParameterType).Should().Equal(ElementType.CfgFloat, ElementType.CfgEnum, ElementType.CfgString);
         root.Parameters[0].Value.Should().Be(1.5m);
@@ -82,7 +85,7 @@ public class MxDeviceTests
         [new FloatModbusConveter(4), BitConverter.GetBytes(1.5f), "1.5"],
         [new FloatModbusConveter(2), new byte[] { 0x80, 0x3F }, "1"],
         [new DecimalWithErrorCodeConveter<FloatModbusConveter>(4, null), BitConverter.GetBytes(-2.5f), "-2.5"],
-        [new FixPointConverter(2, EnumNode(new NodeModificator(1, 5, [2]))), new byte[] { 0x39, 0x30 }, "123.45"],
+        [new FixPointConverter(2, EnumNode(new NodeModificator(1, 5, [0xFE]))), new byte[] { 0x39, 0x30 }, "123.45"],
         [new EnumConverter(EnumNode(Names), ["A", "B", "C", "D"]), new byte[] { 0 }, "A"],
         [new EnumConverter(EnumNode(Names, new NodeModificator(1, 7, [1])), ["A", "B", "C", "D"]), new byte[] { 3 }, "D"],
         [new DateTimeConveter(4), new byte[] { 0x20, 0x0E, 0, 0 }, "01/01/2000 01:00:16"],
@@ -133,6 +136,38 @@ public class MxDeviceTests
     }
 
     [Fact]
+    public async Task CheckIsOnline_KnowsTheDeviceByFactoryNumberOrByItsProgram()
+    {
+        var device = new MxStandIn();
+        await device.ReadConfiguration();
+        var mx = device.Communication;
+
+        (await mx.CheckIsOnline()).Should().Be(DeviceOnlineStatus.Online);
+        MxImage.Put(device.Table.HoldingRegisters, 0xF084, MxImage.Text("54321"));
+        (await mx.CheckIsOnline()).Should().Be(DeviceOnlineStatus.Online);
+        mx.DeviceNumber.Should().Be("54321");
+        device.Dispose();
+        (await mx.CheckIsOnline()).Should().Be(DeviceOnlineStatus.Offline);
+    }
+
+    [Fact]
+    public async Task ReadDevice_IsSavedAndLoadedWithTheProjectKnownTypes()
+    {
+        using var device = new MxStandIn();
+        var read = await device.ReadConfiguration();
+        Project.AddKnownTypes(DeviceModbusConnection.KnownTypes.Append(typeof(TcpMx)));
+        var serializer = new DataContractSerializer(typeof(Device), new Project().GetKnownTypes());
+        using var stream = new MemoryStream();
+
+        serializer.WriteObject(stream, read);
+        stream.Position = 0;
+        var loaded = (Device)serializer.ReadObject(stream);
+
+        loaded.AllDeviceParameters.Select(p => p.Value).Should().Equal(read.AllDeviceParameters.Select(p => p.Value));
+        loaded.DeviceCommunication.GetService<ITimeService>().Should().NotBeNull();
+    }
+
+    [Fact]
     public async Task ReadConfiguration_WithWrongPasswordAsksForThePassword()
     {
         using var device = new MxStandIn("secret");
@@ -171,6 +206,61 @@ public class MxDeviceTests
         var seconds = hr[102] | hr[103] << 16;
         ProtocolDefaultValues.BaseProtocolDate.AddSeconds(seconds).Should().Be(MxStandIn.Clock.AddHours(1).AddSeconds(3));
         (hr[104], hr[105]).Should().Be(((ushort)1, (ushort)0));
+    }
+
+    [Fact]
+    public async Task InfoService_ReadsTheStatusFile()
+    {
+        using var device = new MxStandIn();
+        await device.ReadConfiguration();
+        device.Table.Files[0x0001] = CryptoHelper.Encrypt(Encoding.ASCII.GetBytes(
+            "<?xml version=\"1.0\" encoding=\"windows-1251\"?>\r\nDevice name;MX210;1\r\n17;40200000;1\r\nSerial number;12345;0\r\n"), "");
+
+        var info = await device.Communication.GetService<IInfoService>().GetDeviceInfo();
+
+        info.MainInfo.Should().Equal(Tuple.Create(Resources.DeviceNameInfo, "MX210", (string)null),
+            Tuple.Create(Resources.SerialNumberInfo, "12345", Resources.ConfigurationProtocol_StatusBadQuality));
+        info.AdditionalInfo.Should().Equal(Tuple.Create("Temp", "2.5", (string)null));
+    }
+
+    [Fact]
+    public async Task ArchiveService_ReadsTheArchiveFiles()
+    {
+        using var device = new MxStandIn();
+        await device.ReadConfiguration();
+        var seconds = BitConverter.GetBytes((uint)(MxStandIn.Clock - ProtocolDefaultValues.BaseProtocolDate).TotalSeconds);
+        device.Table.Files[0x4000] = CryptoHelper.Encrypt(new byte[4], "");
+        device.Table.Files[0x1000] = CryptoHelper.Encrypt([.. seconds, .. Encoding.ASCII.GetBytes(";17;40200000;1\n\r")], "");
+
+        var archive = await device.Communication.GetService<IArchiveService>().ReadArchive("device");
+
+        archive.AllParameters.Should().Equal("Root.Temp");
+        archive.Values[MxStandIn.Clock].Select(v => (v.Name, v.Value, v.Commentary)).Should().Equal(("Root.Temp", "2.5", "GOOD"));
+    }
+
+    private sealed class Percent : IProgress<int>
+    {
+        public readonly List<int> Reported = [];
+        public void Report(int value) => Reported.Add(value);
+    }
+
+    [Fact]
+    public async Task FirmwareUpdateService_WritesTheEncryptedFirmware()
+    {
+        using var device = new MxStandIn();
+        await device.ReadConfiguration();
+        var firmware = Enumerable.Range(0, 300).Select(i => (byte)i).ToArray();
+        var path = Path.GetTempFileName();
+        File.WriteAllBytes(path, firmware);
+        var update = device.Communication.GetService<IFirmwareUpdateService>();
+        update.FileFirmwareUpdate.FilePath = path;
+        var progress = new Percent();
+
+        (await update.UpdateFirmware(progress)).Should().BeTrue();
+
+        File.Delete(path);
+        CryptoHelper.Decrypt(device.Table.Files[144], "").Should().Equal(firmware);
+        progress.Reported.Should().EndWith(100).And.HaveCount(2);
     }
 
     [Fact]

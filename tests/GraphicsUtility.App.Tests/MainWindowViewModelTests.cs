@@ -1,4 +1,7 @@
+using Avalonia;
+using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
+using Avalonia.VisualTree;
 using GraphicsUtility.App.Views;
 
 namespace GraphicsUtility.App.Tests;
@@ -21,8 +24,13 @@ public class MainWindowViewModelTests
         vm.CanStartDevicePolling.Should().BeTrue();
         var parameter = list.GetParameter(list.GetParameterIds().Single())!;
 
-        await await vm.StartCommand.Execute();
-        vm.IsStarted.Should().BeTrue();
+        // Start through the menu button's template, as a click does.
+        var startButton = window.GetVisualDescendants().OfType<Avalonia.Controls.Button>()
+            .Single(b => b.Name == "PART_Button" && b.Command == vm.StartCommand);
+        var center = startButton.TranslatePoint(new Avalonia.Point(5, 5), window)!.Value;
+        window.MouseDown(center, Avalonia.Input.MouseButton.Left);
+        window.MouseUp(center, Avalonia.Input.MouseButton.Left);
+        await TestApp.WaitFor(() => vm.IsStarted);
         await TestApp.WaitFor(() => parameter.CurrentValue != "-" && chart.GetActiveChartData().Count == 1);
 
         await await vm.PauseCommand.Execute();
