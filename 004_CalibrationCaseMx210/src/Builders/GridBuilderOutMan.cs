@@ -126,6 +126,7 @@ namespace CalibrationCaseMx210.Builders
         }
     }
 
+#if MX210_004 // 037's ManualGridBuilder is the one built (DESIGN.md "Copies")
     public class ManualGridBuilder : GridBuilder
     {
         protected readonly ICalibrationParameterUtility _deviceUtility;
@@ -217,4 +218,5 @@ namespace CalibrationCaseMx210.Builders
             }
         }
     }
+#endif
 }

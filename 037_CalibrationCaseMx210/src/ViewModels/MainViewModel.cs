@@ -29,6 +29,19 @@ namespace CalibrationCaseMx210.ViewModels
     {
         private readonly ToolComboboxViewModel _tcjSelector;
 
+        public MainViewModel(CalibrationUtilityTool.CommonObject.Device dev, Calibration.Configuration.ConfigurationCase config, ICaseLogger logger)
+            : base(config, logger, new Builders.GridBuilderFactory(dev, config, new CalibrationCaseUi(null, null, logger, null)))
+        {
+            PluginName = CalibrationCaseMx210.Properties.Resources.CalibrationCaseName;
+            // Селектор типа датчика опорного спая: shown only while a TCJ grid is selected.
+            _tcjSelector = ViewModelSource.Create(() => new ToolComboboxViewModel(SensorTypeCollection.Items.ToDictionary(p => (object)p.Key, p => (object)p.Value)));
+            _tcjSelector.Tooltip = CalibrationCaseMx210.Properties.Resources.TcjSelector_Tooltip;
+            _tcjSelector.IsVisible = false;
+            _tcjSelector.SelectedChanged += TcjSelectorOnSelectedChanged;
+            GridToolBar.BandItems.Add(_tcjSelector);
+            GridToolBar.SelectChanged += GridToolBarOnSelectChanged;
+        }
+
         /// <summary>
         /// The selector is shown only while the selected calibration parameter is TCJ. A sender
         /// without ICalibrationDescription hides it.

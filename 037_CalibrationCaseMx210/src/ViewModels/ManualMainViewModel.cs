@@ -29,7 +29,7 @@ namespace CalibrationCaseMx210.ViewModels
         private List<CalibrationParameter> _calParams;
         private ICalibrationCaseUi _calibrationCaseUi;
 
-        public virtual ManualGridViewModel CalibrationGrid { get; set; }
+        public virtual ManualGridViewModel.ManualGridViewModel CalibrationGrid { get; set; }
         public ManualMainViewModel(ICalibrationParameterUtility utility, ICaseLogger logger) : base(logger)
         {
             _deviceUtility = utility;
@@ -53,7 +53,7 @@ namespace CalibrationCaseMx210.ViewModels
             {
                 _gridBuilder = new ManualGridBuilder(_deviceUtility, _calibrationCaseUi, _calParams);
                 _gridBuilder.Build();
-                CalibrationGrid = _gridBuilder.Grid as ManualGridViewModel;
+                CalibrationGrid = _gridBuilder.Grid as ManualGridViewModel.ManualGridViewModel;
             }
         }
 

@@ -28,6 +28,16 @@ namespace CalibrationCaseMx210.ViewModels.ManualGridViewModel
         protected readonly ICalibrationParameterUtility DeviceUtility;
 
         public CalibrationAttributeViewModel CalibrationAttribute { get; }
+
+        public ManualGridRowViewModel(int number, Model.CalibrationParameter parameter, ICalibrationParameterUtility deviceUtility, ICalibrationCaseUi uiInteraction)
+            : base(number, null, uiInteraction)
+        {
+            DeviceUtility = deviceUtility;
+            CalibrationAttribute = new CalibrationAttributeViewModel(parameter.Device, parameter.Channel, parameter.Parameter);
+            // K holds the coefficient read from the device; a reset returns to it.
+            CalibrationParameters[0].K.Value = parameter.Value;
+            CalibrationParameters[0].K.SavePrevious();
+        }
         
         /// <summary>
         /// Reset only touches the local value: the row is marked Uncalibrated and K returns to its
@@ -35,7 +45,7 @@ namespace CalibrationCaseMx210.ViewModels.ManualGridViewModel
         /// </summary>
         protected override void OnCalibrationResetExecuted()
         {
-            SetCalibrationStatus(CalibrationStatus.Uncalibrated);
+            SetCalibrationStatus(CalibrationCaseCommon.ViewModels.GridViewModel.CalibrationStatus.Uncalibrated);
             CalibrationParameters[0].K.RestorePrevious();
             CalibrationParameters[0].UpdateUI();
         }
@@ -59,7 +69,7 @@ namespace CalibrationCaseMx210.ViewModels.ManualGridViewModel
             var result = await WriteCoefficients(newCalibrationSetting);
             if (result)
             {
-                SetCalibrationStatus(CalibrationStatus.Calibrated);
+                SetCalibrationStatus(CalibrationCaseCommon.ViewModels.GridViewModel.CalibrationStatus.Calibrated);
                 CalibrationParameters[0].UpdateUI();
                 UiInteraction.CaseLogger.PushMessage(string.
                     Format(Properties.InstructionResources.
@@ -69,7 +79,7 @@ namespace CalibrationCaseMx210.ViewModels.ManualGridViewModel
             }
             else
             {
-                SetCalibrationStatus(CalibrationStatus.CalibrationError);
+                SetCalibrationStatus(CalibrationCaseCommon.ViewModels.GridViewModel.CalibrationStatus.CalibrationError);
                 CalibrationParameters[0].UpdateUI();
             }
 

@@ -12,6 +12,8 @@ using System.Linq;
 
 namespace CalibrationCaseMx210.ViewModels.RowViewModels
 {
+    using Extensions = CalibrationCaseCommon.Extensions.Extensions;
+
     /// <summary>
     ///     ViewModel основного грида окна калибровки
     /// </summary>
