@@ -12,6 +12,7 @@ using GraphicsUtility.App.Views;
 using GraphicsUtility.App.Extensions;
 using Microsoft.Extensions.DependencyInjection;
 using Avalonia.Controls;
+using GraphicsUtility.ConfigurerIntegration.Services;
 
 namespace GraphicsUtility.App;
 
@@ -58,6 +59,9 @@ public partial class App : Avalonia.Application
             {
                 DataContext = viewModel
             };
+
+            // The configurer's messages arrive on standard input, one JSON message per line.
+            provider.GetRequiredService<IConfigurerMessageService>().Start(Console.In);
 
             desktop.Exit += (sender, args) =>
             {

@@ -26,12 +26,12 @@ public class AddParametersMessageResolver(
 
     public ConfigurerMessageBase GetMessage(string data)
     {
-        // The whole trimmed data string serves as the device name, so surrounding whitespace never
-        // affects either lookup.
+        // The trimmed data is the message (JSON with a DeviceMessage section, as in
+        // UpdateDeviceConnectionMessageDto), so surrounding whitespace never affects the lookup.
         var deviceName = data.Trim();
         var device = _deviceService.GetDevice(deviceName);
-        // Parameters are fetched by the same trimmed name, not through the device object.
-        var parameters = _parameterService.GetParameters(deviceName);
+        // Parameters are fetched by the name of the device the message carries.
+        var parameters = _parameterService.GetParameters(device.DeviceName);
         return new AddParametersMessage(device, parameters);
     }
 }

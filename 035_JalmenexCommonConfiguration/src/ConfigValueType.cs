@@ -14,6 +14,22 @@ namespace Jalmenex.CommonConfiguration {
         DateTime,
         TimeSpan,
         FixPoint,
-        Enumeration
+        Enumeration,
+        /// <summary>
+        /// Имена типов значения по версии файлов конфигурации JalmenexProtocol (те же значения, что и выше).
+        /// </summary>
+        Int = Integer,
+        DecDot = FixPoint,
+        Clock = DateTime,
+        Time = TimeSpan,
+        Enum = Enumeration,
+        /// <summary>
+        /// Формат часов устройства (CLK_frm)
+        /// </summary>
+        Frame,
+        /// <summary>
+        /// Логическое значение
+        /// </summary>
+        Bool
     }
 }

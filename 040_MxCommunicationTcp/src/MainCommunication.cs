@@ -7,6 +7,7 @@ using System.Net.NetworkInformation;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Controls;
+using Jalmenex.Common.Tools;
 using Jalmenex.Common.Tools.Extensions;
 using CommonMxCommunication;
 using CommonMxCommunication.Communications;

@@ -7,3 +7,15 @@ namespace System.Windows.Controls
     {
     }
 }
+
+namespace System.Windows
+{
+    // the grid column alignment of the calibration plug-in's view models
+    public enum HorizontalAlignment
+    {
+        Left,
+        Center,
+        Right,
+        Stretch
+    }
+}

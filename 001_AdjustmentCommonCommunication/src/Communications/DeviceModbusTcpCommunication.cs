@@ -4,8 +4,8 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using Adjustment.CommonCommunication.Services;
-using Adjustment.CommunicationManager;
-using Adjustment.ModbusConfigurations.Communications;
+using CommunicationManager;
+using Jalmenex.Common.ModbusConfigurations.Communications;
 using CalibrationUtilityTool.CommonObject;
 using CalibrationUtilityTool.CommonObject.Communication;
 using CalibrationUtilityTool.CommonObject.ConfigurationClasses;
@@ -48,7 +48,7 @@ namespace Adjustment.CommonCommunication.Communications {
                 // are set before any request.
                 var master = ModbusIpMaster.CreateIp(ipConnection.Transport);
                 master.Transport.ReadTimeout = ModbusReadTimeout;
-                master.Transport.WriteTimeout = ModbusReadTimeout;
+                master.Transport.WriteTimeout = ModbusWriteTimeout;
                 return await WriteModbusParameters(master, ModbusAddress, paramList);
             }
             finally {
@@ -66,7 +66,7 @@ namespace Adjustment.CommonCommunication.Communications {
             try {
                 var master = ModbusIpMaster.CreateIp(ipConnection.Transport);
                 master.Transport.ReadTimeout = ModbusReadTimeout;
-                master.Transport.WriteTimeout = ModbusReadTimeout;
+                master.Transport.WriteTimeout = ModbusWriteTimeout;
                 return await ReadModbusParametersValues(master, ModbusAddress, paramList);
             }
             finally {
@@ -84,7 +84,7 @@ namespace Adjustment.CommonCommunication.Communications {
                 try {
                     var master = ModbusIpMaster.CreateIp(ipConnection.Transport);
                     master.Transport.ReadTimeout = ModbusReadTimeout;
-                    master.Transport.WriteTimeout = ModbusReadTimeout;
+                    master.Transport.WriteTimeout = ModbusWriteTimeout;
 
                     try {
                         var onlineChkr = GetService<OnlineCheckService>();

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CalibrationUtilityTool.CommonTools;
-using Adjustment.CommonCommunication.Properties;
+using CommonMxCommunication.Properties;
 namespace Adjustment.CommonCommunication.DeviceStructs
 {
     public static class ErrorCodeStringCollection

@@ -72,8 +72,8 @@ namespace CalibrationCaseMx210.Builders
                 // Channel keys are zero-based while row numbers start at 1, so key 0 becomes row
                 // 1. A channel with no generic parameters gets an empty list.
                 var row = ViewModelSource.Create(() => new OutputUIGridRowViewModel(grParam.Key + 1,
-                                                            grParam.ToList(),
                                                             (_grGenericParams.FirstOrDefault(e => e.Key == grParam.Key) as IEnumerable<Parameter> ?? new List<Parameter>()).ToList(),
+                                                            grParam.ToList(),
                                                             coefficients.ToList(),
                                                             checkPoints.ToList(),
                                                             _device,

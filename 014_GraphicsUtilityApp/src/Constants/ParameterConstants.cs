@@ -146,6 +146,12 @@ public static class ParameterConstants
     /// for the same textual initialization order.
     /// </summary>
     public static readonly FrequencyItem DefaultFrequencyItem = new (100, 1500000);
+
+    /// <summary>
+    /// Added to a record's time when it equals the previous record's, so that two points never
+    /// share a date (archive times are logged to the millisecond).
+    /// </summary>
+    public static readonly TimeSpan CollidingTimeDistinction = TimeSpan.FromMilliseconds(1);
     
     public static readonly IEnumerable<FrequencyItem> FrequencyItems = new List<FrequencyItem>()
     {

@@ -22,7 +22,7 @@ public static class WindowExtensions
     public static Screen GetMainScreen()
     {
         return GetMainWindow().Screens.Primary
-               ?? new Screen(0, new PixelRect(), new PixelRect(), true);
+               ?? new Screen(1, new PixelRect(), new PixelRect(), true);
     }
 
     public static PixelSize GetScreenSize()

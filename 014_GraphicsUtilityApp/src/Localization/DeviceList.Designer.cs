@@ -136,5 +136,41 @@ namespace GraphicsUtility.App.Localization {
                 return ResourceManager.GetString("TestDevice", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Время начала.
+        /// </summary>
+        public static string StartTimeStamp {
+            get {
+                return ResourceManager.GetString("StartTimeStamp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Частота обновления.
+        /// </summary>
+        public static string UpdateParameterFrequency {
+            get {
+                return ResourceManager.GetString("UpdateParameterFrequency", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Использовать время архива.
+        /// </summary>
+        public static string UseArchiveTimeSettings {
+            get {
+                return ResourceManager.GetString("UseArchiveTimeSettings", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Добавить константу.
+        /// </summary>
+        public static string AddConstantParameter {
+            get {
+                return ResourceManager.GetString("AddConstantParameter", resourceCulture);
+            }
+        }
     }
 }

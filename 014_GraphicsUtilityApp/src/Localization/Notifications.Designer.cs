@@ -73,5 +73,32 @@ namespace GraphicsUtility.App.Localization {
                 return ResourceManager.GetString("ParameterNotAddedToChart", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Не удалось добавить архив.
+        /// </summary>
+        public static string FailedToAddArchive {
+            get {
+                return ResourceManager.GetString("FailedToAddArchive", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Поля архива не соответствуют требованиям к файлу архива.
+        /// </summary>
+        public static string ArchiveFieldsErrorText {
+            get {
+                return ResourceManager.GetString("ArchiveFieldsErrorText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Поле времени компьютера содержит неверные значения, время архива не используется.
+        /// </summary>
+        public static string InvalidComputerTimeField {
+            get {
+                return ResourceManager.GetString("InvalidComputerTimeField", resourceCulture);
+            }
+        }
     }
 }

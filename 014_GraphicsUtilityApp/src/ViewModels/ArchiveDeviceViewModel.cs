@@ -16,11 +16,13 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using GraphicsUtility.App.Constants;
 using GraphicsUtility.App.Localization;
+using GraphicsUtility.App.MessageBusContracts;
 using GraphicsUtility.App.Models;
 using GraphicsUtility.App.Models.Chart;
 using GraphicsUtility.App.Models.Chart.ChartData.Archive;
 using GraphicsUtility.Autodetect.Models;
 using GraphicsUtility.ArchiveProtocol.Models;
+using GraphicsUtility.Models.Device;
 using GraphicsUtility.Models.Parameters;
 using ReactiveUI;
 using ReactiveUI.SourceGenerators;
@@ -63,6 +65,11 @@ namespace GraphicsUtility.App.ViewModels
 
         public ReactiveCommand<Unit, Unit> ChangeDisplayModeCommand { get; }
 
+        /// <summary>
+        /// Asks the owner of the device, through the message bus, to add a constant line to it.
+        /// </summary>
+        public ReactiveCommand<Unit, Unit> AddConstantParameterCommand { get; }
+
         public bool CanUseArchiveTime { get; }
 
         public ArchiveDeviceViewModel(Guid id, string deviceName, string connectionAddress, string userDeviceName, ArchiveDeviceViewModelOptions options, string fileNameAddr)
@@ -76,6 +83,8 @@ namespace GraphicsUtility.App.ViewModels
             _useArchiveTime = options.UseArchiveTime;
 
             ChangeDisplayModeCommand = ReactiveCommand.Create(RefreshChart);
+            AddConstantParameterCommand = ReactiveCommand.Create(
+                () => MessageBus.SendMessage(new DeviceEventArgs(DeviceId), DeviceEventArgsContracts.AddConstantParameter));
 
             // WhenAnyValue also fires once on subscription. _initialized is still false then, so
             // nothing is refreshed before any data exists.
@@ -166,7 +175,7 @@ namespace GraphicsUtility.App.ViewModels
                 }
             }
             
-            var probIntervalMs = TimeSpan.FromMicroseconds(SelectedFrequency.DurationInMilisecs);
+            var probIntervalMs = TimeSpan.FromMilliseconds(SelectedFrequency.IntervalInMilisecs);
             int index = 0;
 
             if (CanUseArchiveTime)

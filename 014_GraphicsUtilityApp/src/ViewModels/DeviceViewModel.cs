@@ -9,6 +9,7 @@
  */
 using Avalonia.Threading;
 using GraphicsUtility.App.Localization;
+using GraphicsUtility.App.MessageBusContracts;
 using GraphicsUtility.App.Models;
 using GraphicsUtility.Models.Device;
 using ReactiveUI;
@@ -20,7 +21,7 @@ using System.Reactive;
 
 namespace GraphicsUtility.App.ViewModels;
 
-public class DeviceViewModel : ViewModelBase
+public class DeviceViewModel : ValidatableViewModel
 {
     private string _userDeviceName;
     private string _deviceName;
@@ -109,6 +110,33 @@ public class DeviceViewModel : ViewModelBase
             onDelete.Invoke(this, args);
         });
     }
+
+    /// <summary>
+    /// For a device that reports to the message bus instead of to handlers: selection, deletion and
+    /// manual connection requests are sent with their DeviceEventArgsContracts.
+    /// </summary>
+    protected DeviceViewModel(Guid id, string deviceName, string connectionAddress, string userDeviceName, string fileNameAddr)
+        : this(id, deviceName, connectionAddress, userDeviceName,
+            (_, e) => ReactiveUI.MessageBus.Current.SendMessage(e, DeviceEventArgsContracts.DeviceSelected),
+            (_, e) => ReactiveUI.MessageBus.Current.SendMessage(e, DeviceEventArgsContracts.DeviceDeselected),
+            (_, e) => ReactiveUI.MessageBus.Current.SendMessage(e, DeviceEventArgsContracts.DeleteDevice),
+            (_, e) => ReactiveUI.MessageBus.Current.SendMessage(e, DeviceEventArgsContracts.DeviceLostConnectionRequestedManually),
+            (_, e) => ReactiveUI.MessageBus.Current.SendMessage(e, DeviceEventArgsContracts.DeviceBecomeOnlineRequestedManually))
+    {
+        FileNameAddr = fileNameAddr;
+    }
+
+    protected IMessageBus MessageBus => ReactiveUI.MessageBus.Current;
+
+    /// <summary>
+    /// The file a device was read from; empty for a polled device.
+    /// </summary>
+    public string FileNameAddr { get; } = string.Empty;
+
+    /// <summary>
+    /// A device whose values are not polled (an archive).
+    /// </summary>
+    public virtual bool IsStatic => false;
 
     public ReactiveCommand<Unit, Unit> ExpandCommand { get; }
     private ReactiveCommand<Unit, Unit> RemoveDeviceCommand { get; }
@@ -211,7 +239,7 @@ public class DeviceViewModel : ViewModelBase
     public bool IsExpanded
     {
         get => _isExpanded;
-        private set
+        protected set
         {
             this.RaiseAndSetIfChanged(ref _isExpanded, value);
             RecalcHeight();
@@ -232,7 +260,7 @@ public class DeviceViewModel : ViewModelBase
     /// Reads parameters only when expanded; for example, heights 40, 40 and 60 give 140, and a
     /// collapsed device gives 0 whatever it holds.
     /// </summary>
-    private void RecalcHeight()
+    protected virtual void RecalcHeight()
     {
         if (IsExpanded)
         {

@@ -20,6 +20,7 @@ using GraphicsUtility.App.Models;
 using GraphicsUtility.App.Models.Chart.ChartData;
 using GraphicsUtility.App.Services;
 using GraphicsUtility.App.UserControls.MessageBox;
+using GraphicsUtility.ConfigurerIntegration.Services;
 using GraphicsUtility.Models;
 using GraphicsUtility.Models.Device;
 using GraphicsUtility.Models.Parameters;
@@ -158,14 +159,16 @@ public class MainWindowViewModel : ViewModelBase
     /// <summary>
     /// Creates the timer, the device list and the chart with this class's handlers, offers the
     /// frequencies with the default selected, creates the menu commands and subscribes to the
-    /// suspended-mode notice. The window starts stopped, with nothing to reset.
+    /// suspended-mode notice and to each message from the configurer. The window starts stopped,
+    /// with nothing to reset.
     /// </summary>
     public MainWindowViewModel(
         IDevicePoller devicePoller,
         IDeviceStatusService deviceStatusService,
         IParameterValueService parameterValueService,
         INotificationService notificationService,
-        ISystemPowerNotificationService systemPowerNotificationService)
+        ISystemPowerNotificationService systemPowerNotificationService,
+        IConfigurerMessageService configurerMessageService)
     {
         _devicePoller = devicePoller;
         _deviceStatusService = deviceStatusService;
@@ -190,6 +193,16 @@ public class MainWindowViewModel : ViewModelBase
         OpenSavedFilesCommand = ReactiveCommand.Create(OpenSavedFiles);
 
         systemPowerNotificationService.SuspendedModeStarted += OnSuspendedMode;
+
+        configurerMessageService.AddParameterMessageReceived += AddParameterMessageReceived;
+        configurerMessageService.AddParametersMessageReceived += AddParametersMessageReceived;
+        configurerMessageService.UpdateDeviceMessageReceived += UpdateDeviceMessageReceived;
+        configurerMessageService.DeleteDeviceMessageReceived += DeleteDeviceMessageReceived;
+        configurerMessageService.WindowSizeMessageReceived += WindowSizeMessageReceived;
+        configurerMessageService.InitialConfigurerMessageReceived += InitialConfigurerMessageReceived;
+        configurerMessageService.ChangePositionRequestMessageReceived += ChangePositionRequestMessageReceived;
+        configurerMessageService.ConfigurerClosingMessageReceived += ConfigurerClosingMessageReceived;
+        configurerMessageService.UpdateDeviceConnectionMessageReceived += UpdateDeviceConnectionMessageReceived;
 
         IsStarted = false;
         ResetDisabled = true;
@@ -803,6 +816,18 @@ public class MainWindowViewModel : ViewModelBase
         // Only the device list's names are updated; other message types are ignored.
         if (configurerMessageBase is not UpdateDeviceMessage updateDeviceRequest) return;
         deviceListViewModel.UpdateDeviceName(updateDeviceRequest.DeviceName, updateDeviceRequest.UserDeviceName, updateDeviceRequest.DeviceId);
+    }
+
+    /// <summary>
+    /// Each parameter of the message takes the path of a single AddParameterMessage.
+    /// </summary>
+    private void AddParametersMessageReceived(object sender, ConfigurerMessageBase configurerMessageBase)
+    {
+        if (configurerMessageBase is not AddParametersMessage addParametersMessage) return;
+        foreach (var parameter in addParametersMessage.ParameterModels)
+        {
+            AddParameterMessageReceived(sender, new AddParameterMessage(addParametersMessage.DeviceModel, parameter));
+        }
     }
 
     private void AddParameterMessageReceived(object sender, ConfigurerMessageBase configurerMessageBase)

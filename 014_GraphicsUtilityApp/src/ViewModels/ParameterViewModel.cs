@@ -174,9 +174,9 @@ namespace GraphicsUtility.App.ViewModels
 
         public Guid ParameterId { get; }
 
-        public string Name { get; }
+        public string Name { get; protected set; }
 
-        public string DisplayName { get; }
+        public string DisplayName { get; protected set; }
 
         private string FullName { get; }
 
@@ -543,7 +543,7 @@ namespace GraphicsUtility.App.ViewModels
             }
         }
 
-        private void RaiseParameterUpdated()
+        protected void RaiseParameterUpdated()
         {
             var parameterUpdatedEventArgs = GetParameterUpdatedEventArgs();
             ParameterUpdated?.Invoke(this, parameterUpdatedEventArgs);

@@ -12,9 +12,9 @@ using CommunicationManager;
 using Configurer.CommonObjects.CommunicationClasses;
 using Configurer.CommonObjects.ConfigurationClasses;
 using Configurer.CommonObjects.DeviceInfoClasses;
-using Configurer.CommonObjects.Environment;
 using Configurer.CommonObjects.Exceptions;
 using Configurer.CommonObjects.ProjectClasses;
+using Configurer.CommonObjects.Services;
 using DevExpress.Mvvm.Native;
 using Modbus.Device;
 
@@ -63,6 +63,16 @@ namespace MxCommunicationRS.Communications
             // Services that need communication are bound to this instance, so they share its port
             // settings.
             _availableServices.Values.OfType<ICommunicationRequiredService>().ForEach(com => com.Communication = this);
+        }
+
+        /// <summary>
+        /// Used when the configuration is read on search: the password becomes the password of
+        /// the current session.
+        /// </summary>
+        public MxRsDeviceCommunication(string address, int baudRate, Parity parity, int dataBits, StopBits stopBits, string serialPort, string password)
+            : this(address, baudRate, parity, dataBits, stopBits, serialPort)
+        {
+            GetService<IPasswordService>().CurrentSessionPassword = password;
         }
 
         public override ICommunicationSettings GetCommunicationSettings()
@@ -124,9 +134,8 @@ namespace MxCommunicationRS.Communications
                 try
                 {
                     var master = ModbusSerialMaster.CreateRtu(comCommunication.Transport);
-                    // Only the write timeout is set here. Reads keep the transport's existing read
-                    // timeout.
-                    master.Transport.WriteTimeout = 1500;
+                    // The read path waits for the reply, so the read timeout is set here.
+                    master.Transport.ReadTimeout = 1500;
                     var cm = await CheckIsOnline(master);
                     if (cm == DeviceOnlineStatus.AnotherMaster)
                         throw new DeviceConflictException(Address);
@@ -157,7 +166,7 @@ namespace MxCommunicationRS.Communications
                 try
                 {
                     var master = ModbusSerialMaster.CreateRtu(comCommunication.Transport);
-                    master.Transport.WriteTimeout = 1500;
+                    master.Transport.ReadTimeout = 1500;
                     var cm = await CheckIsOnline(master);
                     if (cm == DeviceOnlineStatus.AnotherMaster)
                         throw new DeviceConflictException(Address);

@@ -1,6 +1,5 @@
 using MxCommunicationRS.Communications;
 using FenleLix.Localization.Properties;
-using Jalmenex.UI.Framework.Helpers;
 using Jalmenex.UI.Framework.ViewModels;
 using System;
 using System.ComponentModel;
@@ -196,7 +195,7 @@ namespace MxCommunicationRS.ViewModels
         {
             // Start may not exceed end. Start 10 with end 5 marks the start field and keeps 10 in
             // the model.
-            if (Convert.ToInt32(_model.AddressStart) > Convert.ToInt32(AddressEnd))
+            if (Convert.ToInt32(_model.AddressStart) > Convert.ToInt32(_model.AddressEnd))
             {
                 _lastError = Resources.ConfigurationProtocol_RS_AddressMinGreaterThenMaxError;
                 _errorType = ValidationError.StartRange;
@@ -219,7 +218,7 @@ namespace MxCommunicationRS.ViewModels
         {
             // End may not be below start. End 5 with start 10 marks the end field and keeps 5 in
             // the model.
-            if (Convert.ToInt32(AddressStart) > Convert.ToInt32(_model.AddressEnd))
+            if (Convert.ToInt32(_model.AddressStart) > Convert.ToInt32(_model.AddressEnd))
             {
                 _lastError = Resources.ConfigurationProtocol_RS_AddressMaxLesserThenMinError;
                 _errorType = ValidationError.EndRange;

@@ -7,6 +7,7 @@ public enum ConnectionType
 {
     Serial,
     Tcp,
+    Archive,
 }
 
 public class DeviceConnectionSettingsBase(ConnectionType type, string address)

@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 using CommonFileConfigurationCommunication.Communications.Loaders;
-using CommonFileConfigurationCommunication.Extensions;
 using CommonFileConfigurationCommunication.Services;
 using CommonFileConfigurationCommunication.Services.JalmenexProtocol;
 using Configurer.CommonObjects.CommunicationClasses;
@@ -222,7 +221,7 @@ namespace CommonFileConfigurationCommunication.Communications
         private async Task<ReadWriteResult> UpdateJalmenexParameters(IList<Parameter> parameters)
         {
             const string method = "UpdateJalmenexParameters";
-            var type = typeof(DeviceModbusCommunication);
+            var type = typeof(DeviceJalmenexCommunication);
             var sucessful = new List<Parameter>();
             var failed = new List<Parameter>();
             var enumerableParams = parameters ?? parameters.ToList();
@@ -245,14 +244,14 @@ namespace CommonFileConfigurationCommunication.Communications
                     // parameter not yet read counts as failed, including this one, and the loop
                     // stops. Except compares by Parameter equality, so a parameter listed twice
                     // drops out as a whole once it has succeeded.
-                    failed.AddRange(enumerableParams.Except(sucessful));
+                    failed.AddRange(enumerableParams.Except(sucessful).Except(failed));
                     message = string.Format(LocalResources.ReadParamsDisconnectError, BrandResources.AppTitleMessage);
                     break;
                 }
                 catch (IOException x)
                 {
                     JalmenexLogging.LogErrorException(type, method, parameter.Name, x, parameterCom.ToString());
-                    failed.AddRange(enumerableParams.Except(sucessful));
+                    failed.AddRange(enumerableParams.Except(sucessful).Except(failed));
                     message = string.Format(LocalResources.ReadParamsDisconnectError, BrandResources.AppTitleMessage);
                     break;
 
@@ -304,7 +303,7 @@ namespace CommonFileConfigurationCommunication.Communications
                 }
                 catch (Exception x)
                 {
-                    JalmenexLogging.LogErrorException(typeof(DeviceModbusCommunication), "ReadParametersValues",
+                    JalmenexLogging.LogErrorException(typeof(DeviceJalmenexCommunication), "ReadParametersValues",
                         $"{parameter.FullName}", x);
                 }
             }
@@ -315,7 +314,7 @@ namespace CommonFileConfigurationCommunication.Communications
         protected async Task<ReadWriteResult> ReadJalmenexParameters(IEnumerable<Parameter> parameters)
         {
             const string method = "ReadJalmenexParameters";
-            var type = typeof(DeviceModbusCommunication);
+            var type = typeof(DeviceJalmenexCommunication);
             var sucessful = new List<Parameter>();
             var failed = new List<Parameter>();
             var enumerableParams = parameters as IList<Parameter> ?? parameters.ToList();
@@ -336,14 +335,14 @@ namespace CommonFileConfigurationCommunication.Communications
                     JalmenexLogging.LogErrorException(type, method, parameter.Name, x, parameterCom.ToString());
                     // Same disconnect rule as in the update loop: everything not yet read is
                     // marked failed and reading stops.
-                    failed.AddRange(enumerableParams.Except(sucessful));
+                    failed.AddRange(enumerableParams.Except(sucessful).Except(failed));
                     message = string.Format(LocalResources.ReadParamsDisconnectError, BrandResources.AppTitleMessage);
                     break;
                 }
                 catch (IOException x)
                 {
                     JalmenexLogging.LogErrorException(type, method, parameter.Name, x, parameterCom.ToString());
-                    failed.AddRange(enumerableParams.Except(sucessful));
+                    failed.AddRange(enumerableParams.Except(sucessful).Except(failed));
                     message = string.Format(LocalResources.ReadParamsDisconnectError, BrandResources.AppTitleMessage);
                     break;
                 }
@@ -404,7 +403,7 @@ namespace CommonFileConfigurationCommunication.Communications
                         // Everything not yet written, including this parameter, is added to the
                         // failed list. The parameters sequence is enumerated again here, which
                         // assumes it yields the same items a second time.
-                        failed = failed.Concat(parameters.Except(sucessful)).ToList();
+                        failed = failed.Concat(parameters.Except(sucessful).Except(failed)).ToList();
                         message = string.Format(LocalResources.WriteParamsDisconnectError,
                             BrandResources.AppTitleMessage);
                         break;
@@ -413,7 +412,7 @@ namespace CommonFileConfigurationCommunication.Communications
                     catch (IOException x)
                     {
                         JalmenexLogging.LogErrorException(type, method, parameter.Name, x, parameterCom.ToString());
-                        failed = failed.Concat(parameters.Except(sucessful)).ToList();
+                        failed = failed.Concat(parameters.Except(sucessful).Except(failed)).ToList();
                         message = string.Format(LocalResources.WriteParamsDisconnectError,
                             BrandResources.AppTitleMessage);
                         break;
@@ -427,12 +426,12 @@ namespace CommonFileConfigurationCommunication.Communications
                     }
                     catch (Exception)
                     {
-                        // Unknown write errors reuse the timeout text, and only when no message
+                        // Unknown write errors get the unknown-error text, and only when no message
                         // has been set yet.
                         failed.Add(parameter);
 
                         if (string.IsNullOrWhiteSpace(message))
-                            message = string.Format(LocalResources.WriteParamsTimeoutError,
+                            message = string.Format(LocalResources.WriteUnknownError,
                                 BrandResources.AppTitleMessage);
                     }
 

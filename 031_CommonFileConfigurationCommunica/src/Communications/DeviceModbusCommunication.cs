@@ -127,8 +127,8 @@ namespace CommonFileConfigurationCommunication.Communications
 				{
 					JalmenexLogging.LogErrorException(type, method, parameter.Name, ex, parameterCom.ToString());
 					// Failed holds the current parameter plus every later one; earlier timeouts
-					// are already in failed, so they can appear twice.
-					failed.AddRange(enumerableParams.Except(sucessful));
+					// are already in failed and are not added again.
+					failed.AddRange(enumerableParams.Except(sucessful).Except(failed));
 					message = string.Format(Resources.ReadParamsDisconnectError,
 						Brand.Properties.Resources.AppTitleMessage);
 					break;
@@ -136,7 +136,7 @@ namespace CommonFileConfigurationCommunication.Communications
 				catch (System.IO.IOException ex)
 				{
 					JalmenexLogging.LogErrorException(type, method, parameter.Name, ex, parameterCom.ToString());
-					failed.AddRange(enumerableParams.Except(sucessful));
+					failed.AddRange(enumerableParams.Except(sucessful).Except(failed));
 					message = string.Format(Resources.ReadParamsDisconnectError,
 						Brand.Properties.Resources.AppTitleMessage);
 					break;
@@ -208,14 +208,14 @@ namespace CommonFileConfigurationCommunication.Communications
 						JalmenexLogging.LogErrorException(type, method, parameter.Name, ex, mxParameterCom.ToString());
 						// Parameters is enumerated again here, so a lazy sequence is re-evaluated;
 						// callers in this file pass a list.
-						failed = failed.Concat(parameters.Except(sucessful)).ToList();
+						failed = failed.Concat(parameters.Except(sucessful).Except(failed)).ToList();
 						message = string.Format(Resources.WriteParamsDisconnectError,Brand.Properties.Resources.AppTitleMessage);
 						break;
 					}
 					catch (System.IO.IOException ex)
 					{
 						JalmenexLogging.LogErrorException(type, method, parameter.Name, ex, mxParameterCom.ToString());
-						failed = failed.Concat(parameters.Except(sucessful)).ToList();
+						failed = failed.Concat(parameters.Except(sucessful).Except(failed)).ToList();
 						message = string.Format(Resources.WriteParamsDisconnectError,
 							Brand.Properties.Resources.AppTitleMessage);
 						break;

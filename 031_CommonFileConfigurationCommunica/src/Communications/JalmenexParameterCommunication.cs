@@ -31,6 +31,7 @@ namespace CommonFileConfigurationCommunication.Communications
 
         public JalmenexParameterCommunication(JalmenexCommunication initData, JalmenexIoConverterWrapper convertor)
         {
+            Id = initData.Id;
             Hash = initData.HashName;
             ChannelIndex = initData.ChannelIndex;
             _hashIdentity = initData.GetIdentityHashCode();

@@ -1,6 +1,5 @@
 using System.IO.Ports;
 using System.Runtime.Serialization;
-using Configurer.CommonObjects.Devices.Options;
 
 namespace CommonFileConfigurationCommunication.Communications
 {

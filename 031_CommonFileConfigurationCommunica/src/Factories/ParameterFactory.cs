@@ -231,11 +231,11 @@ namespace CommonFileConfigurationCommunication.Factories
                 switch (communication.ModbusWriteCommand.Value)
                 {
                     case ModbusWriteCommand.WriteSingleCoil:
-                        return new ModbusCoilsCommunication(paramName, communication.Id, communication.Registry, communication.Length, communication.GetIdentityHashCode(), converter, isWriteMultiple: false, readOnly: true);
+                        return new ModbusCoilsCommunication(paramName, communication.Id, communication.Registry, communication.Length, communication.GetIdentityHashCode(), converter, isWriteMultiple: false, readOnly: false);
                     case ModbusWriteCommand.WriteSingleHoldingRegister:
                         return new ModbusHoldingRegistryCommunication(paramName, communication.Id, communication.Registry, communication.Length, communication.GetIdentityHashCode(), converter, isWriteMultiple: false, isLittleEndian: communication.IsLittleEndian, isLittleEndianWords: communication.IsLittleEndianWords);
                     case ModbusWriteCommand.WriteMultipleCoils:
-                        return new ModbusCoilsCommunication(paramName, communication.Id, communication.Registry, communication.Length, communication.GetIdentityHashCode(), converter, isWriteMultiple: true, readOnly: true);
+                        return new ModbusCoilsCommunication(paramName, communication.Id, communication.Registry, communication.Length, communication.GetIdentityHashCode(), converter, isWriteMultiple: true, readOnly: false);
                     case ModbusWriteCommand.WriteMultipleHoldingRegisters:
                         return new ModbusHoldingRegistryCommunication(paramName, communication.Id, communication.Registry, communication.Length, communication.GetIdentityHashCode(), converter, isWriteMultiple: true, isLittleEndian: communication.IsLittleEndian, isLittleEndianWords: communication.IsLittleEndianWords);
                 }

@@ -4,7 +4,6 @@ using System.Linq;
 using Jalmenex.CommonConfiguration.Extensions;
 using CommonFileConfigurationCommunication.Communications;
 using CommonFileConfigurationCommunication.Communications.Loaders;
-using CommonFileConfigurationCommunication.Communications.Masters;
 using Jalmenex.CommonConfiguration.Services;
 using CommonFileConfigurationCommunication.Services;
 using Configurer.CommonObjects.ConfigurationClasses;

@@ -73,7 +73,9 @@ namespace Calibration.Configuration.Communications
         ReadDiscreteInputs,
         ReadHoldingRegisters,
         ReadInputRegisters,
-        ReadMultipleHoldings
+        ReadMultipleHoldings = ReadHoldingRegisters,
+        ReadCoilStatus = ReadCoil,
+        ReadInputStatus = ReadDiscreteInputs
     }
 
     public enum ModbusWriteCommand
@@ -82,6 +84,10 @@ namespace Calibration.Configuration.Communications
         WriteSingleRegister,
         WriteMultipleCoils,
         WriteMultipleRegisters,
-        WriteMultipleHoldings
+        WriteMultipleHoldings = WriteMultipleRegisters,
+        ForceSingleCoil = WriteSingleCoil,
+        PreSetSingleRegister = WriteSingleRegister,
+        ForceCoil = WriteMultipleCoils,
+        PreSetHoldingRegisters = WriteMultipleRegisters
     }
 }

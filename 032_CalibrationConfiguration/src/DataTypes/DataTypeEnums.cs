@@ -15,14 +15,23 @@ namespace Calibration.Configuration.DataTypes
         FixPoint,
         Enumeration,
         UInt32,
-        Int32
+        Int32,
+        Boolean,
+        // Names the device communication (Adjustment.CommonCommunication) uses
+        Double = Float,
+        UintVarField = Uinteger,
+        ULong = UInt32,
+        Long = Int32,
+        FixedPoint = FixPoint
     }
 
     public enum DesiredView
     {
         None,
         DecimalWithErrorCode,
-        Dec
+        HexadecimalView,
+        Dec = None,
+        Default = None
     }
 
     public enum TypeScenario

@@ -19,6 +19,10 @@ namespace Jalmenex.CommonConfiguration.Communications
         /// <summary>
         /// Чтение регистров ввода
         /// </summary>
-        ReadInputRegisters
+        ReadInputRegisters,
+        /// <summary>
+        /// read coils (другое имя того же значения)
+        /// </summary>
+        ReadCoils = ReadCoil
     }
 }

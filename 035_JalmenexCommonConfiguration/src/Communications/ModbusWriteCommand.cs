@@ -20,6 +20,11 @@ namespace Jalmenex.CommonConfiguration.Communications
         /// <summary>
         /// Для записи нескольких значений в регистры хранения
         /// </summary>
-        WriteMultipleRegisters
+        WriteMultipleRegisters,
+        /// <summary>
+        /// Другие имена тех же значений (запись регистров хранения)
+        /// </summary>
+        WriteSingleHoldingRegister = WriteSingleRegister,
+        WriteMultipleHoldingRegisters = WriteMultipleRegisters
     }
 }

@@ -32,6 +32,22 @@ namespace CalibrationCaseMx210.Builders
         /// </summary>
         public GridBuilder GetInstance(ICalibrationDescription parameter)
         {
+            // Output channels have their own builders (no reference-signal method for outputs).
+            if (parameter.Direction == Calibration.Configuration.TreeNodes.TypeDirectionIO.Output)
+            {
+                switch (parameter.CalibrationCase)
+                {
+                    case "MeasurementMeans":
+                        return new GridBuilderOutMm(parameter, _device, _config, new AlgorithmFactory(), UiInteraction);
+
+                    case "Manually":
+                        return new GridBuilderOutMan(parameter, _device, _config, new AlgorithmFactory(), UiInteraction);
+
+                    default:
+                        return null;
+                }
+            }
+
             switch (parameter.CalibrationCase)
             {
                 case "ReferenceSignal":

@@ -67,8 +67,8 @@ namespace CalibrationCaseMx210.Builders
                     // path.
                     row = ViewModelSource.Create(() => new InputTCJGridRowViewModel(
                     gr.Key + 1
-                    , gr.ToList()
                     , _grGenericParams.FirstOrDefault(e => e.Key == gr.Key).ToList()
+                    , gr.ToList()
                     , checkPoints.ToList()
                     , _device
                     , _uiInteraction
@@ -93,8 +93,8 @@ namespace CalibrationCaseMx210.Builders
 
                     row = ViewModelSource.Create(() => new InputUIRGridRowViewModel(
                         gr.Key + 1
-                        , gr.ToList()
                         , _grGenericParams.FirstOrDefault(e => e.Key == gr.Key).ToList()
+                        , gr.ToList()
                         , coefficients.ToList()
                         , checkPoints.ToList()
                         , _device

@@ -47,13 +47,16 @@ namespace CalibrationUtilityTool.CommonObject.Communication
     public enum ReadWriteStatus
     {
         Success,
+        // Nothing written; the names the calibration cases and the device communications use
         Fail,
-        DeviceFail,
-        NotWritten,
+        NotWritten = Fail,
+        FailWriting = Fail,
+        Error = Fail,
+        // Some parameters written
         PartiallyWritten,
-        FailWriting,
-        FailCommunication,
-        Error,
-        PartialComplete
+        PartialComplete = PartiallyWritten,
+        // The device did not answer
+        DeviceFail,
+        FailCommunication = DeviceFail
     }
 }

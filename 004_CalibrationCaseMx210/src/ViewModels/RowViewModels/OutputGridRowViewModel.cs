@@ -178,6 +178,7 @@ namespace CalibrationCaseMx210.ViewModels.RowViewModels
                     UiInteraction.ShowNotification(new NotificationViewModel
                     (CalibrationCaseCommon.Properties.Resources.NotificationWriteParametersErrorTitle,
                      $"{CalibrationCaseCommon.Properties.Resources.NotificationWritePresetParametersError}:\n{writeResult.GetFailedParameterList()}", false));
+                    return false;
                 }
                 JalmenexLogging.LogTraceMessage(GetType(), "SetSignalPreset", "Success", CalibrationCaseCommon.Properties.Resources.LogSetPresets);
                 return true;

@@ -18,7 +18,7 @@ using GraphicsUtility.App.Localization;
 using GraphicsUtility.App.Models;
 using GraphicsUtility.App.ViewModels;
 using ReactiveUI;
-using ReactiveUI.Avalonia;
+using Avalonia.ReactiveUI;
 
 #endregion
 

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Configurer.CommonObjects.Converters;
 
 namespace CommonFileConfigurationCommunication.Communications.JalmenexConverters
 {

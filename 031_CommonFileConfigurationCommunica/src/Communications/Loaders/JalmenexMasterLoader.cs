@@ -2,10 +2,8 @@ using System;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using CommunicationManager;
-using Configurer.CommonObjects.Communications;
 using Configurer.CommonObjects.Exceptions;
 using Configurer.CommonObjects.ConfigurationClasses;
-using Configurer.CommonObjects.Devices.Options;
 using OwenioNet;
 
 namespace CommonFileConfigurationCommunication.Communications.Loaders

@@ -225,7 +225,7 @@ namespace CalibrationCaseMx210.ViewModels.RowViewModels
       }
       catch (Exception exception)
       {
-        JalmenexLogging.LogErrorException(GetType(), "SetGenericPreset", "", exception);
+        JalmenexLogging.LogErrorException(GetType(), "RestoreGenericPreset", "", exception);
         UiInteraction.ShowNotification(new NotificationViewModel(
           Resources.NotificationWriteParametersErrorTitle, Resources.NotificationRestorePresetParametersError,
           false));

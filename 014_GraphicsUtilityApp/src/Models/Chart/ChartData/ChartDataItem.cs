@@ -11,15 +11,21 @@ public class ChartDataItem
     private double _coeffK;
     private double _coeffB;
 
-    public ChartDataItem(DateTime date, double value, double coeffK, double coeffB)
+    public ChartDataItem(DateTime date, double value, double coeffK, double coeffB, bool isStatic = false)
     {
         Date = date;
+        IsStatic = isStatic;
         _coeffK = coeffK;
         _coeffB = coeffB;
         _origValue = value;
     }
 
     public DateTime Date { get; private set; }
+
+    /// <summary>
+    /// A point that is not a polled value (a constant line's point).
+    /// </summary>
+    public bool IsStatic { get; }
 
     public double GetOrigValue()
     {

@@ -13,8 +13,8 @@ namespace GraphicsUtility.App.Models.Chart.ChartData;
 /// </summary>
 public class ParameterChartDataPause
 {
-    private DateTime StartDate { get; }
-    private DateTime? EndDate { get; set; }
+    protected DateTime StartDate { get; set; }
+    protected DateTime? EndDate { get; set; }
 
     public Guid ParameterId { get; }
 
@@ -24,7 +24,7 @@ public class ParameterChartDataPause
 
     public string Name { get; }
 
-    private ChartDataItem StartPauseItem { get; }
+    protected ChartDataItem StartPauseItem { get; }
 
     private ChartDataItem? EndPauseItem { get; set; }
 

@@ -1,4 +1,4 @@
-namespace CalibrationUtilityTool.CommonObject.ValueTypes
+namespace CalibrationUtilityTool.CommonObject.ConfigurationClasses
 {
     /// <summary>
     /// Тип значения параметра прибора
@@ -13,6 +13,7 @@ namespace CalibrationUtilityTool.CommonObject.ValueTypes
         Enum,
         Boolean,
         Date,
+        DateTime,
         FixPoint
     }
 }

@@ -1,0 +1,11 @@
+namespace Adjustment.ModbusConfigurations
+{
+    /// <summary>
+    /// Вид отображения значения параметра
+    /// </summary>
+    public enum DesiredViewType
+    {
+        Default,
+        Hexadecimal
+    }
+}
