@@ -6,6 +6,7 @@
 // by address (IDhcpConfigurableCommunication, e.g. MX over Modbus TCP on port 502).
 using System.ComponentModel.Composition.Hosting;
 using System.ComponentModel.Composition.Primitives;
+using System.IO;
 using System.Net;
 using System.Reflection;
 using System.Text;

@@ -10,6 +10,7 @@
 using System.Collections.Concurrent;
 using GraphicsUtility.App.Constants;
 using GraphicsUtility.App.Extensions;
+using GraphicsUtility.App.Services.LogFileService;
 using GraphicsUtility.Common.Constants;
 using GraphicsUtility.Models.Device;
 using GraphicsUtility.Models.Parameters;
@@ -26,6 +27,12 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
 {
     private const string _className = "DevicePoller";
     private readonly IParameterService _parameterService;
+    private readonly IParameterValueService _parameterValueService;
+    private readonly ILogFileService _logFileService;
+    /// <summary>
+    /// When the current run started; the value log counts its measurement time from it.
+    /// </summary>
+    private DateTime _pollingStart;
     /// <summary>
     /// One container per device id, holding the parameters to read. Add keeps ids unique here, and
     /// the tick also applies DistinctBy on device id.
@@ -74,9 +81,11 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
     /// </summary>
     private ConcurrentDictionary<Guid, Task> _currentTasks = new();
 
-    public DevicePoller(IParameterService parameterService)
+    public DevicePoller(IParameterService parameterService, IParameterValueService parameterValueService, ILogFileService logFileService)
     {
         _parameterService = parameterService;
+        _parameterValueService = parameterValueService;
+        _logFileService = logFileService;
         _frequency = TimeSpan.FromMilliseconds(ParameterConstants.DefaultFrequencyItem.IntervalInMilisecs);
 
         _dispatcherTimer = new DispatcherTimer { Interval = _frequency };
@@ -261,6 +270,7 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
         cancelTokenSource = new CancellationTokenSource();
         token = cancelTokenSource.Token;
         _requestNumber = 1;
+        _pollingStart = DateTime.Now;
         _currentTasks = new();
         _dispatcherTimer.Start();
         _isStarted = true;
@@ -290,6 +300,7 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
             var isError = false;
             var i = 0;
             var cancelationRequested = token.IsCancellationRequested;
+            var results = new Dictionary<Guid, GetParameterValueResult>();
             // The loop stops at the first error, so an unreachable device costs at most one
             // timeout per round. For example, with three parameters and a timeout on the first,
             // the other two are not read in that round.
@@ -298,11 +309,22 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
                 ParameterModel parameterModel = deviceParameters[i];
                 GetParameterValueResult getParamResult = await GetParameterValue(deviceParametersModel.Device, parameterModel, requestStartDate, requestNumber, isFirstRequest);
                 isError = getParamResult.IsError();
+                results[parameterModel.Id] = getParamResult;
                 i++;
                 cancelationRequested = token.IsCancellationRequested;
                 if (cancelationRequested)
                     Console.WriteLine("Cancelation requested");
             }
+            // One log row per round: a parameter that was not read, or read with an error, is
+            // logged empty.
+            _logFileService.LogParameters(deviceParameters.Select(p => new ParameterInfo
+            {
+                FullName = p.FullName,
+                DeviceName = deviceParametersModel.Device.DeviceName,
+                Value = results.TryGetValue(p.Id, out var result) && !result.IsError()
+                    ? _parameterValueService.GetString(result.Value, p.ElementType)
+                    : string.Empty,
+            }).ToList(), _pollingStart);
             // The unlock runs on both the normal and the exception path. If it did not, the tick
             // would skip this device for good.
             UnlockDevice(deviceParametersModel);

@@ -5,6 +5,7 @@
  */
 using GraphicsUtility.App.DevicePolling;
 using GraphicsUtility.App.Services;
+using GraphicsUtility.App.Services.LogFileService;
 using GraphicsUtility.App.ViewModels;
 using GraphicsUtility.Autodetect.Extensions;
 using GraphicsUtility.ConfigurerIntegration.Extensions;
@@ -55,6 +56,8 @@ public static class ServiceCollectionExtensions
     {
         collection.AddSingleton<IDevicePoller, DevicePoller>();
         collection.AddSingleton<IDeviceStatusService, DeviceStatusService>();
+        collection.AddSingleton<System.IO.Abstractions.IFileSystem, System.IO.Abstractions.FileSystem>();
+        collection.AddSingleton<ILogFileService, LogFileService>();
     }
 
     private static void AddViewModels(this IServiceCollection collection)

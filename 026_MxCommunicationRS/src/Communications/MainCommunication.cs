@@ -72,7 +72,7 @@ namespace MxCommunicationRS.Communications
 
         public IEnumerable<CommunicationChannel> Channels => SerialPortChannel.GetSerialPortChannels(255);
 
-        public string Title => FenleLix.Brand.Properties.Resources.MxProtocolName + " (RS-485)";
+        public string Title => $"{FenleLix.Brand.Properties.Resources.MxProtocolName} ({FenleLix.Localization.Properties.Resources.ModbusRtu})";
         public string ProtocolName => CommonMxCommunication.Properties.Resources.MxProtocol;
         public ContentControl ScanContentControl => new ScanNetworkView { DataContext = _scanNetworkViewModel };
         public ContentControl FindDeviceContentControl => new FindDeviceView { DataContext = this };

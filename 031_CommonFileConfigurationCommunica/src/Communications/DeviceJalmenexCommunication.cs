@@ -119,6 +119,23 @@ namespace CommonFileConfigurationCommunication.Communications
             return await CheckIsOnline(CurrentDevice.AllDeviceParameters);
         }
 
+        /// <summary>
+        /// Whether the answering device fits this configuration: the online check in the terms of
+        /// automatic search (Detected, Conflict, NotDetected).
+        /// </summary>
+        public async Task<DeviceOnlineStatus> CheckIsAutoDetected()
+        {
+            switch (await CheckIsOnline())
+            {
+                case DeviceOnlineStatus.Online:
+                    return DeviceOnlineStatus.Detected;
+                case DeviceOnlineStatus.Conflict:
+                    return DeviceOnlineStatus.Conflict;
+                default:
+                    return DeviceOnlineStatus.NotDetected;
+            }
+        }
+
         private async Task<DeviceOnlineStatus> CheckIsOnline(IEnumerable<Parameter> parameters)
         {
             try

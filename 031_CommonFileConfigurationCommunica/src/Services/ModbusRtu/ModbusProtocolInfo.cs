@@ -56,7 +56,7 @@ namespace CommonFileConfigurationCommunication.Services.ModbusRtu
                 row[Resources.AddressHex] = $"0x{communication.ModbusAddress.Value:X}";
                 row[Resources.RegistryCount] = communication.DataLength;
                 row[Resources.ReadFunction] = communication.ReadFunctionName;
-                row[Resources.WriteFunction] = string.IsNullOrEmpty(communication.WriteFunctionName) ? "-" : communication.WriteFunctionName;
+                row[Resources.WriteFunction] = parameter.AccessRights != AccessRights.ReadWrite || string.IsNullOrEmpty(communication.WriteFunctionName) ? "-" : communication.WriteFunctionName;
                 row[Resources.DataType] = communication.DataType;
                 table.Rows.Add(row);
             }
