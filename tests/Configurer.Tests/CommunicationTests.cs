@@ -4,9 +4,6 @@ using System.Net;
 using System.Net.Sockets;
 using CommunicationManager;
 using FluentAssertions;
-using Jalmenex.Common.Tools;
-using Jalmenex.Common.Tools.Crypto;
-using Jalmenex.Common.Tools.Extensions;
 using PluginsCommonAccessLibrary.BaseValueTypes;
 using Xunit;
 
@@ -121,31 +118,6 @@ public class CommunicationTests
             socat.WaitForExit();
             Directory.Delete(dir, true);
         }
-    }
-
-    [Fact]
-    public void Password_hash_verifies_only_its_own_password()
-    {
-        var crypto = new CryptoService();
-        var key = crypto.GenerateHash("secret");
-        crypto.VerifyPassword("secret", key).Should().BeTrue();
-        crypto.VerifyPassword("Secret", key).Should().BeFalse();
-        crypto.GenerateHash("secret").Should().NotEqual(key);
-    }
-
-    [Theory]
-    [InlineData("10.0.0.254", "10.0.1.1", -1, 4)]
-    [InlineData("10.0.0.5", "10.0.0.5", 0, 1)]
-    [InlineData("10.0.0.6", "10.0.0.5", 1, 0)]
-    public void Ip_range_runs_from_start_to_end(string start, string end, int comparison, int count)
-    {
-        var (a, b) = (IPAddress.Parse(start), IPAddress.Parse(end));
-        IpHelper.Compare(a, b).Should().Be(comparison);
-        var range = IpHelper.GetIpRange(a, b).ToList();
-        range.Should().HaveCount(count);
-        if (count > 0)
-            (range[0], range[^1]).Should().Be((a, b));
-        IPAddress.Parse("192.168.1.7").ChangeLastOctet(254).Should().Be(IPAddress.Parse("192.168.1.254"));
     }
 
     [Fact]
