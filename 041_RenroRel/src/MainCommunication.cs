@@ -96,6 +96,10 @@ namespace RenroRel
 			get { return _commonViewModel; }
 		}
 
+		public int AddressStart { get; set; }
+
+		public int AddressEnd { get; set; }
+
 		public async Task<Device> FindDeviceAsync(CommunicationChannel channel, string password, CancellationToken cancellationToken)
 		{
 			DeviceConfiguration deviceConfiguration; 
@@ -171,7 +175,7 @@ namespace RenroRel
 
 		private void FindDevices(IList<DeviceConfigurationViewModel> devices)
 		{
-			var deviceDirectory = Configuration.Default.JalmenexDevicesConfigurationPath;
+			var deviceDirectory = Jalmenex.Configuration.Default.JalmenexDevicesConfigurationPath;
 			if (!Directory.Exists(deviceDirectory)) return;
 			foreach (var groupDirectory in Directory.GetDirectories(deviceDirectory))
 			{

@@ -48,7 +48,7 @@ public class ArchiveAndLogTests
         File.WriteAllText(path, $"{ArchiveDevice.Number};{ArchiveDevice.ComputerTime};{ArchiveDevice.MeasurementTime};T;P\n" +
                                 "1;bad;0;1;5\n2;bad;0;2;\n3;bad;0;3;7\n");
         var import = new ImportArchiveDeviceViewModel();
-        import.SelectArchiveFileInteraction.RegisterHandler(c => c.SetOutput(new LocalFile(path)));
+        import.SelectArchiveFileInteraction.RegisterHandler(c => c.SetOutput(LocalFile(path)));
 
         await import.LoadArchiveDevicePreviewCommand.Execute();
         import.RecordsCount.Should().Be(3);
@@ -69,14 +69,13 @@ public class ArchiveAndLogTests
         var device = new ArchiveDeviceViewModel(model.DeviceModel.Id, model.DeviceModel.DeviceName, "", "",
             new ArchiveDeviceViewModelOptions { UseArchiveTime = model.UseArchiveTime, CanUseArchiveTime = model.CanUseArchiveTime, Frequency = model.Frequency, StartTime = "" }, path);
         EventHandler<ParameterEventArgs> none = (_, _) => { };
-        foreach (var p in model.ParameterModels)
-            device.AddParameter(new ArchiveDeviceParameterViewModel(p, "#FF0000", 1, none, none, none, none, none, none, (_, _) => { }, none));
+        foreach (var parameter in model.ParameterModels)
+            device.AddParameter(new ArchiveDeviceParameterViewModel(parameter, "#FF0000", 1, none, none, none, none, none, none, (_, _) => { }, none));
         var data = await device.BuildChartDataManagerAsync(model.Values);
 
         var t = data[model.ParameterModels[0].Id].Items.Select(i => i.Data.Date);
         t.Should().Equal(DateTime.Today, DateTime.Today.AddMilliseconds(100), DateTime.Today.AddMilliseconds(200));
-        var p = data[model.ParameterModels[1].Id].Items.ToList();
-        p.Select(i => i.Pause != null).Should().Equal(false, true, false);
+        data[model.ParameterModels[1].Id].Items.Select(i => i.Pause != null).Should().Equal(false, true, false);
 
         device.StartTime = model.StartTime!;
         t.Should().Equal(DateTime.Today.AddHours(8), DateTime.Today.AddHours(8).AddMilliseconds(100), DateTime.Today.AddHours(8).AddMilliseconds(200));
@@ -92,18 +91,9 @@ public class ArchiveAndLogTests
         catch (IOException) { return []; }
     }
 
-    private sealed class LocalFile(string path) : IStorageFile
-    {
-        public string Name => System.IO.Path.GetFileName(path);
-        public Uri Path => new(path);
-        public bool CanBookmark => false;
-        public Task<Stream> OpenReadAsync() => Task.FromResult<Stream>(File.OpenRead(path));
-        public Task<Stream> OpenWriteAsync() => throw new NotSupportedException();
-        public Task<StorageItemProperties> GetBasicPropertiesAsync() => throw new NotSupportedException();
-        public Task<IStorageFolder?> GetParentAsync() => throw new NotSupportedException();
-        public Task<string?> SaveBookmarkAsync() => throw new NotSupportedException();
-        public Task DeleteAsync() => throw new NotSupportedException();
-        public Task<IStorageItem?> MoveAsync(IStorageFolder destination) => throw new NotSupportedException();
-        public void Dispose() { }
-    }
+    /// <summary>Avalonia's own storage file for a local path, as its file picker returns.</summary>
+    private static IStorageFile LocalFile(string path) => (IStorageFile)Activator.CreateInstance(
+        typeof(IStorageFile).Assembly.GetType("Avalonia.Platform.Storage.FileIO.BclStorageFile")!,
+        System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic,
+        null, [new FileInfo(path)], null)!;
 }

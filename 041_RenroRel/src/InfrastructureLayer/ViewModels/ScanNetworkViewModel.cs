@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm.POCO;
-using RenroRel.ApplicationLayer.Exceptions;
 using FenleLix.Localization.Properties;
 
 namespace RenroRel.InfrastructureLayer.ViewModels
