@@ -124,11 +124,11 @@ namespace RenroRel
 				(Parity)CommonViewModel.ParitySettings.SelectedValue.Value,
 				(int)CommonViewModel.DataBitsSettings.SelectedValue.Value,
 				(StopBits)CommonViewModel.StopBitSettings.SelectedValue.Value,
-				((SerialPortChannel)channel).PortName, (int)CommonViewModel.AddressLengthSettings.SelectedValue.Value==8 ? AddressLengthType.Long : AddressLengthType.Short);
+				((SerialPortChannel)channel).PortName, (int)CommonViewModel.AddressLengthSettings.SelectedValue.Value==8 ? AddressLengthType.Short : AddressLengthType.Long);
 			var additionalStatuses = new List<AdditionalStatus>();
 			Device selectedDevice = DeviceFactory.CreateDevice(deviceConfiguration, communicationSettings, additionalStatuses);
 			var onlineResult = await selectedDevice.DeviceCommunication.CheckIsOnline();
-			selectedDevice.IsDeviceOnline = onlineResult != DeviceOnlineStatus.Undefined;
+			selectedDevice.IsDeviceOnline = onlineResult != DeviceOnlineStatus.Offline;
 			if (selectedDevice.IsDeviceOnline)
 			{
 				selectedDevice.IsDeviceConflict = (onlineResult == DeviceOnlineStatus.Conflict);
@@ -230,7 +230,7 @@ namespace RenroRel
 				(Parity)CommonViewModel.ParitySettings.SelectedValue.Value,
 				(int)CommonViewModel.DataBitsSettings.SelectedValue.Value,
 				(StopBits)CommonViewModel.StopBitSettings.SelectedValue.Value,
-				((SerialPortChannel)channel).PortName, (int)CommonViewModel.AddressLengthSettings.SelectedValue.Value == 8 ? AddressLengthType.Long : AddressLengthType.Short);
+				((SerialPortChannel)channel).PortName, (int)CommonViewModel.AddressLengthSettings.SelectedValue.Value == 8 ? AddressLengthType.Short : AddressLengthType.Long);
 			var offlineCommunication = communication as DeviceOfflineCommunication;
 			if (offlineCommunication != null)
 			{

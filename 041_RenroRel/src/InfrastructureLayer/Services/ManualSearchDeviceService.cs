@@ -52,7 +52,7 @@ namespace RenroRel.InfrastructureLayer.Services
             var deviceOnlineStatus = await selectedDevice.DeviceCommunication.CheckIsOnline();
 
             // Only NotDetected means not found. NotSet and other statuses go on as online.
-            if (deviceOnlineStatus == DeviceOnlineStatus.NotDetected)
+            if (deviceOnlineStatus == DeviceOnlineStatus.Offline)
             {
                 return null;
             }

@@ -184,7 +184,7 @@ namespace RenroRel.InfrastructureLayer.ViewModels
             // This reads the AddressEnd property rather than the model. When the end is in an
             // error state that property returns an empty string, and Convert.ToInt32 of an empty
             // string throws FormatException.
-            if (Convert.ToInt32(_model.AddressStart) > Convert.ToInt32(AddressEnd))
+            if (Convert.ToInt32(_model.AddressStart) > Convert.ToInt32(_model.AddressEnd))
             {
                 _lastError = Resources.ConfigurationProtocol_RS_AddressMinGreaterThenMaxError;
                 _errorType = ValidationError.StartRange;
@@ -203,7 +203,7 @@ namespace RenroRel.InfrastructureLayer.ViewModels
             // This reads the AddressStart property rather than the model. When the start is blank
             // that property returns an empty string, and Convert.ToInt32 of an empty string throws
             // FormatException.
-            if (Convert.ToInt32(AddressStart) > Convert.ToInt32(_model.AddressEnd))
+            if (Convert.ToInt32(_model.AddressStart) > Convert.ToInt32(_model.AddressEnd))
             {
                 _lastError = Resources.ConfigurationProtocol_RS_AddressMaxLesserThenMinError;
                 _errorType = ValidationError.EndRange;
