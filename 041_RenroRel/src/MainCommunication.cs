@@ -162,6 +162,7 @@ namespace RenroRel
 		{
 			_commonViewModel = ViewModelSource.Create(() => new CommonProtocolViewModel());
 			FindDevices(_commonViewModel.DeviceConfigs);
+			new InfrastructureLayer.Services.DisplayDeviceConfigurationsService().DisplayConfigurations(_commonViewModel);
 			DeviceConfigurations = _commonViewModel.DeviceConfigs.Select(config => (IDeviceConfiguration) config.Configuration).ToList();
 			_findViewModel = ViewModelSource.Create(() => new FindViewModel());
 			_findViewModel.SetAdressLength((int)_commonViewModel.AddressLengthSettings.SelectedValue.Value);

@@ -33,8 +33,8 @@ public static class Program
         Encoding.RegisterProvider(CodePagesEncodingProvider.Instance); // the MX code reads cp1251 strings
         using var container = new CompositionContainer(new AggregateCatalog(
             Catalog(Default.CommunicationFolderPath), Catalog(Default.PluginFolderPath)));
-        var host = new Host { Communications = container.GetExportedValues<ICommunication>().ToList() };
-        var offline = container.GetExportedValueOrDefault<IOfflineCommunication>();
+        var host = new Host { Communications = container.GetExports<ICommunication>().Select(Built).Where(c => c != null).ToList() };
+        var offline = container.GetExports<IOfflineCommunication>().Select(Built).FirstOrDefault(c => c != null);
         Project.AddKnownTypes(host.Communications.SelectMany(c => c.KnownTypes));
 
         var channels = new Dictionary<ICommunication, List<CommunicationChannel>>();
@@ -121,6 +121,23 @@ public static class Program
                 return e.Types.Where(t => t != null);
             }
         }));
+    }
+
+    /// <summary>
+    /// A plug-in's part, or null where it cannot be built here (one whose constructor makes its views, where WPF is
+    /// absent): named and left out.
+    /// </summary>
+    private static T Built<T>(Lazy<T> export) where T : class
+    {
+        try
+        {
+            return export.Value;
+        }
+        catch (System.ComponentModel.Composition.CompositionException e)
+        {
+            Console.WriteLine($"{typeof(T).Name} left out: {e.RootCauses.LastOrDefault()?.GetBaseException().Message}");
+            return null;
+        }
     }
 
     private static async Task<Device> Try(Func<Task<Device>> find)

@@ -66,7 +66,7 @@ namespace Configurer.CommonObjects.CommunicationClasses
                     }
                 }
             }
-            catch (ManagementException)
+            catch (Exception e) when (e is ManagementException || e is PlatformNotSupportedException)
             {
                 // If the query itself fails, each plain port name is used as title, name and Id.
                 return SerialPort.GetPortNames().Select(port => new SerialPortChannel(port, port, port, priority))

@@ -7,8 +7,8 @@ namespace CommunicationsUiControls.ViewModels
 {
     /// <summary>
     /// One device configuration offered for selection: the configuration, the protocol that reads
-    /// it and the file it comes from. (Part of the CommunicationsUiControls library; kept here
-    /// because CommonProtocolViewModel lists these.)
+    /// it and the file it comes from. Listed by CommonProtocolViewModel (031), the file-configuration
+    /// plug-in (041) and the offline plug-in (017).
     /// </summary>
     [POCOViewModel]
     public class DeviceConfigurationViewModel
