@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Windows.Controls;
 using CommonMxCommunication;
 using CommonMxCommunication.Communications;
-using CommonMxCommunication.Validators;
 using Configurer.CommonObjects.CommunicationClasses;
 using Configurer.CommonObjects.Interfaces;
 using Configurer.CommonObjects.ProjectClasses;
@@ -27,13 +26,11 @@ namespace MxCommunicationRS.Communications
     {
         /// <summary>
         /// Types this plug-in adds for data-contract serialization. KnownTypes appends the Modbus
-        /// connection types.
+        /// connection types (ParameterCommunication, StringValidator, converters and services).
         /// </summary>
         private readonly List<Type> _knownTypes = new List<Type>
         {
             typeof(MxRsDeviceCommunication),
-            typeof(ParameterCommunication),
-            typeof(StringValidator),
         };
 
         private readonly ScanNetworkViewModel _scanNetworkViewModel;
