@@ -84,10 +84,6 @@ public static class ChartGapExtensions
     }
     
     /// <summary>
-    /// Durations are added one by one and overlaps are not merged. For example, pauses of 10 and 5
-    /// minutes that overlap by 3 minutes give 15 minutes.
-    /// </summary>
-    /// <summary>
     /// The first gap that holds the whole data pause, or null.
     /// </summary>
     public static ChartPause? GetChartPauseContainedIn(this ParameterChartDataPause chartDataPause, List<ChartPause> pauses) =>
@@ -99,6 +95,10 @@ public static class ChartGapExtensions
     public static TimeSpan GetChartPauseIntersectionDuration(this ParameterChartDataPause chartDataPause, List<ChartPause> pauses) =>
         pauses.Where(chartDataPause.ContainChartPause).ToList().GetChartPausesTotalDuration();
 
+    /// <summary>
+    /// Durations are added one by one and overlaps are not merged. For example, pauses of 10 and 5
+    /// minutes that overlap by 3 minutes give 15 minutes.
+    /// </summary>
     public static TimeSpan GetChartPausesTotalDuration(this List<ChartPause> pauses)
     {
         var ranges = pauses.Select(x => x.ToDateRange());
