@@ -24,10 +24,10 @@ public class ValidationContext : IDisposable
 
     private void Set(string propertyName, string? error)
     {
-        var had = _errors.TryGetValue(propertyName, out var old);
+        _errors.TryGetValue(propertyName, out var old);
         if (error is null) _errors.Remove(propertyName);
         else _errors[propertyName] = error;
-        if (had != (error is not null) || old != error) ErrorsChanged?.Invoke(propertyName);
+        if (old != error) ErrorsChanged?.Invoke(propertyName);
     }
 
     public void Dispose() => _rules.Dispose();
