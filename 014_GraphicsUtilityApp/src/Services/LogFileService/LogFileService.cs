@@ -27,7 +27,7 @@ public class LogFileService : ILogFileService, IDisposable
     private readonly Task _consumerTask;
 
     private readonly BlockingCollection<IList<ParameterInfo>> _queue = [];
-    private readonly Dictionary<string, CsvWriter> _writers = [];
+    private readonly ConcurrentDictionary<string, CsvWriter> _writers = new();
     private DateTime _pollingStart;
     
     public LogFileService(IFileSystem fileSystem)
