@@ -11,7 +11,7 @@ public class ModbusSlave(RegisterTable table, byte slaveAddress)
 
     private readonly object _sync = new();
 
-    public byte[] Process(byte[] pdu)
+    public virtual byte[] Process(byte[] pdu)
     {
         lock (_sync)
         {

@@ -8,8 +8,6 @@
  * 0xF0B2-0xF0B3. 32-bit values are sent low word first. Other entries: see RegisterTable.
  */
 using System.Globalization;
-using System.Net;
-using System.Net.Sockets;
 using ModbusDevice;
 
 namespace Mx210Device;
@@ -43,62 +41,21 @@ public static class Program
             }
         }
 
-        var device = new Mx210Slave(new ModbusSlave(RegisterTable.Parse(table), slave), bank);
-        var listener = new TcpListener(IPAddress.Loopback, port);
-        listener.Start();
-        Console.WriteLine($"tcp 127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}");
+        using var server = new TcpServer(new Mx210Slave(RegisterTable.Parse(table), slave, bank), port);
+        Console.WriteLine($"tcp 127.0.0.1:{server.Port}");
         Console.Out.Flush();
-        _ = Task.Run(async () =>
-        {
-            while (true)
-            {
-                _ = Serve(await listener.AcceptTcpClientAsync(), device, slave);
-            }
-        });
         while (Console.In.ReadLine() is not null)
         {
         }
 
-        listener.Stop();
         return 0;
-    }
-
-    private static async Task Serve(TcpClient client, Mx210Slave device, byte slave)
-    {
-        using (client)
-        {
-            var stream = client.GetStream();
-            try
-            {
-                while (true)
-                {
-                    var header = new byte[7];
-                    await stream.ReadExactlyAsync(header);
-                    var pdu = new byte[((header[4] << 8) | header[5]) - 1];
-                    await stream.ReadExactlyAsync(pdu);
-                    if (header[6] != slave)
-                    {
-                        continue;
-                    }
-
-                    var reply = device.Process(pdu);
-                    var length = reply.Length + 1;
-                    byte[] frame = [header[0], header[1], 0, 0, (byte)(length >> 8), (byte)length, header[6], .. reply];
-                    await stream.WriteAsync(frame);
-                }
-            }
-            catch (Exception)
-            {
-                // The client closed the connection.
-            }
-        }
     }
 }
 
 /// <summary>
 /// The coefficient bank in front of the plain register table.
 /// </summary>
-public class Mx210Slave(ModbusSlave registers, Dictionary<uint, float> bank)
+public class Mx210Slave(RegisterTable table, byte slaveAddress, Dictionary<uint, float> bank) : ModbusSlave(table, slaveAddress)
 {
     public const ushort AccessRegister = 0xF0B0;
     public const ushort ValueRegister = 0xF0B2;
@@ -107,7 +64,7 @@ public class Mx210Slave(ModbusSlave registers, Dictionary<uint, float> bank)
 
     public static uint AccessCode(uint dev, uint ch, uint par) => 0x13260000u | (dev & 0x3F) << 10 | (ch & 0x1F) << 5 | (par & 0x1F);
 
-    public byte[] Process(byte[] pdu)
+    public override byte[] Process(byte[] pdu)
     {
         lock (bank)
         {
@@ -136,7 +93,7 @@ public class Mx210Slave(ModbusSlave registers, Dictionary<uint, float> bank)
                 return [3, 4, (byte)(bits >> 8), (byte)bits, (byte)(bits >> 24), (byte)(bits >> 16)];
             }
 
-            return registers.Process(pdu);
+            return base.Process(pdu);
         }
     }
 
