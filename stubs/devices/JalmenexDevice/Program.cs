@@ -11,6 +11,7 @@
 using System.Globalization;
 using System.IO.Ports;
 using System.Text;
+using OwenioNet;
 
 string? portName = null;
 var address = 16;
@@ -95,14 +96,14 @@ while (true)
 
     Console.WriteLine($"{((flags & 0x02) != 0 ? "write" : "read")} {name ?? $"hash {hash:X4}"}{(index.HasValue ? $"[{index}]" : "")}: {((replyFlags & 0x08) != 0 ? $"error {reply[0]}" : Convert.ToHexString(table.GetValueOrDefault(name ?? "", [])))}");
     byte[] answer = [0x7E, replyFlags, frame[2], frame[3], frame[4], frame[5], frame[6], frame[7], (byte)reply.Length, .. reply, 0, 0];
-    var crc = Crc16(answer.AsSpan(1, answer.Length - 3));
+    var crc = JalmenexProtocolMaster.Crc16(answer, 1, answer.Length - 3);
     answer[^2] = (byte)(crc >> 8);
     answer[^1] = (byte)crc;
     port.Write(answer, 0, answer.Length);
 }
 
 (ushort Hash, ushort? Index) Key(string parameterName, ushort? parameterIndex) =>
-    (Crc16(Encoding.ASCII.GetBytes(parameterName)), parameterIndex);
+    (JalmenexProtocolMaster.GetHash(parameterName), parameterIndex);
 
 // One frame from its start byte; a wrong CRC is reported and the frame dropped.
 byte[] ReadFrame()
@@ -114,7 +115,7 @@ byte[] ReadFrame()
     var header = ReadBytes(8);
     var rest = ReadBytes(header[7] + 2);
     byte[] frame = [0x7E, .. header, .. rest];
-    if (Crc16(frame.AsSpan(1, frame.Length - 3)) != (frame[^2] << 8 | frame[^1]))
+    if (JalmenexProtocolMaster.Crc16(frame, 1, frame.Length - 3) != (frame[^2] << 8 | frame[^1]))
         throw new InvalidDataException($"frame with a wrong CRC: {Convert.ToHexString(frame)}");
     return frame;
 }
@@ -125,16 +126,4 @@ byte[] ReadBytes(int count)
     for (var read = 0; read < count;)
         read += port.Read(buffer, read, count - read);
     return buffer;
-}
-
-static ushort Crc16(ReadOnlySpan<byte> bytes)
-{
-    ushort crc = 0xFFFF;
-    foreach (var b in bytes)
-    {
-        crc ^= (ushort)(b << 8);
-        for (var bit = 0; bit < 8; bit++)
-            crc = (crc & 0x8000) != 0 ? (ushort)(crc << 1 ^ 0x1021) : (ushort)(crc << 1);
-    }
-    return crc;
 }
