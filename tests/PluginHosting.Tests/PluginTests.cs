@@ -5,9 +5,9 @@
 // plug-in without it and give it the view models that constructor makes.
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
-using System.Diagnostics;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using CommonFileConfiguration.Tests;
 using CommonFileConfigurationCommunication.ViewModels;
 using CommunicationsUiControls.ViewModels;
 using Configurer.CommonObjects.CommunicationClasses;
@@ -44,6 +44,7 @@ public class PluginTests
     public async Task RenroRel_FindDeviceAsync_FindsTheConfiguredDeviceAtTheAddressAndReadsIt(int address, string values, string warning)
     {
         using var pty = new PtyPair();
+        pty.StartJalmenexDevice();
         var plugin = RenroRel();
         plugin.CommonViewModel.SelectedConfiguration = new DeviceConfigurationViewModel(Configuration, plugin.Title, File);
         plugin.FindViewModel.DeviceAddress = address;
@@ -62,6 +63,7 @@ public class PluginTests
     public async Task RenroRelManualSearch_ReturnsTheDeviceThatAnswersAndNullOtherwise(string address, string? values)
     {
         using var pty = new PtyPair();
+        pty.StartJalmenexDevice();
         var viewModel = new CommonProtocolViewModel { SelectedConfigurationToAdd = new DeviceConfigurationViewModel(Configuration, "", File) };
         var search = new RenroRel.InfrastructureLayer.Services.ManualSearchDeviceService(viewModel,
             new RenroRel.InfrastructureLayer.Services.LoadDeviceConfigurationService(), new RenroRel.ApplicationLayer.Services.ConstructDeviceService());
@@ -116,48 +118,4 @@ public class PluginTests
 
     [ModuleInitializer]
     internal static void InvariantCulture() => System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
-}
-
-/// <summary>A socat pty pair with the Jalmenex device stand-in (address 16, 8 bits) on its Device end.</summary>
-public sealed class PtyPair : IDisposable
-{
-    public static readonly bool HasSocat = (Environment.GetEnvironmentVariable("PATH") ?? "").Split(':').Any(d => System.IO.File.Exists(Path.Combine(d, "socat")));
-    readonly string _dir = Directory.CreateTempSubdirectory("plugins").FullName;
-    readonly List<Process> _processes = [];
-    public string Program => Path.Combine(_dir, "program");
-
-    public PtyPair()
-    {
-        var device = Path.Combine(_dir, "device");
-        Start("socat", $"pty,raw,echo=0,link={device} pty,raw,echo=0,link={Program}");
-        for (var i = 0; i < 50 && !(System.IO.File.Exists(device) && System.IO.File.Exists(Program)); i++) Thread.Sleep(50);
-        var bin = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd('/'));
-        var root = bin;
-        while (!Directory.Exists(Path.Combine(root.FullName, "stubs"))) root = root.Parent!;
-        var dll = Path.Combine(root.FullName, "stubs/devices/JalmenexDevice/bin", bin.Parent!.Name, bin.Name, "JalmenexDevice.dll");
-        var stand_in = Start("dotnet", $"{dll} --port {device} --address 16");
-        Task.Run(() => stand_in.StandardOutput.ReadLine()).Wait(TimeSpan.FromSeconds(10)).Should().BeTrue();
-    }
-
-    Process Start(string file, string arguments)
-    {
-        var process = Process.Start(new ProcessStartInfo(file, arguments) { RedirectStandardOutput = true, RedirectStandardError = true })!;
-        _processes.Add(process);
-        return process;
-    }
-
-    public void Dispose()
-    {
-        foreach (var process in _processes.AsEnumerable().Reverse())
-        {
-            process.Kill();
-            process.WaitForExit();
-        }
-        Directory.Delete(_dir, true);
-    }
-}
-
-public sealed class PtyTheoryAttribute : TheoryAttribute
-{
-    public PtyTheoryAttribute() { if (!PtyPair.HasSocat) Skip = "socat is absent"; }
 }
