@@ -105,6 +105,16 @@ public class HartReadTests(HartDeviceFixture device) : IClassFixture<HartDeviceF
         result.Value.Should().BeAssignableTo<INumberValue>().Which.GetDouble().Should().Be(expected);
     }
 
+    // Devices on one port are polled at once; each read waits for the port.
+    [PtyTheory]
+    [InlineData(3)]
+    public async Task ReadsOnOnePortWaitForEachOther(int reads)
+    {
+        var results = await Task.WhenAll(Enumerable.Range(0, reads).Select(_ => Read(Message(device.Port, "7,8,9", 1, 2, 0))));
+
+        results.Should().OnlyContain(r => r.IsOk());
+    }
+
     // A device that doesn't answer (another long address), and a port that doesn't exist.
     [PtyTheory]
     [InlineData(false)]

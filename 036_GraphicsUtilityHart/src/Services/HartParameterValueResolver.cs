@@ -26,6 +26,7 @@ namespace GraphicsUtility.Hart.Services;
 public class HartParameterValueResolver : IParameterValueResolver
 {
     private const string _className = nameof(HartParameterValueResolver);
+    private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, Semaphore> _portLocks = new();
 
     public bool CanResolveForDevice(DeviceModel deviceModel)
     {
@@ -45,8 +46,9 @@ public class HartParameterValueResolver : IParameterValueResolver
             hartMaster = GetHartMaster(deviceModel);
             // The semaphore is named after the port and has one slot, so every caller using the
             // same port name waits here until the previous read has closed the port. Named semaphores
-            // exist only on Windows.
-            semaphore  = new(1,1, OperatingSystem.IsWindows() ? $"{hartMaster.Port.PortName}Sync" : null);
+            // exist only on Windows; elsewhere one in-process semaphore per port name does the same.
+            semaphore  = OperatingSystem.IsWindows() ? new(1,1, $"{hartMaster.Port.PortName}Sync")
+                                                     : _portLocks.GetOrAdd(hartMaster.Port.PortName, _ => new Semaphore(1, 1));
 
             semaphore.WaitOne();
 
