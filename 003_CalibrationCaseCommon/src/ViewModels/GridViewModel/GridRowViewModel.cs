@@ -228,11 +228,7 @@ namespace CalibrationCaseCommon.ViewModels.GridViewModel
             SetCalibrationStatus(written ? Status.Written : Status.Error);
             if (written)
             {
-                foreach (var checkPoint in CheckPoints)
-                {
-                    checkPoint.Fixed = false;
-                    checkPoint.ResetValue();
-                }
+                ReleaseCheckPoints();
                 DefCoefficientApplied = false;
             }
             return written;
@@ -240,14 +236,19 @@ namespace CalibrationCaseCommon.ViewModels.GridViewModel
 
         protected override void OnCalibrationResetExecuted()
         {
+            ReleaseCheckPoints();
+            foreach (var cPar in CalibrationParameters)
+                cPar.SetNull();
+            SetCalibrationStatus(Status.None);
+        }
+
+        private void ReleaseCheckPoints()
+        {
             foreach (var checkPoint in CheckPoints)
             {
                 checkPoint.Fixed = false;
                 checkPoint.ResetValue();
             }
-            foreach (var cPar in CalibrationParameters)
-                cPar.SetNull();
-            SetCalibrationStatus(Status.None);
         }
     }
 }
