@@ -129,6 +129,25 @@ namespace CommonMxCommunication
 
                 MxProtocolDevice mxDevice =
                     await GetMxDevice(_master, _slaveAddress, deviceProtocolVer, password, additionalStatuses, cancellationToken);
+#if MX_015_CALIBRATION_FILES
+                // A calibration read failure is logged and swallowed so that the configuration can
+                // still be built without calibration files.
+                try
+                {
+                    IEnumerable<string> files =
+                        await GetMxDeviceCalibration(_master, _slaveAddress, deviceProtocolVer, password, cancellationToken);
+                    if (Addition is DeviceCommunicationExtension ext)
+                    {
+                        // The files may be null when GetMxDeviceCalibration swallowed a slave or
+                        // timeout error, and UpdateCalibrationsFiles receives that null as it is.
+                        await ext?.Serializer?.UpdateCalibrationsFiles(files);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    JalmenexLogging.LogErrorException(type, method, ex.Message, ex, Resources.ConfigurationProtocol_DeviceReadCalibrFile);
+                }
+#endif
 
 
 
@@ -264,6 +283,37 @@ namespace CommonMxCommunication
             return res;
         }
 
+#if MX_015_CALIBRATION_FILES
+        /// <summary>
+        /// метод для получения калибровок платы РМ
+        /// </summary>
+        /// <param name="master"></param>
+        /// <param name="slaveAddress"></param>
+        /// <param name="deviceProtocolVer"></param>
+        /// <returns>файл калибровки</returns>
+        private async Task<IEnumerable<string>> GetMxDeviceCalibration(ModbusMaster master, byte slaveAddress, string deviceProtocolVer, string password, CancellationToken cancellationToken)
+        {
+            string method = nameof(GetMxDeviceCalibration);
+            Type type = GetType();
+
+            try
+            {
+                byte[] calibrationBytes = await master.ReadFileRecordAsync(slaveAddress, 0xFFA0, cancellationToken);
+                return new CalibDeviceSerializer(calibrationBytes, deviceProtocolVer).ReadCalibration(password);
+            }
+            catch (SlaveException)
+            {
+                JalmenexLogging.LogInfoMessage(type, method, String.Empty, Resources.ConfigurationProtocol_LogCalibDownloadError);
+            }
+            catch (TimeoutException)
+            {
+                JalmenexLogging.LogInfoMessage(type, method, String.Empty, Resources.ConfigurationProtocol_LogCalibDownloadError);
+            }
+            // Null here means the calibration could not be downloaded; other exceptions, such as a
+            // wrong password, propagate to the caller.
+            return null;
+        }
+#endif
         /// <summary>
         /// методы для чтения строк из регистров
         /// </summary>

@@ -29,7 +29,7 @@ namespace CommonMxCommunication.Validators
             }
             if (stringValue.Length > _stringMaxSize)
             {
-                LastErrorMessage = string.Format(Resources.StringMaxLengthError, _stringMaxSize);
+                LastErrorMessage = string.Format(Properties.Resources.StringMaxLengthError, _stringMaxSize);
                 return false;
             }
 
