@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Calibration.Configuration;
 using Calibration.Configuration.Communications;
 using Calibration.Configuration.NodeOptions;
@@ -8,10 +10,12 @@ using Calibration.Configuration.NodeParameters;
 using Calibration.Configuration.Services;
 using Calibration.Configuration.TreeNodes;
 using Calibration.DeviceMap;
+using Calibration.DeviceMap.Models.Communication;
 using CalibrationCaseCommon.Logging;
 using CalibrationCaseCommon.ViewModels;
 using CalibrationCaseCommon.ViewModels.GridViewModel;
 using CalibrationCaseCommon.ViewModels.ToolbarGridViewModels;
+using CalibrationCaseCommon.Builders;
 using CalibrationCaseMx210.Builders;
 using DevExpress.Mvvm.POCO;
 using FluentAssertions;
@@ -46,8 +50,8 @@ namespace CalibrationModule.Tests
             config.Services.Add(new CalibrationService { Devices = new List<CalibrationDevice> { cd } });
             var nodes = config.Nodes;
             void Add(Node n, params NodeOption[] options) { n.Options.AddRange(options); nodes.Add(n); }
-            Parameter P(int parent, string name, ushort reg) => new Parameter(nodes.Count + 1, parent, "Float")
-                { Name = name, DefaultValue = 1f, Communication = new ModbusCommunication { Registry = reg, Length = 2 } };
+            Parameter P(int parent, string name, ushort reg, string type = "Float", object value = null) => new Parameter(nodes.Count + 1, parent, type)
+                { Name = name, DefaultValue = value ?? 1f, Communication = new ModbusCommunication { Registry = reg, Length = 2 } };
             Add(new CatalogDevice(1, 0) { Name = "dev", CalibrationDevice = cd });
             for (var ch = 0; ch < 2; ch++)
             {
@@ -61,16 +65,43 @@ namespace CalibrationModule.Tests
                 {
                     var coefId = nodes.Count + 1;
                     Add(P(parId, coef.GetType().Name, 0xF0B2), coef);
-                    Add(P(coefId, "Access", 0xF0B0), new PresetOption(false));
+                    // the access code of device 0, channel ch, coefficient 0 (K) or 1 (B)
+                    Add(P(coefId, "Access", 0xF0B0, "UInt32", Mx210Device.Mx210Slave.AccessCode(0, (uint)ch, coef is CoefKOption ? 0u : 1u)), new PresetOption(false));
                 }
             }
 
+            return ReadBack(config);
+        }
+
+        /// <summary>A case saved to a file by 032's JSON provider and read back.</summary>
+        private static ConfigurationCase ReadBack(ConfigurationCase config)
+        {
             var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             var provider = new ConfigurationCaseProviderJSON();
             provider.WriteConfiguration(path, new ConfigurationCaseMetadata { Name = "Mx210" }, config);
             var read = provider.ReadConfiguration(path);
             File.Delete(path);
             return read;
+        }
+
+        /// <summary>
+        /// The grid of a case's parameter "U" as the module's toolbar builds it: Build() without
+        /// SetSchema, whose picture is a WPF bitmap.
+        /// </summary>
+        internal static GridViewModel BuildGrid(ConfigurationCase config, TypeDirectionIO direction, string method,
+            CalibrationUtilityTool.CommonObject.Device device, out GridBuilder builder)
+        {
+            var factory = new GridBuilderFactory(device, config, new CalibrationCaseUi(null, null, new CaseLogger(), null));
+            builder = factory.GetInstance(new Description { Direction = direction, CalibrationCase = method });
+            builder.CreateGrid();
+            builder.SetNumberColumn();
+            builder.SetSignalColumn();
+            builder.SetMeasuringColumn();
+            builder.SetCoefficientColumn();
+            builder.SetStatusColumn();
+            builder.SetRows();
+            builder.SetInstruction();
+            return (GridViewModel)builder.Grid;
         }
 
         [Theory]
@@ -81,22 +112,9 @@ namespace CalibrationModule.Tests
         [InlineData(TypeDirectionIO.Output, "Manually", typeof(GridBuilderOutMan))]
         public void Builders_BuildTheRowsAndColumnsOfTheCase(TypeDirectionIO direction, string method, System.Type builderType)
         {
-            var config = CaseFile(direction, method);
-            var factory = new GridBuilderFactory(null, config, new CalibrationCaseUi(null, null, new CaseLogger(), null));
-            var builder = factory.GetInstance(new Description { Direction = direction, CalibrationCase = method });
+            var grid = BuildGrid(CaseFile(direction, method), direction, method, null, out var builder);
 
             builder.Should().BeOfType(builderType);
-            // Build() without SetSchema, whose picture is a WPF bitmap
-            builder.CreateGrid();
-            builder.SetNumberColumn();
-            builder.SetSignalColumn();
-            builder.SetMeasuringColumn();
-            builder.SetCoefficientColumn();
-            builder.SetStatusColumn();
-            builder.SetRows();
-            builder.SetInstruction();
-
-            var grid = (GridViewModel)builder.Grid;
             grid.CalibrationCaseType.Should().Be(method);
             grid.Columns.Select(c => c.Header).Should().Contain(h => h.StartsWith("K[1]"));
             var rows = grid.Rows.Cast<GridRowViewModel>().ToList();
@@ -109,41 +127,64 @@ namespace CalibrationModule.Tests
         }
 
         [Fact]
-        public void CaseEditor_BuildsACaseFromTheDeviceMap()
+        public async Task SwitchingRows_PutsTheOldCoefficientsBackInTheDevice()
         {
+            using var mx = new Mx210("cal:0.0.0=1.1", "cal:0.0.1=0.3", "cal:0.1.0=1.2", "cal:0.1.1=0.4", "hr:10=f32:5", "hr:20=f32:2");
+            var device = mx.CreateDevice();
+            var grid = BuildGrid(CaseFile(TypeDirectionIO.Input, "ReferenceSignal"), TypeDirectionIO.Input, "ReferenceSignal", device, out _);
+            var rows = grid.Rows.Cast<GridRowViewModel>().ToList();
+            async Task Settled()
+            {
+                for (var i = 0; i < 250 && rows.Any(r => r.IsSuspend); i++) await Task.Delay(20);
+            }
+
+            grid.CurrentRow = rows[0];
+            await Settled();
+            // fixing the first point puts the default coefficients in the device
+            await rows[0].SetDefCoefficient();
+            grid.CurrentRow = rows[1];
+            await Settled();
+
+            var util = ModuleTests.Module.CreateCalibrationUtility(device);
+            (await ModuleTests.ReadAll(util)).Select(p => Math.Round(p.Item4, 3))
+                .Should().Equal(1.1, 0.3, 1.2, 0.4);
+        }
+
+        /// <summary>
+        /// A case the editor makes from the device map, saved and read back, loads in the module
+        /// against the MX210 stand-in; the row of channel 2 fixes its two check points from the
+        /// signal, calculates K and B and writes them into the device's bank, channel 1 untouched.
+        /// </summary>
+        [Fact]
+        public async Task CaseEditor_MakesACaseThatTheModuleCalibrates()
+        {
+            var signal = new ModbusRegister { ValueType = "Float", ModbusReadCommand = ModbusReadCommand.ReadMultipleHoldings, BaseAddress = 20, StepAddress = 2, Length = 2 };
             var map = new ConfigurationMap();
             map.Devices.Add(new MapDevice
             {
-                Direction = "Input", Number = 1, Channels = 2, CheckPoints = 2, Strategies = { "ReferenceSignal", "MeasurementMeans" },
-                ParameterGroups =
-                {
-                    new MapGroup { Name = "U", Parameters = { new MapParameter { Number = 0, Type = "K" }, new MapParameter { Number = 1, Type = "B" } } },
-                    new MapGroup { Name = "I", Parameters = { new MapParameter { Number = 2, Type = "K" } } }
-                }
+                Direction = "Input", Number = 1, Channels = 2, CheckPoints = 2, Strategies = { "ReferenceSignal" },
+                ParameterGroups = { new MapGroup { Name = "U", Unit = "mV", Signal = signal,
+                    Parameters = { new MapParameter { Number = 0, Type = "K" }, new MapParameter { Number = 1, Type = "B" } } } }
             });
-            var original = ConfigurationCase.CreateCase();
-            original.Dev = "MX210";
-            var vm = ViewModelSource.Create(() => new CaseMainViewModel(original, map));
+            var vm = ViewModelSource.Create(() => new CaseMainViewModel(ConfigurationCase.CreateCase(), map));
+            vm.ChannelContent.InputDirectionChannel.Parameters.Single().Checked = true;
+            vm.CaseContent.InputStrategies.SelectedId = "ReferenceSignal";
+            vm.CalibrationContent.Rows.Single().CheckPoints[1].Value = 10;
+            using var mx = new Mx210("cal:0.0.0=0", "cal:1.0.0=1", "cal:1.0.1=0", "cal:1.1.0=1", "cal:1.1.1=0");
+            var device = mx.CreateDevice();
 
-            vm.ChannelContent.InputDirectionChannel.Parameters.Single(p => p.Id == "U").Checked = true;
-            vm.CaseContent.InputStrategies.SelectedId = "MeasurementMeans";
-            var row = vm.CalibrationContent.Rows.Single(r => r.Parameter.Id == "U");
-            row.CheckPoints[1].Value = 10;
-            vm.IsValid.Should().BeTrue();
-            var config = vm.GetConfiguration();
+            var grid = BuildGrid(ReadBack(vm.GetConfiguration()), TypeDirectionIO.Input, "ReferenceSignal", device, out _);
+            var row = (GridRowViewModel)grid.Rows[1];
+            grid.CurrentRow = row;
+            foreach (var (point, x) in row.CheckPoints.Zip(new[] { 1.0, 6.0 }))
+            {
+                point.IsBusy = true; // its fix button; then the polled signal
+                for (var i = 0; i < 5; i++) row.Signal.SetSignal(x);
+            }
+            (await row.WriteCoefficients()).Should().BeTrue();
 
-            config.Dev.Should().Be("MX210");
-            config.Order.Should().Be(100);
-            var cd = config.Services.OfType<CalibrationService>().Single().Devices.Single();
-            (cd.Direction, cd.CalibrationType).Should().Be((TypeDirectionIO.Input, "MeasurementMeans"));
-            cd.Parameters.Single().CheckPoints.Select(p => (p.Number, p.Value)).Should().Equal((1, 0f), (2, 10f));
-            config.Nodes.OfType<CatalogChannel>().Select(c => c.Number).Should().Equal(0, 1);
-            // channel 1: K then its access code (dev 1, ch 1, par 0), B then its access code (par 1)
-            var ch1 = config.Nodes.OfType<CatalogParameter>().Last();
-            var coefs = config.Nodes.OfType<Parameter>().Where(p => p.TreeParentId == ch1.TreeId).ToList();
-            coefs.Select(p => p.Options.OfType<CoefOption>().Single().GetType()).Should().Equal(typeof(CoefKOption), typeof(CoefBOption));
-            config.Nodes.OfType<Parameter>().Where(p => coefs.Any(c => c.TreeId == p.TreeParentId)).Select(p => p.DefaultValue)
-                .Should().Equal(0x13260000u | 1 << 10 | 1 << 5, 0x13260000u | 1 << 10 | 1 << 5 | 1);
+            (await ModuleTests.ReadAll(ModuleTests.Module.CreateCalibrationUtility(device)))
+                .Should().Equal((0, 0, 0, 0.0), (1, 0, 0, 1.0), (1, 0, 1, 0.0), (1, 1, 0, 2.0), (1, 1, 1, -2.0));
         }
     }
 }

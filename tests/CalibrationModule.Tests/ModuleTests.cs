@@ -19,12 +19,12 @@ namespace CalibrationModule.Tests
         private static readonly string[] Bank = { "cal:0.0.0=1.5", "cal:0.0.1=-0.25", "cal:0.1.0=2", "cal:1.0.0=3" };
 
         /// <summary>The module as the host finds it: the MEF export with TypeName CalibrationCaseMx210.</summary>
-        private static ICalibrationCaseModule Module =>
+        internal static ICalibrationCaseModule Module =>
             new CompositionContainer(new TypeCatalog(typeof(CalibrationCaseModule)))
                 .GetExports<ICalibrationCaseModule, IDictionary<string, object>>()
                 .Single(e => (string)e.Metadata["TypeName"] == "CalibrationCaseMx210").Value;
 
-        private static async Task<List<(int, int, int, double)>> ReadAll(ICalibrationParameterUtility util) =>
+        internal static async Task<List<(int, int, int, double)>> ReadAll(ICalibrationParameterUtility util) =>
             ((CalibrationParameterContainer)await util.ReadAllCalibrationParameterAsBundle()).Parameters
             .Select(p => (p.Device, p.Channel, p.Parameter, p.Value)).ToList();
 

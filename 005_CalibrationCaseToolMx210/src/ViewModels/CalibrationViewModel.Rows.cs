@@ -40,10 +40,10 @@ namespace CalibrationCaseToolMx210.ViewModels
                         Number = d.Number,
                         ParentViewModel = row
                     };
-                    // Диапазон: the map names no sensor ranges, so a parameter offers its own one.
+                    // Диапазон: the map names no sensor ranges, so a parameter offers its own one, in its unit.
                     row.SensorType = ViewModelSource.Create(() => new CGridSensorCellViewModel());
                     row.SensorType.ParentViewModel = row;
-                    row.SensorType.Items = new[] { new SensorParameterViewModel { Id = 0, Name = row.Parameter.Name, ParentViewModel = row.SensorType } }.ToList();
+                    row.SensorType.Items = new[] { new SensorParameterViewModel { Id = 0, Name = row.Parameter.Name, Unit = pg.Unit, OrigUnit = pg.Unit, ParentViewModel = row.SensorType } }.ToList();
                     row.CheckPoints = Enumerable.Range(1, d.CheckPoints).Select(n =>
                     {
                         var cp = ViewModelSource.Create(() => new CGridValueColumnViewModel());

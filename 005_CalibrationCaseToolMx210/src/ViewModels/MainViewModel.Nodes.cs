@@ -14,9 +14,10 @@ namespace CalibrationCaseToolMx210.ViewModels
     public partial class MainViewModel
     {
         /// <summary>
-        /// Дерево калибровки: device → channel → calibrated parameter → coefficients. Each coefficient
-        /// of the map (K, or B for type "B") is read and written through the value register, after its
-        /// access code (a preset child) is written to the access register.
+        /// Дерево калибровки: device → channel → calibrated parameter → its signal (the map's signal
+        /// register of the channel) and coefficients. Each coefficient of the map (K, or B for type "B")
+        /// is read and written through the value register, after its access code (a preset child) is
+        /// written to the access register.
         /// </summary>
         /// <param name="service">Сервис калибровки, whose devices and parameters are taken</param>
         private IEnumerable<Node> GetCalibrationNodes(CalibrationService service)
@@ -38,6 +39,7 @@ namespace CalibrationCaseToolMx210.ViewModels
                         var group = d.ParameterGroups.FirstOrDefault(g => g.Name == cp.Configuration.Name);
                         if (group == null)
                             continue;
+                        nodes.Add(Node(group.Signal, "Signal", nodes.GetNextId(), catPar.TreeId, 0f, ch, new SignalOption()));
                         // Сегменты: the n-th coefficient of a type belongs to segment n.
                         foreach (var typeGroup in group.Parameters.GroupBy(p => p.Type == "B"))
                         {
@@ -45,11 +47,11 @@ namespace CalibrationCaseToolMx210.ViewModels
                             foreach (var prm in typeGroup.OrderBy(p => p.Number))
                             {
                                 var option = typeGroup.Key ? (CoefOption)new CoefBOption { Segment = segment } : new CoefKOption { Segment = segment };
-                                var coef = Register(caibrationValueRegistry, ConfigValueType.Float).RegistryToParameter(nodes.GetNextId(), catPar.TreeId,
-                                    typeGroup.Key ? 0f : 1f, 0, new List<NodeOption> { option });
+                                var coef = Node(Register(caibrationValueRegistry, ConfigValueType.Float), prm.Type, nodes.GetNextId(), catPar.TreeId,
+                                    typeGroup.Key ? 0f : 1f, 0, option);
                                 nodes.Add(coef);
-                                nodes.Add(Register(caibrationAccessRegistry, ConfigValueType.UInt32).RegistryToParameter(nodes.GetNextId(), coef.TreeId,
-                                    (uint)GetAccessCode(d.Number, ch, prm.Number), 0, new List<NodeOption> { new PresetOption(false) }));
+                                nodes.Add(Node(Register(caibrationAccessRegistry, ConfigValueType.UInt32), "Access", nodes.GetNextId(), coef.TreeId,
+                                    (uint)GetAccessCode(d.Number, ch, prm.Number), 0, new PresetOption(false)));
                                 segment++;
                             }
                         }
@@ -58,6 +60,16 @@ namespace CalibrationCaseToolMx210.ViewModels
             }
 
             return nodes;
+        }
+
+        /// <summary>
+        /// Узел регистра: a parameter named after what it is, with one option.
+        /// </summary>
+        private static Parameter Node(ModbusRegister reg, string name, int id, int parId, object value, int regIdx, NodeOption option)
+        {
+            var p = reg.RegistryToParameter(id, parId, value, regIdx, new List<NodeOption> { option });
+            p.Name = name;
+            return p;
         }
 
         /// <summary>

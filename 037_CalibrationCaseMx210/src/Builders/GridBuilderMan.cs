@@ -105,9 +105,8 @@ namespace CalibrationCaseMx210.Builders
                 {
                     calcAlgorithm = _fAlgorithm.GetInstance(TypeAlgorithm.Linear);
                     // The row number is the zero-based channel key plus one, so key 0 is shown as
-                    // row 1. Each key needs a matching group in _grGenericParams, because ToList
-                    // on a null FirstOrDefault result throws.
-                    x = ViewModelSource.Create(() => new InputTCJGridRowViewModel((grParam.Key + 1), _grGenericParams.FirstOrDefault(e => e.Key == grParam.Key).ToList(), grParam.ToList(), new List<CheckPointViewModel>(), _device, _uiInteraction, calcAlgorithm));
+                    // row 1. A key with no group in _grGenericParams gets an empty list.
+                    x = ViewModelSource.Create(() => new InputTCJGridRowViewModel((grParam.Key + 1), (_grGenericParams.FirstOrDefault(e => e.Key == grParam.Key) as IEnumerable<Parameter> ?? new List<Parameter>()).ToList(), grParam.ToList(), new List<CheckPointViewModel>(), _device, _uiInteraction, calcAlgorithm));
                 }
                 else
                 {
@@ -116,7 +115,7 @@ namespace CalibrationCaseMx210.Builders
                     {
                        coefficients.Add(CreateCalibrationParameterInstance(g.Key, g.ToList()));
                     }
-                    x = ViewModelSource.Create(() => new InputUIRGridRowViewModel((grParam.Key + 1), _grGenericParams.FirstOrDefault(e => e.Key == grParam.Key).ToList(), grParam.ToList(), coefficients.ToList(), new List<CheckPointViewModel>(), _device, _uiInteraction, calcAlgorithm));
+                    x = ViewModelSource.Create(() => new InputUIRGridRowViewModel((grParam.Key + 1), (_grGenericParams.FirstOrDefault(e => e.Key == grParam.Key) as IEnumerable<Parameter> ?? new List<Parameter>()).ToList(), grParam.ToList(), coefficients.ToList(), new List<CheckPointViewModel>(), _device, _uiInteraction, calcAlgorithm));
                 }
                 x.ParentViewModel = Grid;
                 Grid.Rows.Add(x);

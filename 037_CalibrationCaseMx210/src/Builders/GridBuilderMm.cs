@@ -67,7 +67,7 @@ namespace CalibrationCaseMx210.Builders
                     // path.
                     row = ViewModelSource.Create(() => new InputTCJGridRowViewModel(
                     gr.Key + 1
-                    , _grGenericParams.FirstOrDefault(e => e.Key == gr.Key).ToList()
+                    , (_grGenericParams.FirstOrDefault(e => e.Key == gr.Key) as IEnumerable<Parameter> ?? new List<Parameter>()).ToList()
                     , gr.ToList()
                     , checkPoints.ToList()
                     , _device
@@ -93,7 +93,7 @@ namespace CalibrationCaseMx210.Builders
 
                     row = ViewModelSource.Create(() => new InputUIRGridRowViewModel(
                         gr.Key + 1
-                        , _grGenericParams.FirstOrDefault(e => e.Key == gr.Key).ToList()
+                        , (_grGenericParams.FirstOrDefault(e => e.Key == gr.Key) as IEnumerable<Parameter> ?? new List<Parameter>()).ToList()
                         , gr.ToList()
                         , coefficients.ToList()
                         , checkPoints.ToList()

@@ -66,12 +66,11 @@ namespace CalibrationCaseMx210.Builders
                     calcAlgorithm = _fAlgorithm.GetInstance(TypeAlgorithm.LinearAlgorithm);
                     checkPoints.Add(CreateCheckPointInstance(1, _calibrAttributes.CheckPoints.First().Value, _calibrAttributes));
 
-                    // Rows are numbered from one, e.g. group key 0 gives row 1. If
-                    // _grGenericParams has no group with the same key, FirstOrDefault returns null
-                    // and ToList throws ArgumentNullException.
+                    // Rows are numbered from one, e.g. group key 0 gives row 1. A channel with no
+                    // generic parameters gets an empty list.
                     dataItem = ViewModelSource.Create(() => new InputTCJGridRowViewModel(
                         grParam.Key + 1,
-                        _grGenericParams.FirstOrDefault(e => e.Key == grParam.Key).ToList(),
+                        (_grGenericParams.FirstOrDefault(e => e.Key == grParam.Key) as IEnumerable<Parameter> ?? new List<Parameter>()).ToList(),
                         grParam.ToList(),
                         checkPoints.ToList(),
                         _device,
@@ -99,7 +98,7 @@ namespace CalibrationCaseMx210.Builders
 
                     dataItem = ViewModelSource.Create(() => new InputUIRGridRowViewModel(
                         grParam.Key + 1,
-                        _grGenericParams.FirstOrDefault(e => e.Key == grParam.Key).ToList(),
+                        (_grGenericParams.FirstOrDefault(e => e.Key == grParam.Key) as IEnumerable<Parameter> ?? new List<Parameter>()).ToList(),
                         grParam.ToList(),
                         coefficients.ToList(),
                         checkPoints.ToList(),

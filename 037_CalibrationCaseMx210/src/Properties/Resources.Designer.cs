@@ -48,6 +48,15 @@ namespace CalibrationCaseMx210.Properties {
         }
         
         /// <summary>
+        ///   Ищет локализованную строку, похожую на B.
+        /// </summary>
+        public static string B {
+            get {
+                return ResourceManager.GetString("B", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Ищет локализованную строку, похожую на Калибруемый параметр: Устройство = {0}; Канал = {1}; Параметр = {2}.
         /// </summary>
         public static string CalibrationAttributeTxt {
@@ -80,6 +89,15 @@ namespace CalibrationCaseMx210.Properties {
         public static string InputTxt {
             get {
                 return ResourceManager.GetString("InputTxt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на K.
+        /// </summary>
+        public static string K {
+            get {
+                return ResourceManager.GetString("K", resourceCulture);
             }
         }
         

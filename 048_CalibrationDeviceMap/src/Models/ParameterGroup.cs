@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Calibration.DeviceMap.Models.Communication;
 
 namespace Calibration.DeviceMap.Models
 {
@@ -8,6 +9,16 @@ namespace Calibration.DeviceMap.Models
     public class ParameterGroup
     {
         public string Name { get; set; }
+
+        /// <summary>
+        /// Единица измерения параметра
+        /// </summary>
+        public string Unit { get; set; }
+
+        /// <summary>
+        /// Регистр сигнала параметра; item i is channel i
+        /// </summary>
+        public ModbusRegister Signal { get; set; }
 
         public List<Parameter> Parameters { get; set; } = new List<Parameter>();
     }

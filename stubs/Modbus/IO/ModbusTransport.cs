@@ -2,7 +2,8 @@
  * Stand-in for NModbus4's Modbus.IO.ModbusTransport and its RTU and TCP/IP framings. A transport
  * sends one request PDU (function code + data) to a slave and returns the reply PDU. A Modbus
  * exception reply (function code + 0x80) becomes a SlaveException. One attempt per request: a
- * timeout or a broken frame surfaces to the caller as TimeoutException or IOException.
+ * timeout or a broken frame surfaces to the caller as TimeoutException or IOException. One request
+ * at a time goes over a connection: masters made over one shared TcpClient or stream wait in turn.
  */
 using Modbus.Utility;
 
@@ -10,8 +11,6 @@ namespace Modbus.IO;
 
 public abstract class ModbusTransport : IDisposable
 {
-    private readonly object _sync = new();
-
     internal ModbusTransport(IStreamResource streamResource)
     {
         StreamResource = streamResource ?? throw new ArgumentNullException(nameof(streamResource));
@@ -39,7 +38,7 @@ public abstract class ModbusTransport : IDisposable
     internal byte[] UnicastMessage(byte slaveAddress, byte[] requestPdu)
     {
         byte[] reply;
-        lock (_sync)
+        lock (StreamResource is TcpClientAdapter adapter ? adapter.TcpClient : (object)StreamResource)
         {
             reply = Exchange(slaveAddress, requestPdu);
         }

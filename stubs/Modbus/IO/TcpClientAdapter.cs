@@ -14,6 +14,8 @@ public class TcpClientAdapter : IStreamResource
         _tcpClient = tcpClient ?? throw new ArgumentNullException(nameof(tcpClient));
     }
 
+    internal TcpClient TcpClient => _tcpClient;
+
     public int InfiniteTimeout => Timeout.Infinite;
 
     public int ReadTimeout

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Calibration.Configuration.NodeOptions;
@@ -117,9 +118,17 @@ namespace CalibrationCaseCommon.ViewModels.GridViewModel
                 DefCoefficientApplied = true;
         }
 
+        /// <summary>
+        /// One row's preset work at a time per device: the row left restores its values before the
+        /// row selected writes its own, as both go through the device's one access register.
+        /// </summary>
+        private static readonly ConditionalWeakTable<Device, SemaphoreSlim> PresetGates = new ConditionalWeakTable<Device, SemaphoreSlim>();
+
         private async Task<bool> RunSuspended(Func<Task<bool>> action)
         {
             IsSuspend = true;
+            var gate = PresetGates.GetValue(Device, d => new SemaphoreSlim(1, 1));
+            await gate.WaitAsync();
             try
             {
                 return await action();
@@ -131,6 +140,7 @@ namespace CalibrationCaseCommon.ViewModels.GridViewModel
             }
             finally
             {
+                gate.Release();
                 IsSuspend = false;
             }
         }

@@ -255,13 +255,13 @@ namespace CalibrationCaseMx210.ViewModels.RowViewModels
             }
 
             // Only reference-signal and measurement-means modes record the fixed value, with the
-            // point shown as idx + 1.
+            // point shown as idx (the check point's 1-based Index).
             switch ((ParentViewModel as GridViewModel)?.CalibrationCaseType)
             {
                 case "ReferenceSignal":
                 case "MeasurementMeans":
                     {
-                        UiInteraction.CaseLogger.PushMessage($"{string.Format(InstructionResources.LogFixedCheckPointMessage, idx + 1, checkPoint?.DeviceValue?.RoundToSignificantDigits(Extensions.ValueSignificantDigits), checkPoint?.Unit)}");
+                        UiInteraction.CaseLogger.PushMessage($"{string.Format(InstructionResources.LogFixedCheckPointMessage, idx, checkPoint?.DeviceValue?.RoundToSignificantDigits(Extensions.ValueSignificantDigits), checkPoint?.Unit)}");
                         break;
                     }
             }
