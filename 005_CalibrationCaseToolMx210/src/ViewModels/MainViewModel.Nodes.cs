@@ -39,7 +39,7 @@ namespace CalibrationCaseToolMx210.ViewModels
                         var group = d.ParameterGroups.FirstOrDefault(g => g.Name == cp.Configuration.Name);
                         if (group == null)
                             continue;
-                        nodes.Add(Node(group.Signal, "Signal", nodes.GetNextId(), catPar.TreeId, 0f, ch, new SignalOption()));
+                        nodes.Add(NamedParameter(group.Signal, "Signal", nodes.GetNextId(), catPar.TreeId, 0f, ch, new SignalOption()));
                         // Сегменты: the n-th coefficient of a type belongs to segment n.
                         foreach (var typeGroup in group.Parameters.GroupBy(p => p.Type == "B"))
                         {
@@ -47,10 +47,10 @@ namespace CalibrationCaseToolMx210.ViewModels
                             foreach (var prm in typeGroup.OrderBy(p => p.Number))
                             {
                                 var option = typeGroup.Key ? (CoefOption)new CoefBOption { Segment = segment } : new CoefKOption { Segment = segment };
-                                var coef = Node(Register(caibrationValueRegistry, ConfigValueType.Float), prm.Type, nodes.GetNextId(), catPar.TreeId,
+                                var coef = NamedParameter(Register(caibrationValueRegistry, ConfigValueType.Float), prm.Type, nodes.GetNextId(), catPar.TreeId,
                                     typeGroup.Key ? 0f : 1f, 0, option);
                                 nodes.Add(coef);
-                                nodes.Add(Node(Register(caibrationAccessRegistry, ConfigValueType.UInt32), "Access", nodes.GetNextId(), coef.TreeId,
+                                nodes.Add(NamedParameter(Register(caibrationAccessRegistry, ConfigValueType.UInt32), "Access", nodes.GetNextId(), coef.TreeId,
                                     (uint)GetAccessCode(d.Number, ch, prm.Number), 0, new PresetOption(false)));
                                 segment++;
                             }
@@ -65,7 +65,7 @@ namespace CalibrationCaseToolMx210.ViewModels
         /// <summary>
         /// Узел регистра: a parameter named after what it is, with one option.
         /// </summary>
-        private static Parameter Node(ModbusRegister reg, string name, int id, int parId, object value, int regIdx, NodeOption option)
+        private static Parameter NamedParameter(ModbusRegister reg, string name, int id, int parId, object value, int regIdx, NodeOption option)
         {
             var p = reg.RegistryToParameter(id, parId, value, regIdx, new List<NodeOption> { option });
             p.Name = name;
