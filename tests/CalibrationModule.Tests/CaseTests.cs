@@ -126,12 +126,13 @@ namespace CalibrationModule.Tests
             });
         }
 
-        [Fact]
-        public async Task SwitchingRows_PutsTheOldCoefficientsBackInTheDevice()
+        /// <summary>
+        /// Selects the first row, fixes its first point, which puts the default coefficients in the
+        /// device, selects the second row and returns the device's bank once no row runs its preset work.
+        /// </summary>
+        private static async Task<List<(int, int, int, double)>> LeaveTheFirstRow(GridViewModel grid,
+            CalibrationUtilityTool.CommonObject.Device device)
         {
-            using var mx = new Mx210("cal:0.0.0=1.1", "cal:0.0.1=0.3", "cal:0.1.0=1.2", "cal:0.1.1=0.4", "hr:10=f32:5", "hr:20=f32:2");
-            var device = mx.CreateDevice();
-            var grid = BuildGrid(CaseFile(TypeDirectionIO.Input, "ReferenceSignal"), TypeDirectionIO.Input, "ReferenceSignal", device, out _);
             var rows = grid.Rows.Cast<GridRowViewModel>().ToList();
             async Task Settled()
             {
@@ -140,20 +141,29 @@ namespace CalibrationModule.Tests
 
             grid.CurrentRow = rows[0];
             await Settled();
-            // fixing the first point puts the default coefficients in the device
             await rows[0].SetDefCoefficient();
             grid.CurrentRow = rows[1];
             await Settled();
+            return await ModuleTests.ReadAll(ModuleTests.Module.CreateCalibrationUtility(device));
+        }
 
-            var util = ModuleTests.Module.CreateCalibrationUtility(device);
-            (await ModuleTests.ReadAll(util)).Select(p => Math.Round(p.Item4, 3))
+        [Fact]
+        public async Task SwitchingRows_PutsTheOldCoefficientsBackInTheDevice()
+        {
+            using var mx = new Mx210("cal:0.0.0=1.1", "cal:0.0.1=0.3", "cal:0.1.0=1.2", "cal:0.1.1=0.4", "hr:10=f32:5", "hr:20=f32:2");
+            var device = mx.CreateDevice();
+            var grid = BuildGrid(CaseFile(TypeDirectionIO.Input, "ReferenceSignal"), TypeDirectionIO.Input, "ReferenceSignal", device, out _);
+
+            (await LeaveTheFirstRow(grid, device)).Select(p => Math.Round(p.Item4, 3))
                 .Should().Equal(1.1, 0.3, 1.2, 0.4);
         }
 
         /// <summary>
         /// A case the editor makes from the device map, saved and read back, loads in the module
         /// against the MX210 stand-in; the row of channel 2 fixes its two check points from the
-        /// signal, calculates K and B and writes them into the device's bank, channel 1 untouched.
+        /// signal, calculates K and B and writes them into the device's bank. Channel 1's row, left
+        /// after a fixed point, puts the device's old coefficients back, though the case has no
+        /// channel preset.
         /// </summary>
         [Fact]
         public async Task CaseEditor_MakesACaseThatTheModuleCalibrates()
@@ -167,15 +177,17 @@ namespace CalibrationModule.Tests
                     Parameters = { new MapParameter { Number = 0, Type = "K" }, new MapParameter { Number = 1, Type = "B" } } } }
             });
             var vm = ViewModelSource.Create(() => new CaseMainViewModel(ConfigurationCase.CreateCase(), map));
-            vm.ChannelContent.InputDirectionChannel.Parameters.Single().Checked = true;
+            vm.ChannelContent.InputDirectionChannel.Checked = true; // and with it its parameter U
             vm.CaseContent.InputStrategies.SelectedId = "ReferenceSignal";
             vm.CalibrationContent.Rows.Single().CheckPoints[1].Value = 10;
-            using var mx = new Mx210("cal:0.0.0=0", "cal:1.0.0=1", "cal:1.0.1=0", "cal:1.1.0=1", "cal:1.1.1=0");
+            vm.GetConfiguration().Tooltip.Should().Contain("(2 точк.)");
+            using var mx = new Mx210("cal:0.0.0=0", "cal:1.0.0=1.5", "cal:1.0.1=0.25", "cal:1.1.0=1", "cal:1.1.1=0");
             var device = mx.CreateDevice();
 
             var grid = BuildGrid(ReadBack(vm.GetConfiguration()), TypeDirectionIO.Input, "ReferenceSignal", device, out _);
+            (await LeaveTheFirstRow(grid, device)).Should().Contain(new[] { (1, 0, 0, 1.5), (1, 0, 1, 0.25) });
+
             var row = (GridRowViewModel)grid.Rows[1];
-            grid.CurrentRow = row;
             foreach (var (point, x) in row.CheckPoints.Zip(new[] { 1.0, 6.0 }))
             {
                 point.IsBusy = true; // its fix button; then the polled signal
@@ -184,7 +196,7 @@ namespace CalibrationModule.Tests
             (await row.WriteCoefficients()).Should().BeTrue();
 
             (await ModuleTests.ReadAll(ModuleTests.Module.CreateCalibrationUtility(device)))
-                .Should().Equal((0, 0, 0, 0.0), (1, 0, 0, 1.0), (1, 0, 1, 0.0), (1, 1, 0, 2.0), (1, 1, 1, -2.0));
+                .Should().Equal((0, 0, 0, 0.0), (1, 0, 0, 1.5), (1, 0, 1, 0.25), (1, 1, 0, 2.0), (1, 1, 1, -2.0));
         }
     }
 }

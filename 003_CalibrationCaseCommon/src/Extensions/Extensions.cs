@@ -22,7 +22,11 @@ namespace CalibrationCaseCommon.Extensions
         {
             if (value == 0 || double.IsNaN(value) || double.IsInfinity(value))
                 return value;
-            var scale = Math.Pow(10, Math.Floor(Math.Log10(Math.Abs(value))) + 1);
+            var exponent = (int)Math.Floor(Math.Log10(Math.Abs(value))) + 1;
+            // Rounding to decimals gives the double nearest the decimal; scaling back adds binary noise.
+            if (digits - exponent >= 0 && digits - exponent <= 15)
+                return Math.Round(value, digits - exponent);
+            var scale = Math.Pow(10, exponent);
             return scale * Math.Round(value / scale, digits);
         }
 

@@ -20,6 +20,7 @@ namespace CalibrationCaseToolMx210.ViewModels
             var rows = new ObservableCollection<CGridRowViewModel>();
             foreach (var d in _map.Devices.OrderBy(e => e.Number))
             {
+                CheckPointCount = d.CheckPoints;
                 foreach (var pg in d.ParameterGroups)
                 {
                     var row = ViewModelSource.Create(() => new CGridRowViewModel());

@@ -23,9 +23,6 @@ namespace CalibrationCaseToolMx210.ViewModels
     {
         private readonly ConfigurationMap _map;
 
-        /// <summary>
-        /// Never written after construction in the code shown, so it stays at one.
-        /// </summary>
         public int CheckPointCount { get; protected set; } = 1;
 
         public ObservableCollection<CGridColumnViewModel> Columns { get; } = new ObservableCollection<CGridColumnViewModel>();

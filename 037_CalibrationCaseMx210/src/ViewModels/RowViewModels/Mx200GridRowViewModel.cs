@@ -113,8 +113,7 @@ namespace CalibrationCaseMx210.ViewModels.RowViewModels
         preset.AddRange(ValueParameters.Where(p => p.Options.OfType<PresetOption>().Any() && 
           ValueParameters.All(e => e.TreeId != p.TreeParentId)));
         
-        if (preset.Count == 0)
-          return true;
+        // With no presets nothing is read or written here; the previous coefficients are still saved below.
 
         // Only the first PresetOption of each parameter decides whether its original value is
         // backed up. First() cannot throw, because the list holds only parameters that have a
@@ -143,10 +142,10 @@ namespace CalibrationCaseMx210.ViewModels.RowViewModels
         JalmenexLogging.LogTraceMessage(GetType(), "SetGenericPreset",
           string.Join(",", preset.Select(p => string.Format("[{0}={1}]", p.Name, Convert.ToString(p.DefaultValue)))),
           Resources.LogSetPresets);
-        var writeResult = await Device.WriteParameters(preset);
+        var writeResult = preset.Count == 0 ? null : await Device.WriteParameters(preset);
         // A failed preset write only shows a notification. The method still goes on and can return
         // true.
-        if (writeResult.Status == ReadWriteStatus.Fail || writeResult.Status == ReadWriteStatus.DeviceFail)
+        if (writeResult?.Status == ReadWriteStatus.Fail || writeResult?.Status == ReadWriteStatus.DeviceFail)
           UiInteraction.ShowNotification(new NotificationViewModel(
             Resources.NotificationWriteParametersErrorTitle, Resources.NotificationWritePresetParametersError + ":\n" +
             writeResult.GetFailedParameterList(), false));
