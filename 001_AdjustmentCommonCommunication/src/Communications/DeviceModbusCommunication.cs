@@ -123,13 +123,13 @@ namespace Adjustment.CommonCommunication.Communications {
                         // including this one and all that follow, and then stops. Matching uses
                         // Parameter equality through Except, and the input is enumerated again
                         // here.
-                        failed = failed.Concat(parameters.Except(sucessful)).ToList();
+                        failed = failed.Concat(parameters.Except(sucessful).Except(failed)).ToList();
                         message = Resources.ConfigurationProtocol_WriteParamsDisconnectError;
                         break;
                     }
                     catch (IOException ex) {
                         JalmenexLogging.LogErrorException(currentType, method, parameter.Name, ex, modbusCom.ToString());
-                        failed = failed.Concat(parameters.Except(sucessful)).ToList();
+                        failed = failed.Concat(parameters.Except(sucessful).Except(failed)).ToList();
                         message = Resources.ConfigurationProtocol_WriteParamsDisconnectError;
                         break;
                     }
