@@ -42,15 +42,12 @@ namespace Calibration.Tests
         }
 
         [Fact]
-        public void Calculation002_HyperboleOnePoint_PairsItWithTheOrigin()
+        public void Calculation002_HyperboleOnePoint_IsRefused()
         {
-            var points = Points(5, 2);
-
-            var setting = new CalibrationCalculation.Factories.AlgorithmFactory().GetInstance(TypeAlgorithm.HyperboleTwoPoint).Calculation(points);
-
-            points.Select(p => (p.X, p.Y)).Should().Equal((0.0, 0.0), (5.0, 2.0));
             // Every such curve passes through the origin, so one point leaves K and B undetermined.
-            double.IsNaN(setting.K).Should().BeTrue();
+            var calculation = () => new CalibrationCalculation.Factories.AlgorithmFactory().GetInstance(TypeAlgorithm.HyperboleTwoPoint).Calculation(Points(5, 2));
+
+            calculation.Should().Throw<System.ArgumentException>();
         }
     }
 }

@@ -18,9 +18,9 @@ namespace CalibrationCalculation.Сalculations
 			}
 			if (points.Count < 2)
 			{
-				// A single point is paired with the origin, which is inserted at the front of the
-				// caller's own list.
-				points.Insert(0, new CheckPoint { X = 0, Y = 0 });
+				// The curve always passes through the origin, so fewer than two points cannot
+				// determine both K and B.
+				throw new ArgumentException("At least two check points are required.", "points");
 			}
 
 			var calibrationSetting = new CalibrationSetting();
@@ -31,6 +31,12 @@ namespace CalibrationCalculation.Сalculations
 			                       (points[0].X*points[1].Y - points[1].X*points[0].Y);
 
 			calibrationSetting.B = points[0].X*(calibrationSetting.K/points[0].Y + 1);
+			// Identical points or a zero Y give infinity or NaN instead of throwing, so they are caught here.
+			if (double.IsInfinity(calibrationSetting.K) || double.IsInfinity(calibrationSetting.B) ||
+			    double.IsNaN(calibrationSetting.K) || double.IsNaN(calibrationSetting.B))
+			{
+				throw new DivideByZeroException();
+			}
 
 			return calibrationSetting;
 		}
