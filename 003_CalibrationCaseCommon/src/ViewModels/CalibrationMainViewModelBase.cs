@@ -120,9 +120,9 @@ namespace CalibrationCaseCommon.ViewModels
             while (true)
             {
                 cancellationToken.ThrowIfCancellationRequested();
-                if (CalibrationGrid?.CurrentRow as GridRowViewModel != null && CalibrationGrid?.CurrentRow as GridRowViewModel != null &&
-                    (CalibrationGrid?.CurrentRow as GridRowViewModel).IsSuspend==false)
-                    await ((GridRowViewModel) CalibrationGrid?.CurrentRow).Polling(cancellationToken);
+                var row = CalibrationGrid?.CurrentRow as GridRowViewModel;
+                if (row != null && row.IsSuspend==false)
+                    await row.Polling(cancellationToken);
                 await Task.Delay(1000, cancellationToken);
             }
         }
@@ -160,12 +160,14 @@ namespace CalibrationCaseCommon.ViewModels
                     // disposes the token source and clears the fields.
                     _task?.Wait(1500);
                 }
-                catch (AggregateException)
+                catch (AggregateException ex)
                 {
+                    foreach (var inner in ex.Flatten().InnerExceptions.Where(i => !(i is OperationCanceledException)))
+                        Logger.PushMessage(inner.ToString(), TypeCaseLog.Log, TypeCaseLogMessage.Trace);
                 }
                 finally
                 {
-                    _task?.Dispose();
+                    if (_task?.IsCompleted == true) _task.Dispose();
                     _cancellationTokenSource?.Dispose();
                     _task = null;
                     _cancellationTokenSource = null;
