@@ -91,7 +91,7 @@ namespace CalibrationCaseMx210.ViewModels.ViewViewModels
                 {
                     foreach (var prm in pgr.Parameters)
                     {
-                        table.Columns.Add(new DataColumn(GetParameterColumnName(pgr, prm))
+                        table.Columns.Add(new DataColumn(string.Format("{0}:{1}", dev.Number, GetParameterColumnName(pgr, prm)))
                         {
                             Caption = GetParameterColumnCaption(pgr, prm)
                         });
@@ -154,7 +154,7 @@ namespace CalibrationCaseMx210.ViewModels.ViewViewModels
                 {
                     foreach (var prm in pgr.Parameters)
                     {
-                        var colName = GetParameterColumnName(pgr, prm);
+                        var colName = string.Format("{0}:{1}", dev.Number, GetParameterColumnName(pgr, prm));
                         // The lookup uses the zero-based channel and the device's own Number, not
                         // its position in the ordered list.
                         row[colName] = GetCalibrationParameterValue(calibrationParameters, dev.Number, ch,prm.Number);

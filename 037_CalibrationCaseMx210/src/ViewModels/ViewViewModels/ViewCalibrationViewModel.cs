@@ -63,12 +63,11 @@ namespace CalibrationCaseMx210.ViewModels.ViewViewModels
                     {
                         // Falls back to the raw group name when the lookup throws.
                         // ParameterInfoCreation repeats this exactly so its cell names match these
-                        // columns. The resulting names must be unique across all devices, or Add
-                        // throws.
+                        // columns. The device number keeps the names of like devices apart.
                         groupName = ResourceHelper.GetResourceLookup(typeof(CalibrationCaseCommon.Properties.Resources), group.Name);
                     }
                     catch (Exception) { }
-                    table.Columns.Add(new DataColumn(groupName));
+                    table.Columns.Add(new DataColumn(string.Format("{0}:{1}", device.Number, groupName)) { Caption = groupName });
                 }
             }
             foreach (DataColumn col in table.Columns)
@@ -95,7 +94,7 @@ namespace CalibrationCaseMx210.ViewModels.ViewViewModels
                     {
                         // All parameters of a group write the same cell, so the last one's value
                         // remains.
-                        row[groupName] = GetCalibrationParameterValue(calibrationParameters, device.Number, ch, parameter.Number);
+                        row[string.Format("{0}:{1}", device.Number, groupName)] = GetCalibrationParameterValue(calibrationParameters, device.Number, ch, parameter.Number);
                     }
                 }
             }
