@@ -19,6 +19,7 @@ namespace FenleLix.ViewModels.UpdateFirmwareViewModels
         public Bitmap Exclamation { get { return Icons32Pixel.Exclamation; } }
 
         private bool _isReadyForRebooting;
+        private bool _isRebooting;
         public virtual bool IsReadyForRebooting
         {
             get => _isReadyForRebooting;
@@ -83,8 +84,10 @@ namespace FenleLix.ViewModels.UpdateFirmwareViewModels
         }
         private void Item_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Any property change on any item recomputes the flag. It is true while at least one
-            // device is ticked.
+            // Outside a running reboot, any property change on any item recomputes the flag. It is
+            // true while at least one device is ticked.
+            if (_isRebooting)
+                return;
             IsReadyForRebooting = DevicesToReboot != null && DevicesToReboot.Any(device => device.IsChecked);
         }
 
@@ -92,10 +95,12 @@ namespace FenleLix.ViewModels.UpdateFirmwareViewModels
         {
             // Keeps the flag false while the reboot runs, so that state cannot start a second
             // reboot of the same devices.
+            _isRebooting = true;
             IsReadyForRebooting = false;
             // Only ticked devices are passed, in list order. Notifications go through the
             // grandparent view model's service.
             await RebootViewModel.Create(DevicesToReboot.Where(device => device.IsChecked).Select(device => device.DeviceViewModel).ToList(), ParentViewModel.ParentViewModel.NotificationService).Reboot();
+            _isRebooting = false;
             IsReadyForRebooting = true;
             // The wizard moves to the completion step only after the reboot task has finished.
             ParentViewModel.FirmwareUpdateContentControl = FirmwareUpdatingCompletionViewModel.Create(ParentViewModel);
