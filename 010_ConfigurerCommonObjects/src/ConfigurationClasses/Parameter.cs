@@ -62,7 +62,7 @@ namespace Configurer.CommonObjects.ConfigurationClasses
             set
             {
                 // Setting an equal value does nothing: no event and no status change.
-                if (_value.Equals(value))
+                if (object.Equals(_value, value))
                     return;
                 _value = value;
                 // Fired before validation, so handlers still see the previous Status and
@@ -150,7 +150,7 @@ namespace Configurer.CommonObjects.ConfigurationClasses
         public void UpdateValueFromDevice(object value)
         {
             var oldErrorText = ErrorText;
-            var isValueChanged = !_value.Equals(value);
+            var isValueChanged = !object.Equals(_value, value);
             _value = value;
             IStatus newStatus = null;
             IsChanged = false;
