@@ -340,13 +340,14 @@ namespace Configurer.CommonObjects.ProjectClasses
         }
 
         /// <summary>
-        /// ToDictionary throws if two parameters share a communication id or if any parameter has
-        /// null CommunicationParameters, and that exception surfaces on the first lookup, not here.
+        /// ToDictionary throws if two parameters share a communication id; parameters with null
+        /// CommunicationParameters are skipped. The exception surfaces on the first lookup, not here.
         /// </summary>
         private Dictionary<object, IParametersCommunication> IdToComminicationInitilize()
         {
             return
-                AllDeviceParameters.ToDictionary(par => par.CommunicationParameters.Id, par => par.CommunicationParameters);
+                AllDeviceParameters.Where(par => par.CommunicationParameters != null)
+                    .ToDictionary(par => par.CommunicationParameters.Id, par => par.CommunicationParameters);
         }
 
         /// <summary>
@@ -383,13 +384,14 @@ namespace Configurer.CommonObjects.ProjectClasses
         }
 
         /// <summary>
-        /// Same key rule as the communication map: duplicate communication ids or a parameter
-        /// without CommunicationParameters make the first call to GetParameterByCommunication
-        /// throw.
+        /// Same key rule as the communication map: duplicate communication ids make the first call
+        /// to GetParameterByCommunication throw; parameters without CommunicationParameters are
+        /// skipped.
         /// </summary>
         private Dictionary<object, Parameter> ComIdToParameter()
         {
-            return AllDeviceParameters.ToDictionary(par => par.CommunicationParameters.Id, par => par);
+            return AllDeviceParameters.Where(par => par.CommunicationParameters != null)
+                .ToDictionary(par => par.CommunicationParameters.Id, par => par);
         }
 
         /// <summary>
@@ -492,9 +494,9 @@ namespace Configurer.CommonObjects.ProjectClasses
         /// </summary>
         public override int GetHashCode()
         {
-            // The hash uses Id while Equals ignores it, so two devices that compare equal can
-            // still give different hash codes.
-            return this.Id.GetHashCode();
+            // The hash uses the root catalogue id, which Equals requires to match, so devices
+            // that compare equal give the same hash code.
+            return this.RootParameterCatalogue == null ? 0 : this.RootParameterCatalogue.Id.GetHashCode();
         }
 
         /// <summary>
@@ -628,9 +630,10 @@ namespace Configurer.CommonObjects.ProjectClasses
                 // The key must be a byte array; any other type, or a null key, throws and is
                 // reported as a failed check.
                 var res = new CryptoService().VerifyPassword(password, (byte[])_key);
-                // The session password is stored even when verification returns false, and a
+                // The session password is stored only when verification succeeds, and a
                 // failure to get the password service also makes the method return false.
-                DeviceCommunication.GetService<IPasswordService>().CurrentSessionPassword = password;
+                if (res)
+                    DeviceCommunication.GetService<IPasswordService>().CurrentSessionPassword = password;
                 return res;
             }
             catch (Exception)
