@@ -73,7 +73,15 @@ namespace Configurer.CommonObjects.ValueTypes
         {
             unchecked
             {
-                return ((ElementPossibleValues?.GetHashCode() ?? 0) * 397);
+                int hash = 0;
+                if (ElementPossibleValues != null)
+                {
+                    foreach (var value in ElementPossibleValues)
+                    {
+                        hash = (hash * 397) ^ value.GetHashCode();
+                    }
+                }
+                return hash;
             }
         }
 
