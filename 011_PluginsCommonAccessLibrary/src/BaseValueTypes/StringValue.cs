@@ -46,9 +46,9 @@ namespace PluginsCommonAccessLibrary.BaseValueTypes
             }
 
             StringValue value = (StringValue)obj;
-            // Throws when this instance wraps null; a null on the other side just compares
+            // Two wrapped nulls compare equal; a null on one side only compares
             // unequal.
-            return ModelValue.Equals(value.ModelValue);
+            return string.Equals(_value, value._value);
         }
 
         public override int GetHashCode()
