@@ -53,4 +53,20 @@ public class SerialConnectionTests
             Directory.Delete(dir, true);
         }
     }
+
+    [Fact]
+    public async Task A_port_that_fails_to_open_is_free_for_the_next_try()
+    {
+        var services = new ServiceCollection();
+        services.AddSerialConnectionServices();
+        using var provider = services.BuildServiceProvider();
+        var settings = new SerialDeviceConnectionSettings("1") { SerialPort = "/tmp/no-such-port", BaudRate = 9600, DataBits = 8, StopBits = StopBits.One };
+        var connection = provider.GetRequiredService<ISerialConnectionService>()
+            .GetSerialPortConnection(new DeviceModel(Guid.NewGuid(), "A", "A") { DeviceConnectionSettings = settings });
+
+        await FluentActions.Awaiting(connection.OpenAsync).Should().ThrowAsync<Exception>();
+        var retry = Task.Run(connection.OpenAsync);
+        (await Task.WhenAny(retry, Task.Delay(2000))).Should().BeSameAs(retry, "the failed open released the port");
+        retry.IsFaulted.Should().BeTrue();
+    }
 }

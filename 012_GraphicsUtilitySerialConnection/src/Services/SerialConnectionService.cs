@@ -67,7 +67,15 @@ namespace GraphicsUtility.SerialConnection.Services
         {
             // Blocks the calling thread until the current holder calls Close.
             _sync.WaitOne();
-            SerialPort.Open();
+            try
+            {
+                SerialPort.Open();
+            }
+            catch
+            {
+                _sync.Release();
+                throw;
+            }
         }
 
         public void Close()
