@@ -11,6 +11,11 @@ public static class ConfigurerMessageTypeExtensions
 {
     private static ConfigurerMessageTypeDto GetConfigurerMessageType(this JObject jObject)
     {
+        if (jObject["ConfigurerMessageType"]?.Type == JTokenType.Null)
+        {
+            return ConfigurerMessageTypeDto.Undefined;
+        }
+
         ConfigurerMessageTypeDto result = jObject.GetJObjectField("ConfigurerMessageType", ConfigurerMessageTypeDto.Undefined);
 
         return result;
