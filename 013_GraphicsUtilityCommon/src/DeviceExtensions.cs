@@ -18,9 +18,9 @@ public static class DeviceExtensions
 
     public static ConnectionTypeDto? GetDeviceConnectionType(this JObject deviceJObj)
     {
-        // The null-conditional call returns null when DeviceConnection is absent, so the field
-        // lookup runs only on an existing token.
-        return deviceJObj.GetDeviceConnection()?.GetJObjectField("ConnectionType", (ConnectionTypeDto?)null);
+        // The null-conditional call returns null when DeviceConnection is absent or not an object,
+        // so the field lookup runs only on an existing object token.
+        return (deviceJObj.GetDeviceConnection() as JObject)?.GetJObjectField("ConnectionType", (ConnectionTypeDto?)null);
     }
 
     public static JToken? GetDeviceConnection(this JObject deviceJObj)
