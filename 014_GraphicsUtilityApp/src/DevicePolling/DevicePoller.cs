@@ -38,6 +38,7 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
     /// the tick also applies DistinctBy on device id.
     /// </summary>
     private readonly List<DeviceParametersModel> _deviceParametersModels = new();
+    private readonly object _parametersLock = new();
     /// <summary>
     /// Used as a set of device ids whose read task is running, so the byte values carry no meaning.
     /// A tick skips these devices, so the next round never overlaps a slow read.
@@ -116,6 +117,7 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
                 // task ends as cancelled.
                 var task = Task.Run(() => GetParameterValues(deviceParametersModel, requestStartDate, requestNumberArg, isFirstRequestArg), token);
                 _currentTasks.TryAdd(taskId, task);
+                _ = task.ContinueWith(_ => _currentTasks.TryRemove(taskId, out _), TaskScheduler.Default);
             }
 
             _requestNumber++;
@@ -203,18 +205,21 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
     /// </summary>
     public void Add(DeviceModel deviceModel, ParameterModel parameterModel)
     {
-        var deviceModelContainer = _deviceParametersModels.FirstOrDefault(d => d.Device.Id == deviceModel.Id);
-        if (deviceModelContainer is null)
+        lock (_parametersLock)
         {
-            _deviceParametersModels.Add(new DeviceParametersModel(deviceModel, [parameterModel]));
-            return;
+            var deviceModelContainer = _deviceParametersModels.FirstOrDefault(d => d.Device.Id == deviceModel.Id);
+            if (deviceModelContainer is null)
+            {
+                _deviceParametersModels.Add(new DeviceParametersModel(deviceModel, [parameterModel]));
+                return;
+            }
+
+            var exists = deviceModelContainer.Parameters.Any(p => p.Id == parameterModel.Id);
+            if (exists)
+                return;
+
+            deviceModelContainer.Parameters.Add(parameterModel);
         }
-
-        var exists = deviceModelContainer.Parameters.Any(p => p.Id == parameterModel.Id);
-        if (exists)
-            return;
-
-        deviceModelContainer.Parameters.Add(parameterModel);
     }
 
     /// <summary>
@@ -223,8 +228,11 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
     /// </summary>
     public void RemoveParameter(Guid parameterId)
     {
-        foreach (DeviceParametersModel deviceParameters in _deviceParametersModels)
-            _ = deviceParameters.Parameters.RemoveAll(p => p.Id == parameterId);
+        lock (_parametersLock)
+        {
+            foreach (DeviceParametersModel deviceParameters in _deviceParametersModels)
+                _ = deviceParameters.Parameters.RemoveAll(p => p.Id == parameterId);
+        }
     }
 
     public void RemoveDevice(Guid deviceId)
@@ -282,7 +290,7 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
     /// </summary>
     private async Task GetParameterValues(DeviceParametersModel deviceParametersModel, DateTime requestStartDate, int requestNumber, bool isFirstRequest)
     {
-        if (IsDeviceLocked(deviceParametersModel))
+        if (!_lockedDevices.TryAdd(deviceParametersModel.Device.Id, 0))
         {
             LogExtensions.LogInfo(_className, nameof(GetParameterValues), "Device is locked", deviceParametersModel);
             return;
@@ -292,10 +300,14 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
         {
             // All parameters are read, not only chart-visible ones, and the visible ones come
             // first.
-            List<ParameterModel> deviceParameters = deviceParametersModel.Parameters
-                .DistinctBy(p => p.Id)
-                .OrderByDescending(p => p.IsVisibleInChart())
-                .Select(p => p).ToList();
+            List<ParameterModel> deviceParameters;
+            lock (_parametersLock)
+            {
+                deviceParameters = deviceParametersModel.Parameters
+                    .DistinctBy(p => p.Id)
+                    .OrderByDescending(p => p.IsVisibleInChart())
+                    .Select(p => p).ToList();
+            }
             LockDevice(deviceParametersModel);
             var isError = false;
             var i = 0;
@@ -384,7 +396,7 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
             LogExtensions.LogInfo(_className, nameof(GetParameterValue), "device is offline", deviceModel, parameterModel);
             RaiseDeviceOffline(deviceModel, requestStartDate, parameterRequestEndDate);
         }
-        else if (isOnline)
+        else if (isOnline && !token.IsCancellationRequested)
         {
             LogExtensions.LogInfo(_className, nameof(GetParameterValue), "device is online", deviceModel, parameterModel);
             RaiseDeviceOnline(deviceModel, requestStartDate, parameterRequestEndDate);
