@@ -19,7 +19,7 @@ public static class MathExtensions
             0 when maxVal > 0 => (decimal)maxVal,
             > 0 when maxVal > 0 => (decimal)maxVal - (decimal)minVal,
             < 0 when maxVal > 0 => Math.Abs((decimal)minVal) + Math.Abs((decimal)maxVal),
-            < 0 when maxVal < 0 => Math.Abs((decimal)maxVal) - Math.Abs((decimal)minVal),
+            < 0 when maxVal < 0 => Math.Abs((decimal)minVal) - Math.Abs((decimal)maxVal),
             _ => (decimal)maxVal,
         };
     }
