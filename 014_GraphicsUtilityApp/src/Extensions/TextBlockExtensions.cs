@@ -44,7 +44,7 @@ public static class TextBlockExtensions
 
         // Each step lowers the size by 0.1 and measures again. For example, a word 110 wide at 13
         // in a 100-wide parent steps through 12.9, 12.8 and so on until its width drops below 100.
-        while (wordWidth >= parentWidth)
+        while (wordWidth >= parentWidth && fontSize - 0.1 > 0)
         {
             fontSize -= 0.1;
             size = maxlengthWord.CalculateTextSize(font, fontSize);
