@@ -62,12 +62,13 @@ public class XAxisModel : IAxisModel
 
     public DateTime GetStartDate() => _minDate;
     /// <summary>
-    /// Changing the start date moves the origin of every conversion. Cached marks keep the
-    /// positions and dates they were built with.
+    /// Changing the start date moves the origin of every conversion. Cached marks are discarded,
+    /// so later marks are built from the new date.
     /// </summary>
     public void SetStartDate(DateTime dateTime)
     {
         _minDate = dateTime;
+        _marksDict.Clear();
     }
 
     /// <summary>
@@ -295,8 +296,10 @@ public class XAxisModel : IAxisModel
             }
         }
 
-        // The test uses the mark that was last before any appending, so trimming only runs when
-        // that mark already lay beyond the end.
+        // The test uses the mark that is last after appending, and trimming runs while the last
+        // mark lies beyond the end.
+        lastMark = _visibleMarks.Last;
+        current = lastMark?.Value.GetValueInPixels() ?? 0;
         while (current > _axisVisibleArea.End && lastMark is not null)
         {
             _visibleMarks.RemoveLast();
@@ -323,7 +326,7 @@ public class XAxisModel : IAxisModel
         }
         else
         {
-            var result = _marksDict.LastOrDefault(m => _axisVisibleArea.IsInVisibleArea(m.Value)).Value;
+            var result = _marksDict.Values.Where(m => _axisVisibleArea.IsInVisibleArea(m)).OrderByDescending(m => m.GetValue()).FirstOrDefault();
             
             if(result is null)
                 return;
@@ -333,6 +336,9 @@ public class XAxisModel : IAxisModel
         
         var current = mark.GetValueInPixels();
         var currentTickMark = mark as XTickMark;
+
+        if (firstMark == null && currentTickMark != null)
+            _visibleMarks.AddFirst(currentTickMark);
 
         while(currentTickMark != null && _axisVisibleArea.IsInVisibleArea(currentTickMark))
         {
