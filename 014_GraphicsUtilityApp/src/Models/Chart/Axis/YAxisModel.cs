@@ -100,10 +100,10 @@ public class YAxisModel : IAxisModel
     }
 
     /// <summary>
-    /// Snaps an absolute row to a grid value by rounding its distance from row _chartHeigth to
-    /// whole steps. Rows above that row give values above _minValue, and rows below give values
-    /// below it. Example: height 400 and 20 pixels per 0.5 make row 150 lie 12.5 steps up.
-    /// Math.Round rounds that to even, 12, giving _minValue + 6.
+    /// Snaps an absolute row to the grid value of the nearest grid row at or below it, counting
+    /// whole steps from row _chartHeigth. Rows above that row give values above _minValue, and rows
+    /// below give values below it. Example: height 400 and 20 pixels per 0.5 make row 150 lie 12.5
+    /// steps up, which snaps to 12, giving _minValue + 6.
     /// </summary>
     private double GetValueByPositionInPixels(double positionInPixels)
     {
@@ -114,13 +114,13 @@ public class YAxisModel : IAxisModel
 
         if (positionInPixels < coordZeroValue)
         {
-            var index = (ulong) Math.Round((coordZeroValue - positionInPixels) / _stepInPixels);
+            var index = (ulong) Math.Floor(Math.Round((coordZeroValue - positionInPixels) / _stepInPixels, 6));
             var value = _minValue + index * _stepInValues;
             return value;
         }
         else
         {
-            var index = (ulong) Math.Round((positionInPixels - coordZeroValue) / _stepInPixels);
+            var index = (ulong) Math.Ceiling(Math.Round((positionInPixels - coordZeroValue) / _stepInPixels, 6));
             var value = _minValue - index * _stepInValues;
             return value;
         }
@@ -172,7 +172,8 @@ public class YAxisModel : IAxisModel
         }
         else
         {
-            return new List<YTickMark>();
+            moveDirection = YAxisMoveDirection.Up;
+            condition = true;
         }
 
         var currentValue = (decimal) GetValueByPositionInPixels(fromPositionInPixels);
@@ -278,7 +279,10 @@ public class YAxisModel : IAxisModel
         var fromPosInPixels = maxValue - _stepInPixels;
 
         if (fromPosInPixels < _visibleArea.Start)
+        {
+            RefreshAscendingVisibleMarks();
             return;
+        }
 
         var toPositionInPixels = _visibleArea.Start;
         var tickMarks = CreateTickMarks2(fromPosInPixels, toPositionInPixels);
