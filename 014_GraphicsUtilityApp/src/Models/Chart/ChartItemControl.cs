@@ -129,10 +129,9 @@ namespace GraphicsUtility.App.Models.Chart
         }
 
         /// <summary>
-        /// The path is rebuilt from every segment, but the hit area is given all segments except
-        /// the last whenever there is more than one. For example, with 4 segments the path draws 4
-        /// and the hit area keeps 3. Because hit-area Update removes lines it is not given, a hit
-        /// line made for the final segment at construction is removed here.
+        /// The path and the hit area are both rebuilt from every segment. For example, with 4
+        /// segments the path draws 4 and the hit area keeps 4. Because hit-area Update removes
+        /// lines it is not given, hit lines for segments no longer present are removed here.
         /// </summary>
         public void Update(List<ChartLineControl> lineControls, ParameterChartData parameterChartData, Canvas canvas)
         {
@@ -144,13 +143,7 @@ namespace GraphicsUtility.App.Models.Chart
 
             _path.Data = CreateGeometry(lineControls);
 
-            var lines = lineControls;
-            if (lines.Count > 1)
-            {
-                lines = lines.SkipLast(1).Select(l => l).ToList();
-            }
-
-            _chartItemHitAreaControl.Update(lines, parameterChartData, canvas);
+            _chartItemHitAreaControl.Update(lineControls, parameterChartData, canvas);
         }
 
         /// <summary>
