@@ -1,7 +1,7 @@
 /*
  * Describes a time span between two dates and compares, merges and measures spans against each
  * other. The containment and intersection checks are the building blocks: Merge and IsOverlap try
- * them in turn, and GetOverlappingDuration uses only the two intersection checks.
+ * them in turn, and GetOverlappingDuration uses all four.
  */
 namespace GraphicsUtility.App.Models
 {
@@ -103,6 +103,8 @@ namespace GraphicsUtility.App.Models
         /// <returns>STime range, which is equal to the time range of the coincidence</returns>
         public TimeSpan GetOverlappingDuration(DateRange dateRange)
         {
+            if (ContainsRange(dateRange)) return dateRange.End - dateRange.Start;
+            if (IsContainedInRange(dateRange)) return End - Start;
             // For 10:00 to 12:00 against 11:00 to 13:00 the end check holds and the result is
             // 12:00 minus 11:00, one hour.
             if (IsIntersectedByRangeInEnd(dateRange)) return End - dateRange.Start;
