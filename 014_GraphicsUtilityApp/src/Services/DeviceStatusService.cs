@@ -105,7 +105,10 @@ namespace GraphicsUtility.App.Services
                 // Removing the parameter at the front changes which parameter probes the device;
                 // removing the last one makes the next probe report offline without sending a
                 // request.
-                device.Parameters.RemoveAll(p => p.Id == parameterId);
+                lock (device.Parameters)
+                {
+                    device.Parameters.RemoveAll(p => p.Id == parameterId);
+                }
             }
         }
 
@@ -130,6 +133,12 @@ namespace GraphicsUtility.App.Services
 
                 _isStarted = false;
 
+                return true;
+            }
+            catch (OperationCanceledException)
+            {
+                // The cancelled timer wait ends the loop this way on an ordinary stop.
+                _isStarted = false;
                 return true;
             }
             catch (Exception e)
@@ -199,13 +208,16 @@ namespace GraphicsUtility.App.Services
             }
             else
             {
-                var isParameterAlreadyExistInDevice = deviceParamateresModel.Parameters.Any(p => p.Id == parameterModel.Id);
-                if (isParameterAlreadyExistInDevice)
+                lock (deviceParamateresModel.Parameters)
                 {
-                    return;
-                }
+                    var isParameterAlreadyExistInDevice = deviceParamateresModel.Parameters.Any(p => p.Id == parameterModel.Id);
+                    if (isParameterAlreadyExistInDevice)
+                    {
+                        return;
+                    }
 
-                deviceParamateresModel.Parameters.Add(parameterModel);
+                    deviceParamateresModel.Parameters.Add(parameterModel);
+                }
             }
         }
 
@@ -245,7 +257,7 @@ namespace GraphicsUtility.App.Services
                 // RemoveDevices during a pass take effect on the next tick.
                 var devices = _devices.Values
                     .Where(d => !IsDeviceLocked(d.Device))
-                    .OrderByDescending(d => d.Parameters.Any(p => p.IsVisibleInChart()))
+                    .OrderByDescending(d => { lock (d.Parameters) { return d.Parameters.Any(p => p.IsVisibleInChart()); } })
                     .Select(d => d)
                     .ToList();  
 
@@ -383,7 +395,11 @@ namespace GraphicsUtility.App.Services
                 return new GetDeviceStatusResult(prevStatus, currentDate, currentDate, "Task was canceled");
             }
 
-            var parameterModel = deviceModel.Parameters.FirstOrDefault();
+            ParameterModel? parameterModel;
+            lock (deviceModel.Parameters)
+            {
+                parameterModel = deviceModel.Parameters.FirstOrDefault();
+            }
             if (parameterModel == null)
             {
                 return new GetDeviceStatusResult(DeviceStatus.Offline, currentDate, currentDate, "Device has no parameters");
