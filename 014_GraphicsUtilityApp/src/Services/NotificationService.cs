@@ -1,8 +1,8 @@
 /*
  * Shows pop-up notification windows stacked upward from the bottom-right corner of the screen and
- * keeps the open ones in a list. The id and position of a new window are worked out from that list
- * on the calling thread, while the window is built, added and shown on the UI thread, and its
- * close callback takes it back out of the list.
+ * keeps the open ones in a list. The id and position of a new window are worked out from that list,
+ * and the window is built, added and shown, on the UI thread, and its close callback takes it back
+ * out of the list.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +18,7 @@ namespace GraphicsUtility.App.Services
     public class NotificationService : INotificationService
     {
         private readonly List<NotificationBox> _visibleNotifications = [];
+        private readonly Dictionary<int, int> _occupiedY = new();
 
         public void ShowError(string caption, string text)
         {
@@ -31,12 +32,13 @@ namespace GraphicsUtility.App.Services
 
         private void ShowNotification(string caption, string text, NotificationType type)
         {
-            var windowId = GetNotificationBoxId();
-            var position = GetPosition();
-
             // Not awaited, so ShowError and ShowMessage return before the window exists.
             Dispatcher.UIThread.InvokeAsync(() =>
             {
+                var windowId = GetNotificationBoxId();
+                var position = GetPosition();
+                _occupiedY[windowId] = position.Y;
+
                 var notificationBox = new NotificationBox(windowId, caption, text, type, position, OnClose);
 
                 _visibleNotifications.Add(notificationBox);
@@ -56,6 +58,8 @@ namespace GraphicsUtility.App.Services
             {
                 _visibleNotifications.Remove(closedWindow);
             }
+
+            _occupiedY.Remove(closedWindowId);
         }
 
         private int GetNotificationBoxId()
@@ -79,8 +83,16 @@ namespace GraphicsUtility.App.Services
 
             var xPosition = screenSize.Width - screenScaledSize.Width;
             // Each open window takes one slot of scaled height plus 13 pixels, and the new window
-            // goes one slot above them: with two open, y is the screen height minus three slots.
-            var yPostion = screenSize.Height - (_visibleNotifications.Count * (screenScaledSize.Height + 13) + (screenScaledSize.Height + 13));
+            // goes in the lowest free slot: with the two lowest taken, y is the screen height minus
+            // three slots.
+            var slotHeight = screenScaledSize.Height + 13;
+            var slot = 1;
+            while (_occupiedY.ContainsValue(screenSize.Height - slot * slotHeight))
+            {
+                slot++;
+            }
+
+            var yPostion = screenSize.Height - slot * slotHeight;
 
             var position = new PixelPoint(xPosition, yPostion);
 
