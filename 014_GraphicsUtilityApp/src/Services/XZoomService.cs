@@ -204,7 +204,7 @@ namespace GraphicsUtility.App.Services
             // of 0.1 s.
             var z = _zooms.MinBy(z => z.ZoomId) ?? GetBaseZoom();
             zoom = z;
-            int nextZoomId = zoom.ZoomId;
+            int nextZoomId = zoom.ZoomId - 1;
 
             while ((decimal)zoom.MaxValue > durationInNanosecs && !zoom.IsMaxZoom())
             {
