@@ -319,7 +319,7 @@ namespace GraphicsUtility.App.Services
             var z = _zooms.MaxBy(z => z.MaxValue) ?? GetBaseYZoom();
 
             zoom = z;
-            int nextZoomId = zoom.ZoomId;
+            int nextZoomId = zoom.ZoomId + 1;
 
             while (!IsBoundsSatisfied(zoom, minValue, maxValue) && !zoom.IsMinZoom())
             {
@@ -347,7 +347,7 @@ namespace GraphicsUtility.App.Services
             // or IsMaxZoom stops it.
             var firstMin = _zooms.MinBy(z => z.ZoomId) ?? GetBaseYZoom();
             zoom = firstMin;
-            int nextZoomId = zoom.ZoomId;
+            int nextZoomId = zoom.ZoomId - 1;
 
             while ((decimal)zoom.MaxValue > range && !zoom.IsMaxZoom())
             {
