@@ -22,13 +22,13 @@ namespace GraphicsUtility.App.TemplatedControls.NumberTextBox
     public class NumberTextBox : TemplatedControl
     {
         public static readonly StyledProperty<decimal> ValueProperty = AvaloniaProperty.Register<NumberTextBox, decimal>(nameof(ValueProperty));
-        public static readonly StyledProperty<decimal> MaxValueProperty = AvaloniaProperty.Register<NumberTextBox, decimal>(nameof(ValueProperty), 100000000);
+        public static readonly StyledProperty<decimal> MaxValueProperty = AvaloniaProperty.Register<NumberTextBox, decimal>(nameof(MaxValueProperty), 100000000);
         /// <summary>
         /// The lower bound defaults to 0.0000001, the smallest positive number expressible with the
         /// model's seven fractional digits. So zero is rejected, and a typed minus is dropped,
         /// unless MinValue is lowered.
         /// </summary>
-        public static readonly StyledProperty<decimal> MinValueProperty = AvaloniaProperty.Register<NumberTextBox, decimal>(nameof(ValueProperty), Convert.ToDecimal(0.0000001));
+        public static readonly StyledProperty<decimal> MinValueProperty = AvaloniaProperty.Register<NumberTextBox, decimal>(nameof(MinValueProperty), Convert.ToDecimal(0.0000001));
         public static readonly StyledProperty<string> ViewValueProperty = AvaloniaProperty.Register<NumberTextBox, string>(nameof(ViewValueProperty), "0");
         /// <summary>
         /// Model for the current editing session; a new one is created on every focus gain.
@@ -44,7 +44,7 @@ namespace GraphicsUtility.App.TemplatedControls.NumberTextBox
         public NumberTextBox()
         {
             // Value still holds its default zero here, so this first model's fallback is 0 until
-            // the first focus gain rebuilds it.
+            // the template is applied or the first focus gain rebuilds it.
             _context = new NumberTextBoxModel(Value.ToString(CultureInfo.InvariantCulture), MaxValue, MinValue);
         }
 
@@ -66,6 +66,7 @@ namespace GraphicsUtility.App.TemplatedControls.NumberTextBox
             _textBox.GotFocus += OnGetFocus;
             _textBox.LostFocus += OnLostFocus;
             ViewValue = Value.ToString(CultureInfo.InvariantCulture);
+            _context = new NumberTextBoxModel(ViewValue, MaxValue, MinValue);
             // Setting the text raises TextChanged, which runs it through the model and redisplays
             // it with the comma separator.
             _textBox.Text = ViewValue;
