@@ -200,6 +200,11 @@ namespace GraphicsUtility.App.TemplatedControls.NumberTextBox
             var splitted = value.Split(
                 inputSeparator,
                 StringSplitOptions.None);
+            var maxWholeLength = GetMaxValueLength();
+            if (splitted[0].Length > maxWholeLength)
+            {
+                splitted[0] = splitted[0].Substring(0, maxWholeLength);
+            }
             // Examples: ",5" gets whole part 0 and becomes 0,5, and 1,123456789 is cut to
             // 1,1234567.
             if (splitted[1].Length > 0)
