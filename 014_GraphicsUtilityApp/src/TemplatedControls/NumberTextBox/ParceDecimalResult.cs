@@ -54,8 +54,8 @@ namespace GraphicsUtility.App.TemplatedControls.NumberTextBox
                 newValueStr = $"{Value}{separator}";
             }
 
-            // A zero value drops the minus, so typing -0 displays 0.
-            if (IsNegative && Value != 0)
+            // A zero value keeps the minus, so typing -0 displays -0.
+            if (IsNegative)
             {
                 newValueStr = "-" + newValueStr;
             }
