@@ -22,6 +22,7 @@ public partial class NotificationBox : Window
 {
     private readonly EventHandler<int> _closeHandler;
     private readonly Button _closeButton;
+    private bool _isHiding;
 
     private readonly string _caption;
     private readonly string _text;
@@ -94,6 +95,8 @@ public partial class NotificationBox : Window
     /// </summary>
     private void HideNotification()
     {
+        if (_isHiding) return;
+        _isHiding = true;
         var timer = new DispatcherTimer
         {
             Interval = TimeSpan.FromMilliseconds(10)
