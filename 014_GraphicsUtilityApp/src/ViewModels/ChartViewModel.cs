@@ -1348,6 +1348,10 @@ namespace GraphicsUtility.App.ViewModels
             else
             {
                 //reset chart Y space
+                _chartMinValue = null;
+                _chartMaxValue = null;
+                _zoomMaxValue = 10;
+                _zoomMinValue = -10;
                 var newYZoom = _yZoomService.GetBaseYZoom();
                 _currentYZoom = newYZoom;
                 MoveToValue(10);
@@ -1396,6 +1400,10 @@ namespace GraphicsUtility.App.ViewModels
             else
             {
                 //reset chart Y space
+                _chartMinValue = null;
+                _chartMaxValue = null;
+                _zoomMaxValue = 10;
+                _zoomMinValue = -10;
                 var newYZoom = _yZoomService.GetBaseYZoom();
                 _currentYZoom = newYZoom;
                 MoveToValue(10);
