@@ -118,9 +118,10 @@ public partial class ImportArchiveDeviceViewModel : ValidatableViewModel
     [ReactiveCommand]
     private async Task LoadArchiveDevicePreviewAsync()
     {
-        _selectedFile = await SelectArchiveFileInteraction.Handle(Unit.Default);
-        if (_selectedFile != null)
+        var selectedFile = await SelectArchiveFileInteraction.Handle(Unit.Default);
+        if (selectedFile != null)
         {
+            _selectedFile = selectedFile;
             // Backslashes become forward slashes, so a Windows path such as C:\a\b.arc shows as
             // C:/a/b.arc.
             DevicePath = _selectedFile.Path.LocalPath.Replace('\\', '/');
