@@ -121,6 +121,8 @@ public class MainWindowTimerViewModel : ViewModelBase
         {
             _ellapsedMillisecs = 0;
             _firstRequestDate = currentDate;
+            _pauseTotalDuration = TimeSpan.Zero;
+            _pauseStartDate = default;
         }
 
         CompleteDate = default;
