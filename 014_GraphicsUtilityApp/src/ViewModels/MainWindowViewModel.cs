@@ -623,8 +623,9 @@ public class MainWindowViewModel : ViewModelBase
         chartViewModel.Reset(baseDate);
         _pollingStartDate = null;
         ShowDevicePollingDuration = false;
-        _devicePoller.SetFrequency(SelectedFrequency.IntervalInMilisecs);
-        MainWindowTimer.SetFrequency(SelectedFrequency);
+        var frequencyItem = SelectedFrequency ?? ParameterConstants.DefaultFrequencyItem;
+        _devicePoller.SetFrequency(frequencyItem.IntervalInMilisecs);
+        MainWindowTimer.SetFrequency(frequencyItem);
         UpdateTimeStamp();
         ShowStartButton = true;
         ShowPauseButton = false;
@@ -676,9 +677,9 @@ public class MainWindowViewModel : ViewModelBase
         }
 
         var parameterId = Guid.NewGuid();
-        // Numbered from the last test device's parameter count plus one, or 1 when there are no
-        // test devices.
-        var parameterName = lastDevice?.parameters.Count + 1 ?? 1;
+        // Numbered from the last test device's parameter count plus one, or 1 when a new test
+        // device is started.
+        var parameterName = lastDevice == null || lastDevice.parameters.Count >= 4 ? 1 : lastDevice.parameters.Count + 1;
         var templateParameterName = $"{Localization.MainMenu.TestParamButtonText} {parameterName}";
 
         var parameter = new TestParameterModel(parameterId,
