@@ -411,7 +411,7 @@ namespace GraphicsUtility.App.ViewModels
             var expectedFieldSize = 70d;
             var mainFont = ChartConstants.MainFont;
             var defaultFontSize = 13;
-            var fontSize = value.CalculateStringWidthForBlockWidth(expectedFieldSize, mainFont, defaultFontSize);
+            var fontSize = CurrentValue.CalculateStringWidthForBlockWidth(expectedFieldSize, mainFont, defaultFontSize);
             CurrentValueFontSize = fontSize;
         }
 
