@@ -19,9 +19,9 @@ namespace Calibration.Calculation.Сalculations
             var a = (listPoints[0].Y * listPoints[1].Y * (listPoints[1].X - listPoints[0].X)) / ((listPoints[0].X * listPoints[1].Y) - (listPoints[1].X * listPoints[0].Y));
             var b = (listPoints[0].X * ((a / listPoints[0].Y) + 1));
 
-            // Double division yields infinity instead of throwing, so zero denominators are caught
+            // Double division yields infinity or NaN instead of throwing, so zero denominators are caught
             // here.
-            if (double.IsInfinity(a) || double.IsInfinity(b))
+            if (double.IsInfinity(a) || double.IsInfinity(b) || double.IsNaN(a) || double.IsNaN(b))
             {
                 throw new DivideByZeroException();
             }
