@@ -17,8 +17,8 @@ namespace Calibration.Calculation.Сalculations
 
             var setting = new CalibrationSetting();
             
-            // Equal X values make the slope infinite, which is reported as division by zero.
-            if (double.IsInfinity(a))
+            // Equal X values make the slope infinite or undefined, which is reported as division by zero.
+            if (double.IsInfinity(a) || double.IsNaN(a))
             {
                 throw new System.DivideByZeroException();
             }
