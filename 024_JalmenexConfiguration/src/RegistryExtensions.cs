@@ -16,7 +16,11 @@ namespace Jalmenex.Configuration
 		{
 			// Each ?. stops at the first null, so a missing key or value returns null instead of
 			// throwing; an empty valueName reads the key's default value.
-			return RegistryKey.OpenBaseKey(hive, view)?.OpenSubKey(regPath)?.GetValue(valueName);
+			using (var baseKey = RegistryKey.OpenBaseKey(hive, view))
+			using (var subKey = baseKey?.OpenSubKey(regPath))
+			{
+				return subKey?.GetValue(valueName);
+			}
 		}
 
 		/// <summary>
