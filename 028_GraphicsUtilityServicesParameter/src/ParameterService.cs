@@ -99,7 +99,8 @@ public class ParameterService : IParameterService
         {
             case ElementType.DateTime:
             case ElementType.Date:
-                value = DateTime.Parse(value).ToString();
+                if (paramJObj?.GetValue("DefaultValue") != null)
+                    value = DateTime.Parse(value).ToString();
                 break;
         }
 
