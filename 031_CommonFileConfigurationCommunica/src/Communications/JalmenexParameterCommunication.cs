@@ -79,8 +79,8 @@ namespace CommonFileConfigurationCommunication.Communications
         }
 
         /// <summary>
-        /// Equality compares only Id, while GetHashCode also mixes in Hash, so two instances with
-        /// equal Id but different Hash are equal yet hash differently.
+        /// Equality compares only Id, and GetHashCode uses only Id too, so equal instances always
+        /// hash alike.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -95,11 +95,7 @@ namespace CommonFileConfigurationCommunication.Communications
 
         public override int GetHashCode()
         {
-            // Overflow in the 397 multiply wraps instead of throwing.
-            unchecked
-            {
-                return ((Hash != null ? Hash.GetHashCode() : 0) * 397) ^ (Id != null ? Id.GetHashCode() : 0);
-            }
+            return Id != null ? Id.GetHashCode() : 0;
         }
     }
 }
