@@ -111,13 +111,28 @@ namespace CommonFileConfigurationCommunication.Communications.Loaders
 				
 				process.Start();
 
-				// Reading starts only after Start; the handlers run on pool threads while
-				// WaitForExit blocks.
-				process.BeginErrorReadLine();
-				process.BeginOutputReadLine();
-				process.WaitForExit();
+				// A timeout or an error line kills the updater, so WaitForExit returns.
+				using (_tokenSource.Token.Register(() =>
+				{
+					try
+					{
+						if (!process.HasExited)
+							process.Kill();
+					}
+					catch (Exception)
+					{
+						// The process may already have exited.
+					}
+				}))
+				{
+					// Reading starts only after Start; the handlers run on pool threads while
+					// WaitForExit blocks.
+					process.BeginErrorReadLine();
+					process.BeginOutputReadLine();
+					process.WaitForExit();
 
-				return process.ExitCode == 0;
+					return process.ExitCode == 0;
+				}
 			}
 		}
 
