@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 
@@ -19,7 +20,7 @@ namespace Calibration.Configuration
 		{
 			// FileMode.Open: the file must already exist. Here the metadata is read from the root
 			// element's attributes, not from a separate line.
-			using (FileStream stream = new FileStream(filePath, FileMode.Open))
+			using (FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
 			{
 				XmlSerializer xSer = new XmlSerializer(typeof(ConfigurationCase), ConfigurationCase.KnownType);
 				ConfigurationCase conf = xSer.Deserialize(stream) as ConfigurationCase;
@@ -40,16 +41,24 @@ namespace Calibration.Configuration
 		/// <param name="data">данные</param>
 		public void WriteConfiguration(string filePath, ConfigurationCaseMetadata metadata, ConfigurationCase data)
 		{
-			// Changes data.Tooltip in place, so the caller's object keeps '|' after saving.
+			// Changes data.Tooltip for the write and restores it afterwards.
 			// FileMode.Create truncates an existing file.
+			string tooltip = data.Tooltip;
 			if (!string.IsNullOrEmpty(data.Tooltip))
 			{
 				data.Tooltip = data.Tooltip.Replace('\n', '|');
 			}
-			using (FileStream stream = new FileStream(filePath, FileMode.Create))
+			try
 			{
-				XmlSerializer xSer = new XmlSerializer(typeof(ConfigurationCase), ConfigurationCase.KnownType);
-				xSer.Serialize(stream, data);
+				using (FileStream stream = new FileStream(filePath, FileMode.Create))
+				{
+					XmlSerializer xSer = new XmlSerializer(typeof(ConfigurationCase), ConfigurationCase.KnownType);
+					xSer.Serialize(stream, data);
+				}
+			}
+			finally
+			{
+				data.Tooltip = tooltip;
 			}
 		}
 		/// <summary>
@@ -72,16 +81,16 @@ namespace Calibration.Configuration
 					//Считываем атрибуты на 2 строке
 					var nameMach = Regex.Match(date, "Name=\"(.*?)\"", RegexOptions.None);
 					if (nameMach.Success)
-						metaData.Name = nameMach.Groups[1].Value;
+						metaData.Name = WebUtility.HtmlDecode(nameMach.Groups[1].Value);
 					var tooltMach = Regex.Match(date, "Tooltip=\"(.*?)\"", RegexOptions.None);
 					if (tooltMach.Success)
-						metaData.Tooltip = tooltMach.Groups[1].Value.Replace('|', '\n');
+						metaData.Tooltip = WebUtility.HtmlDecode(tooltMach.Groups[1].Value).Replace('|', '\n');
 					var protocolMatch = Regex.Match(date, "Protocol=\"(.*?)\"", RegexOptions.None);
 					if (protocolMatch.Success)
 						metaData.ProtocolType = protocolMatch.Groups[1].Value;
 					var devMatch = Regex.Match(date, "Dev=\"(.*?)\"", RegexOptions.None);
 					if (devMatch.Success)
-						metaData.Dev = devMatch.Groups[1].Value;
+						metaData.Dev = WebUtility.HtmlDecode(devMatch.Groups[1].Value);
 					// Order stays 500 if the attribute is missing or not an integer. Description
 					// and Type are not read and keep their defaults.
 					var orderMatch = Regex.Match(date, "Order=\"(.*?)\"", RegexOptions.None);
