@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Windows;
 using System.Windows.Data;
 using WatchCommonAccessLibrary;
 
@@ -24,8 +25,8 @@ namespace WatchModule.DevExpressControls.Converters
             }
             catch (Exception e)
             {
-                // Text that does not parse becomes zero.
-                return new SimpleValue(decimal.Zero);
+                // Text that does not parse is reported as a conversion error and not written back.
+                return DependencyProperty.UnsetValue;
             }
         }
     }
