@@ -281,14 +281,14 @@ namespace CommonMxCommunication.Communications
                 catch (System.InvalidOperationException ex)
                 {
                     JalmenexLogging.LogErrorException(type, method, parameter.Name, ex, mxParameterCom.ToString());
-                    failed.AddRange(enumerableParams.Except(sucessful));
+                    failed.AddRange(enumerableParams.Except(sucessful).Except(failed).ToList());
                     message = string.Format(Resources.ReadParamsDisconnectError, BrandResources.AppTitleMessage);
                     break;
                 }
                 catch (System.IO.IOException ex)
                 {
                     JalmenexLogging.LogErrorException(type, method, parameter.Name, ex, mxParameterCom.ToString());
-                    failed.AddRange(enumerableParams.Except(sucessful));
+                    failed.AddRange(enumerableParams.Except(sucessful).Except(failed).ToList());
                     message = string.Format(Resources.ReadParamsDisconnectError, BrandResources.AppTitleMessage);
                     break;
                 }
@@ -346,14 +346,14 @@ namespace CommonMxCommunication.Communications
                         JalmenexLogging.LogErrorException(type, method, parameter.Name, ex, mxParameterCom.ToString());
                         // parameters is enumerated again here, so it must give the same items on
                         // each pass.
-                        failed = failed.Concat(parameters.Except(sucessful)).ToList();
+                        failed = failed.Concat(parameters.Except(sucessful).Except(failed)).ToList();
                         message = string.Format(Resources.WriteParamsDisconnectError, BrandResources.AppTitleMessage);
                         break;
                     }
                     catch (System.IO.IOException ex)
                     {
                         JalmenexLogging.LogErrorException(type, method, parameter.Name, ex, mxParameterCom.ToString());
-                        failed = failed.Concat(parameters.Except(sucessful)).ToList();
+                        failed = failed.Concat(parameters.Except(sucessful).Except(failed)).ToList();
                         message = string.Format(Resources.WriteParamsDisconnectError, BrandResources.AppTitleMessage);
                         break;
                     }
@@ -455,6 +455,10 @@ namespace CommonMxCommunication.Communications
         [OnDeserialized]
         void OnDeserialized(StreamingContext context)
         {
+            if (_availableServices == null)
+            {
+                _availableServices = new Dictionary<string, IDeviceService>();
+            }
             if (!AvailableServices.ContainsKey(typeof(IReadWriteService).Name))
             {
                 AvailableServices[typeof(IReadWriteService).Name] = new ReadWriteService(this);
