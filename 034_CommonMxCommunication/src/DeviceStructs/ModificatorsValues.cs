@@ -107,8 +107,8 @@ namespace CommonMxCommunication.DeviceStructs
         }
 
         /// <summary>
-        /// Maps every known header to a localized display name. UniqueId has no case here and
-        /// throws, even though GetModificatorLenght accepts it.
+        /// Maps every known header to a localized display name. UniqueId has no localized resource
+        /// and returns its constant name.
         /// </summary>
         public static string GetModificatorHumanReadableName(int header)
         {
@@ -164,6 +164,9 @@ namespace CommonMxCommunication.DeviceStructs
 
                 case ConfigAccessRights:
                     return Resources.ConfigurationProtocol_ConfigAccessRightsModificator;
+
+                case UniqueId:
+                    return nameof(UniqueId);
 
                 default:
                     throw new System.ArgumentOutOfRangeException();
