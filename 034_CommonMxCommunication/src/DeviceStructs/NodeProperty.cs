@@ -71,9 +71,9 @@ namespace CommonMxCommunication.DeviceStructs
         {
             get
             {
-                // Combines three bytes into 24 bits. Because the Int16 is signed, a set bit 15
-                // makes the low part negative.
-                return _typeSizePackedAndEmpty + (_valueAddresAndAlwaysOne << 16);
+                // Combines three bytes into 24 bits. The Int16 is read as unsigned, so a set bit 15
+                // stays part of the low 16 bits.
+                return (ushort)_typeSizePackedAndEmpty + (_valueAddresAndAlwaysOne << 16);
             }
         }
 
