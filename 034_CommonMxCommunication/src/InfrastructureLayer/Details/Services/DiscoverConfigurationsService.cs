@@ -229,10 +229,11 @@ namespace CommonMxCommunication.InfrastructureLayer.Details.Services
             {
                 if (Directory.EnumerateDirectories(directory).Any())
                 {
-                    // Only the last version folder by ordinal name order is used, so "10" sorts
-                    // before "9".
+                    // Only the last version folder is used; numeric folder names are ordered by
+                    // value, others by name.
                     var deviceCatalog = Directory.GetDirectories(directory)
-                        .OrderBy(dir => dir)
+                        .OrderBy(dir => { int number; return int.TryParse(Path.GetFileName(dir), out number) ? number : int.MinValue; })
+                        .ThenBy(dir => dir)
                         .Last();
 
                     configurations.AddRange(Directory.GetFiles(deviceCatalog)
