@@ -100,11 +100,11 @@ namespace CommonMxCommunication.Services
                     // A null resolver stops the parser from fetching external resources named in
                     // the device data.
                     xml.XmlResolver = null;
-                    // The first line is expected to be an XML declaration, and its first attribute
-                    // is taken as the encoding name. Any failure, such as no declaration or an
+                    // The first line is expected to be an XML declaration, and its encoding
+                    // attribute is taken as the encoding name. Any failure, such as no declaration or an
                     // unknown name, falls back to code page 1251.
-                    xml.LoadXml(row);
-                    encoding = Encoding.GetEncoding(xml.FirstChild.Attributes[0].Value);
+                    xml.LoadXml(row + "<r/>");
+                    encoding = Encoding.GetEncoding(((XmlDeclaration)xml.FirstChild).Encoding);
                 }
                 catch (Exception e)
                 {
