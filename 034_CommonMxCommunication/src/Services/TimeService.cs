@@ -137,11 +137,11 @@ namespace CommonMxCommunication.Services
 
         internal async Task<TimeZoneInfo> GetTimeZoneShift(ModbusMaster master, byte slaveAddress)
         {
-            var timeZoneConverter = new TimeZoneConverter(2);
+            var timeZoneConverter = new TimeZoneConverter(_timeZoneValueSize);
             var timeZoneRegisters =
                 await
                     master.ReadHoldingRegistersAsync(slaveAddress, _timeZoneAddress,
-                        (ushort) (_timeZoneValueSize/2));
+                        _timeZoneValueSize > 1 ? (ushort) (_timeZoneValueSize/2) : (ushort) 1);
             return (TimeZoneInfo) timeZoneConverter.Convert(timeZoneRegisters.FromModbusUshorts());
         }
 
