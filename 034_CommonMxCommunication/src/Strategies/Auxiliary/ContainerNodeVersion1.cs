@@ -55,6 +55,7 @@ namespace CommonMxCommunication.Strategies.Auxiliary
                                 .FirstOrDefault(mod => mod.Header == 13);
 
                         var nodeIndex = _nodeAnalyst.GetIndex(position, modificatorIndex.Value);
+                        index = parent?.Children.Count ?? topLevel.Count;
 
                         var node = new Node(property, propertyRaw, descriptorRaw, nodeRaw, parent, modificators, index, nodeIndex);
 
