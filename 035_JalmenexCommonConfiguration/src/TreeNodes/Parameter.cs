@@ -148,15 +148,15 @@ namespace Jalmenex.CommonConfiguration.TreeNodes {
         /// <param name="paranetId">Идентификатор родителя в дереве</param>
         /// <returns>Поленая копия шаблона</returns>
         public override Node CreateFromTemplate(int id, int paranetId) {
-            // DefaultValue must be non-null here. A class other than string is copied through a
+            // A null DefaultValue is reused as it is. A class other than string is copied through a
             // constructor that takes an instance of its own type, as Enumeration(Enumeration)
             // does. Strings and boxed structs such as FixPoint are reused as they are.
-            object defaultValue = (DefaultValue.GetType().IsClass && (DefaultValue.GetType() != typeof (string))) == true
+            object defaultValue = (DefaultValue != null && DefaultValue.GetType().IsClass && (DefaultValue.GetType() != typeof (string))) == true
                 ? Activator.CreateInstance(DefaultValue.GetType(), DefaultValue)
                 : DefaultValue;
             // The validator and the communication are copied through Copy and Clone. A null
             // validator or communication stays null. Options becomes a new list over the same
-            // option objects, and ConfigurationSettings is shared.
+            // option objects, and ConfigurationSettings and Settings are shared.
             return  new Parameter(id, paranetId, Guid.NewGuid()) {
                 Suffix = Suffix,
                 IsOperative = IsOperative,
@@ -168,6 +168,7 @@ namespace Jalmenex.CommonConfiguration.TreeNodes {
                 ValueType = ValueType,
                 Name = Name,
                 ConfigurationSettings = ConfigurationSettings,
+                Settings = Settings,
                 Options = new List<NodeOption>(Options)
             };
         }
