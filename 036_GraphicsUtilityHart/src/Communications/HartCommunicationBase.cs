@@ -1,6 +1,6 @@
 /*
  * Provides the reply-or-timeout handshake for the command classes. The receive handler stores the
- * reply and the five-second timer stores null. Either one then releases a semaphore that the
+ * reply and the five-second timer stores null. Whichever comes first releases a semaphore that the
  * sender awaits. The handler is subscribed before sending and removed afterward.
  */
 using Communication.HartLite;
@@ -30,6 +30,7 @@ public abstract class HartCommunicationBase
     /// </summary>
     protected SemaphoreSlim Signal = new SemaphoreSlim(0, 1);
     protected CommandResult CommandResult;
+    private int Completed;
 
     #endregion Fields
 
@@ -40,6 +41,7 @@ public abstract class HartCommunicationBase
         // A new timer is created for each request. AutoReset is true, so both handlers stop it
         // explicitly.
         TimeoutTimer = new Timer(5000) { AutoReset = true };
+        Interlocked.Exchange(ref Completed, 0);
         TimeoutTimer.Elapsed += OnTimedEvent;
     }
 
@@ -56,6 +58,7 @@ public abstract class HartCommunicationBase
 
     protected void ReceiveValueHandle(object sender, CommandResult args)
     {
+        if (Interlocked.Exchange(ref Completed, 1) == 1) return;
         CommandResult = args;
         TimeoutTimer.Stop();
         Signal.Release();
@@ -63,6 +66,7 @@ public abstract class HartCommunicationBase
 
     protected void OnTimedEvent(Object source, ElapsedEventArgs e)
     {
+        if (!ReferenceEquals(source, TimeoutTimer) || Interlocked.Exchange(ref Completed, 1) == 1) return;
         // Null marks a timeout for the reader of CommandResult.
         CommandResult = null;
         Signal.Release();
