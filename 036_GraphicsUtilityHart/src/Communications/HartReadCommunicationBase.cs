@@ -29,14 +29,14 @@ public abstract class HartReadCommunicationBase : HartCommunicationBase, IHartRe
         SetTimeoutTimer();
         SetupMaster(master);
 
-        // The send is not awaited. The timer starts right after it, and completion is signalled by
-        // the receive handler or by the timer.
-        master.SendAsync(longAddress, command, Array.Empty<byte>());
+        // The send is not awaited on its own. The timer starts right after it, and completion is
+        // signalled by the receive handler or by the timer.
+        var sendTask = master.SendAsync(longAddress, command, Array.Empty<byte>());
         TimeoutTimer.Start();
 
-        // Resumes once the reply handler or the timer releases the semaphore. CommandResult shows
-        // which of the two it was.
-        await Signal.WaitAsync();
+        // Resumes once the reply handler or the timer releases the semaphore, or the send fails.
+        // CommandResult shows whether a reply arrived.
+        await WaitForReplyOrSendFault(sendTask, master);
 
         ReleaseMaster(master);
     }
@@ -47,12 +47,29 @@ public abstract class HartReadCommunicationBase : HartCommunicationBase, IHartRe
         SetupMaster(master);
 
         // Only the low six bits of the first short-address byte are sent, so 0x45 becomes 0x05.
-        master.SendZeroCommandAsync((byte)(shortAddress[0] & 0x3F));
+        var sendTask = master.SendZeroCommandAsync((byte)(shortAddress[0] & 0x3F));
 
         TimeoutTimer.Start();
-        await Signal.WaitAsync();
+        await WaitForReplyOrSendFault(sendTask, master);
 
         ReleaseMaster(master);
+    }
+
+    /// <summary>
+    /// A send that fails releases the master and rethrows its error at once instead of waiting
+    /// for the timer.
+    /// </summary>
+    private async Task WaitForReplyOrSendFault(Task sendTask, HartCommunicationLite master)
+    {
+        var signalTask = Signal.WaitAsync();
+        await Task.WhenAny(sendTask, signalTask);
+        if (sendTask.IsFaulted)
+        {
+            ReleaseMaster(master);
+            await sendTask;
+        }
+
+        await signalTask;
     }
 
     protected byte[] ParseResponse(HartParameter readParameter, ISharedBuffer sharedBuffer)
