@@ -92,6 +92,8 @@ public class HartParameterValueResolver : IParameterValueResolver
             // released.
             hartMaster?.Close();
             semaphore?.Release();
+            if (OperatingSystem.IsWindows())
+                semaphore?.Dispose(); // the per-port semaphores elsewhere stay for the next read
         }
     }
 
