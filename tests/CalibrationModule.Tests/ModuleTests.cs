@@ -45,6 +45,16 @@ namespace CalibrationModule.Tests
         }
 
         [Fact]
+        public async Task Utility_SavesNoBackupOfADeviceItCannotReach()
+        {
+            var mx = new Mx210(Bank);
+            var util = Module.CreateCalibrationUtility(mx.CreateDevice());
+            mx.Dispose();
+
+            await FluentActions.Awaiting(util.ReadAllCalibrationParameter).Should().ThrowAsync<System.Exception>();
+        }
+
+        [Fact]
         public async Task ManualMode_ShowsAndWritesTheCoefficientBundle()
         {
             using var mx = new Mx210(Bank);

@@ -55,15 +55,15 @@ namespace CalibrationCaseMx210.Common
         {
             var cfg = new CalibrationParameterContainer() {DeviceName = Dev.DeviceName, DeviceSerialNumber = Dev.DeviceId};
             JalmenexLogging.LogTraceMessage(GetType(), nameof(ReadParameters), null, CalibrationCaseCommon.Properties.Resources.LogSaveAllCalibrationParameters);
-            for (int dev = 0; dev < IterationCnt; dev++)
+            for (int dev = 0; dev < IterationCnt && dev <= 0x3f; dev++)
             {
                 try
                 {
-                    for (int ch = 0; ch < IterationCnt; ch++)
+                    for (int ch = 0; ch < IterationCnt && ch <= 0x1f; ch++)
                     {
                         try
                         {
-                            for (int par = 0; par < IterationCnt; par++)
+                            for (int par = 0; par < IterationCnt && par <= 0x1f; par++)
                             {
                                 try
                                 {
@@ -100,7 +100,12 @@ namespace CalibrationCaseMx210.Common
                 catch
                 {
                     // A device whose channel 0, parameter 0 cannot be read ends the whole scan. If
-                    // that is device 0, the container comes back with no parameters.
+                    // that is device 0, the failure is passed to the caller.
+                    if (dev == 0)
+                    {
+                        throw;
+                    }
+
                     break;
                 }
             }
