@@ -1,7 +1,7 @@
 using System;
 using CalibrationCalculation.Interfaces;
-using CalibrationCalculation.Сalculations;
-using Calibration.Calculation.Сalculations;
+using CalibrationCalculation.Calculations;
+using Calibration.Calculation.Calculations;
 
 namespace CalibrationCalculation.Factories
 {
@@ -29,7 +29,7 @@ namespace CalibrationCalculation.Factories
 				case TypeAlgorithm.Polynom:
 					return new CalculationAdapter(new PolynomialCalculation());
 				case TypeAlgorithm.HyperboleTwoPoint:
-					return new CalibrationCalculation.Сalculations.HyperboleTwoPointCalculation();
+					return new CalibrationCalculation.Calculations.HyperboleTwoPointCalculation();
 				default:
 					throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}

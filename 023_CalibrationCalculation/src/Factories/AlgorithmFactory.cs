@@ -1,5 +1,5 @@
 using Calibration.Calculation.Interfaces;
-using Calibration.Calculation.Сalculations;
+using Calibration.Calculation.Calculations;
 
 namespace Calibration.Calculation.Factories
 {

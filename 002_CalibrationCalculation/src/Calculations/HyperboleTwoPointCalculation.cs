@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using CalibrationCalculation.Interfaces;
 using CalibrationCalculation.Models;
 
-namespace CalibrationCalculation.Сalculations
+namespace CalibrationCalculation.Calculations
 {
 	/// <summary>
 	/// Двухточечный алгоритм, гиперболический

@@ -3,7 +3,7 @@ using System.Linq;
 using CalibrationCalculation.Interfaces;
 using CalibrationCalculation.Models;
 
-namespace CalibrationCalculation.Сalculations
+namespace CalibrationCalculation.Calculations
 {
 	/// <summary>
 	/// Runs a Calibration.Calculation algorithm and reads its coefficient list as K and B: a single

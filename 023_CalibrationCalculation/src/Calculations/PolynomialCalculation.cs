@@ -5,7 +5,7 @@ using Calibration.Calculation.Models;
 using MathNet.Numerics.LinearAlgebra;
 using MathNet.Numerics.LinearAlgebra.Double;
 
-namespace Calibration.Calculation.Сalculations
+namespace Calibration.Calculation.Calculations
 {
     /// <summary>
     /// Solves the Vandermonde system by Cramer's rule; N points give a polynomial of degree N-1.

@@ -4,7 +4,7 @@ using System.Linq;
 using Calibration.Calculation.Interfaces;
 using Calibration.Calculation.Models;
 
-namespace Calibration.Calculation.Сalculations
+namespace Calibration.Calculation.Calculations
 {
     public class InclineCalculation : ICalibrationCalculation
     {
