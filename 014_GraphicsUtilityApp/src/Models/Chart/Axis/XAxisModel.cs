@@ -92,7 +92,7 @@ public class XAxisModel : IAxisModel
     /// window start, so that RefreshDescendingMarks can find them in the cache. With no visible
     /// marks it starts from pixel 0.
     /// </summary>
-    private void MoveLeft2(double newShift, double oldShift)
+    private void MoveLeft(double newShift, double oldShift)
     {
         var from = _visibleMarks.First?.Value.GetValueInPixels() ?? 0;
         var to = _axisVisibleArea.Start;
@@ -103,7 +103,7 @@ public class XAxisModel : IAxisModel
     /// After a move to the right, creates the marks from the last visible mark up to the new window
     /// end, so that RefreshAscendingMarks finds them cached.
     /// </summary>
-    private void MoveRight2(double newShift, double oldShift)
+    private void MoveRight(double newShift, double oldShift)
     {
         var from = _visibleMarks.Last?.Value.GetValueInPixels() ?? 0;
         var to = _axisVisibleArea.End;
@@ -396,12 +396,12 @@ public class XAxisModel : IAxisModel
 
         if (newShift > oldShift)
         {
-            MoveRight2(newShift, oldShift);
+            MoveRight(newShift, oldShift);
             RefreshVisibleMarks();
         }
         else if (newShift < oldShift)
         {
-            MoveLeft2(newShift, oldShift);
+            MoveLeft(newShift, oldShift);
             RefreshVisibleMarks();
         }
     }

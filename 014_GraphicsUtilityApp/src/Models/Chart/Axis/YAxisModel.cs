@@ -26,7 +26,7 @@ public class YAxisModel : IAxisModel
     /// </summary>
     private readonly Dictionary<int, YTickMark> _marksDict;
     /// <summary>
-    /// CreateTickMarks2 appends to this list and the refresh methods filter it, so its order
+    /// CreateTickMarks appends to this list and the refresh methods filter it, so its order
     /// follows creation, not value.
     /// </summary>
     private List<YTickMark> _visibleMarks;
@@ -69,7 +69,7 @@ public class YAxisModel : IAxisModel
 
         var fromPositionInPixels = _visibleArea.Start;
         var toPositionInPixels = _visibleArea.End;
-        var tickMarks = CreateTickMarks2(fromPositionInPixels, toPositionInPixels);
+        var tickMarks = CreateTickMarks(fromPositionInPixels, toPositionInPixels);
         _visibleMarks = tickMarks;
     }
 
@@ -155,7 +155,7 @@ public class YAxisModel : IAxisModel
     /// equal value is already there. Up means from a larger row to a smaller one, with values
     /// rising. The walk also stops at the window's current start or end.
     /// </summary>
-    private List<YTickMark> CreateTickMarks2(double fromPositionInPixels, double toPositionInPixels)
+    private List<YTickMark> CreateTickMarks(double fromPositionInPixels, double toPositionInPixels)
     {
         bool condition;
         YAxisMoveDirection moveDirection;
@@ -271,7 +271,7 @@ public class YAxisModel : IAxisModel
     /// <summary>
     /// Starts one step above the row of the highest-valued visible mark and walks up to the window
     /// start, then filters out marks that left the window. Nothing happens if that row is already
-    /// above the window start. New marks reach the visible list through CreateTickMarks2 itself.
+    /// above the window start. New marks reach the visible list through CreateTickMarks itself.
     /// </summary>
     private void MoveUp(double newShift, double oldShift)
     {
@@ -285,12 +285,12 @@ public class YAxisModel : IAxisModel
         }
 
         var toPositionInPixels = _visibleArea.Start;
-        var tickMarks = CreateTickMarks2(fromPosInPixels, toPositionInPixels);
+        CreateTickMarks(fromPosInPixels, toPositionInPixels);
         RefreshAscendingVisibleMarks();
     }
 
     /// <summary>
-    /// Starts at the row of the lowest-valued visible mark, which CreateTickMarks2 finds already
+    /// Starts at the row of the lowest-valued visible mark, which CreateTickMarks finds already
     /// listed. It walks down to the window end and then filters.
     /// </summary>
     private void MoveDown(double newShift, double oldShift)
@@ -306,7 +306,7 @@ public class YAxisModel : IAxisModel
         if (toPositionInPixels > _visibleArea.End)
             return;
 
-        var tickMarks = CreateTickMarks2(fromPosInPixels, toPositionInPixels);
+        CreateTickMarks(fromPosInPixels, toPositionInPixels);
         RefreshDescendingVisibleMarks();
     }
 
