@@ -200,7 +200,7 @@ namespace CommonMxCommunication
         static AccessRights GetParameterAccessRights(IEnumerable<NodeModificator> modificators, NodeProperty property)
         {
             var modifierArray = modificators as NodeModificator[] ?? modificators.ToArray();
-            var accessModifier = modifierArray.FirstOrDefault(mod => mod.Header == 0);
+            var accessModifier = modifierArray.FirstOrDefault(mod => mod.Header == ModificatorsValues.AccessRights);
             if (accessModifier.Value != null)
             {
                 // Bit 4 is tested before bit 2, so a value with both bits set gives ReadWrite.
@@ -230,7 +230,7 @@ namespace CommonMxCommunication
         /// </summary>
         static AccessRights GetCatalogueAccessRights(IEnumerable<NodeModificator> modificators)
         {
-            var accessModifier = (modificators as NodeModificator[] ?? modificators.ToArray()).FirstOrDefault(mod => mod.Header == 0);
+            var accessModifier = (modificators as NodeModificator[] ?? modificators.ToArray()).FirstOrDefault(mod => mod.Header == ModificatorsValues.AccessRights);
             if (accessModifier.Value != null && (accessModifier.Value[0] & 4) == 4)
                 return AccessRights.ReadWrite;
             return AccessRights.None;

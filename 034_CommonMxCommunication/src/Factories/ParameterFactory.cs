@@ -43,7 +43,7 @@ namespace CommonMxCommunication.Factories
             {
                 // For enums the value of modificator 6 is converted with the string resources so
                 // the enum can be shown by name.
-                var convertedValueModificator = node.Modificators.FirstOrDefault(mod => mod.Header == 6);
+                var convertedValueModificator = node.Modificators.FirstOrDefault(mod => mod.Header == ModificatorsValues.DefaultValue);
                 var convertedValue = Helpers.ValueConverter.Convert(convertedValueModificator.Value, node.Property.ValueType, node, stringResources);
                 return new Parameter(parameterName, accessRights, elementType, attributes, options,
                     parametersCommunication, convertedValue, parent, null, ElementDesiredView.Default, $"", isOperative);
@@ -118,7 +118,7 @@ namespace CommonMxCommunication.Factories
             {
                 return ElementDesiredView.String;
             }
-            var representation = modificators.FirstOrDefault(mod => mod.Header == 9).Value;
+            var representation = modificators.FirstOrDefault(mod => mod.Header == ModificatorsValues.DesiredView).Value;
             if (representation == null)
             {
                 return ElementDesiredView.Default;
@@ -162,7 +162,7 @@ namespace CommonMxCommunication.Factories
         {
             try
             {
-                var value = modificators.FirstOrDefault(mod => mod.Header == 10).Value;
+                var value = modificators.FirstOrDefault(mod => mod.Header == ModificatorsValues.StringValueNumber).Value;
                 if (value == null)
                     return string.Empty;
                 // The check uses '>' rather than '>=', so an index equal to Count still reaches
@@ -187,7 +187,7 @@ namespace CommonMxCommunication.Factories
             try
             {
                 var defaultModificator = node.Modificators
-                               .FirstOrDefault(mod => mod.Header == 6);
+                               .FirstOrDefault(mod => mod.Header == ModificatorsValues.DefaultValue);
                 return defaultModificator.Value != null
                     ? conveter.Convert(defaultModificator.Value)
                     : ProtocolDefaultValues.GetDefaultValue(node.Property.ValueType, conveter);
@@ -200,12 +200,12 @@ namespace CommonMxCommunication.Factories
 
         private static Attribute GetMaxValue(Node node, IModbusValueConverter conveter, ElementType elementType)
         {
-            var maxValueModificator = node.Modificators.FirstOrDefault(mod => mod.Header == 8);
+            var maxValueModificator = node.Modificators.FirstOrDefault(mod => mod.Header == ModificatorsValues.MaxValue);
             var value = maxValueModificator.Value != null
                 ? conveter.Convert(maxValueModificator.Value)
                 : DefaultMaxValue((int) node.Property.ValueSize, elementType);
 
-            return new Attribute(ModificatorsValues.GetModificatorHumanReadableName(8), value, AccessRights.IsHumanReadable, elementType);
+            return new Attribute(ModificatorsValues.GetModificatorHumanReadableName(ModificatorsValues.MaxValue), value, AccessRights.IsHumanReadable, elementType);
         }
 
         /// <summary>
@@ -239,12 +239,12 @@ namespace CommonMxCommunication.Factories
 
         private static Attribute GetMinValue(Node node, IModbusValueConverter conveter, ElementType elementType)
         {
-            var minValueModificator = node.Modificators.FirstOrDefault(mod => mod.Header == 7);
+            var minValueModificator = node.Modificators.FirstOrDefault(mod => mod.Header == ModificatorsValues.MinValue);
             var value = minValueModificator.Value != null
                 ? conveter.Convert(minValueModificator.Value)
                 : DefaultMinValue((int) node.Property.ValueSize, elementType);
 
-            return new Attribute(ModificatorsValues.GetModificatorHumanReadableName(7), value, AccessRights.IsHumanReadable, elementType);
+            return new Attribute(ModificatorsValues.GetModificatorHumanReadableName(ModificatorsValues.MinValue), value, AccessRights.IsHumanReadable, elementType);
         }
 
         /// <summary>

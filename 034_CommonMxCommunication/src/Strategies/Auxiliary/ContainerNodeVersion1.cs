@@ -52,7 +52,7 @@ namespace CommonMxCommunication.Strategies.Auxiliary
 
                         var modificators = descriptors_ as IList<NodeModificator> ?? descriptors_.ToList();
                         var modificatorIndex = modificators
-                                .FirstOrDefault(mod => mod.Header == 13);
+                                .FirstOrDefault(mod => mod.Header == ModificatorsValues.UniqueId);
 
                         var nodeIndex = _nodeAnalyst.GetIndex(position, modificatorIndex.Value);
                         index = parent?.Children.Count ?? topLevel.Count;
