@@ -791,10 +791,7 @@ namespace GraphicsUtility.App.ViewModels
         {
             ClearChartDataItems();
             _chartGaps.Clear();
-            _chartMinValue = null;
-            _chartMaxValue = null;
-            _zoomMaxValue = 10;
-            _zoomMinValue = -10;
+            ResetValueRange();
             _maxDate = null;
             _minDate = minDate;
 
@@ -1348,16 +1345,24 @@ namespace GraphicsUtility.App.ViewModels
             else
             {
                 //reset chart Y space
-                _chartMinValue = null;
-                _chartMaxValue = null;
-                _zoomMaxValue = 10;
-                _zoomMinValue = -10;
+                ResetValueRange();
                 var newYZoom = _yZoomService.GetBaseYZoom();
                 _currentYZoom = newYZoom;
                 MoveToValue(10);
             }
             
             AdjustDatesAfterUpdate();
+        }
+
+        /// <summary>
+        /// Forgets the stored value extremes and goes back to the default -10..10 range.
+        /// </summary>
+        private void ResetValueRange()
+        {
+            _chartMinValue = null;
+            _chartMaxValue = null;
+            _zoomMaxValue = 10;
+            _zoomMinValue = -10;
         }
 
         /// <summary>
@@ -1400,10 +1405,7 @@ namespace GraphicsUtility.App.ViewModels
             else
             {
                 //reset chart Y space
-                _chartMinValue = null;
-                _chartMaxValue = null;
-                _zoomMaxValue = 10;
-                _zoomMinValue = -10;
+                ResetValueRange();
                 var newYZoom = _yZoomService.GetBaseYZoom();
                 _currentYZoom = newYZoom;
                 MoveToValue(10);
