@@ -285,12 +285,12 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
     }
 
     /// <summary>
-    /// The lock is checked again here because a task from an earlier tick may still hold the device
-    /// when this task starts.
+    /// The lock is checked and taken in one step here, because a task from an earlier tick may still
+    /// hold the device when this task starts.
     /// </summary>
     private async Task GetParameterValues(DeviceParametersModel deviceParametersModel, DateTime requestStartDate, int requestNumber, bool isFirstRequest)
     {
-        if (!_lockedDevices.TryAdd(deviceParametersModel.Device.Id, 0))
+        if (!LockDevice(deviceParametersModel))
         {
             LogExtensions.LogInfo(_className, nameof(GetParameterValues), "Device is locked", deviceParametersModel);
             return;
@@ -308,7 +308,6 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
                     .OrderByDescending(p => p.IsVisibleInChart())
                     .Select(p => p).ToList();
             }
-            LockDevice(deviceParametersModel);
             var isError = false;
             var i = 0;
             var cancelationRequested = token.IsCancellationRequested;
@@ -477,9 +476,9 @@ public class DevicePoller : IAsyncDisposable, IDevicePoller
         return _lockedDevices.ContainsKey(deviceParametersModel.Device.Id);
     }
 
-    private void LockDevice(DeviceParametersModel deviceModel)
+    private bool LockDevice(DeviceParametersModel deviceModel)
     {
-        _ = _lockedDevices.TryAdd(deviceModel.Device.Id, 0);
+        return _lockedDevices.TryAdd(deviceModel.Device.Id, 0);
     }
 
     private void UnlockDevice(DeviceParametersModel deviceModel)
