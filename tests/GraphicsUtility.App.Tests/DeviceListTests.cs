@@ -1,4 +1,8 @@
+using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
+using GraphicsUtility.App.TemplatedControls.NumberTextBox;
 using GraphicsUtility.App.Services;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -74,6 +78,24 @@ public class DeviceListTests
         var (window, _, list) = await WithTestParameters(11, notifications);
         list.GetParaemterCount().Should().Be(10);
         notifications.Errors.Single().Should().Contain("Параметры тестирования 3").And.Contain(": 10").And.NotContain("{");
+        window.Close();
+    }
+
+    [AvaloniaFact]
+    public async Task ScalingCoefficient_TypedKeyByKey_KeepsAZeroInsideTheFraction()
+    {
+        var (window, _, list) = await WithTestParameters(1);
+        await TestApp.WaitFor(() => window.GetVisualDescendants().OfType<NumberTextBox>().Any());
+        var box = window.GetVisualDescendants().OfType<NumberTextBox>().First(); // k
+        var text = box.GetVisualDescendants().OfType<TextBox>().Single();
+        text.Text = "";
+        foreach (var key in "1,105")
+        {
+            text.Text += key; // the box writes back its display after each key
+            Dispatcher.UIThread.RunJobs();
+        }
+        text.Text.Should().Be("1,105");
+        list.GetTestDevices().Single().parameters.Single().CoeffK.Should().Be(1.105m);
         window.Close();
     }
 

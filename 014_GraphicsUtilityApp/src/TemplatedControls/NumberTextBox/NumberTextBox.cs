@@ -96,7 +96,7 @@ namespace GraphicsUtility.App.TemplatedControls.NumberTextBox
         {
             var value = GetTextBoxString();
             _context.Input(value);
-            // Example: typing 1.50 gives Value 1.5 and display 1,5. Writing the display back
+            // Example: typing 1.50 gives Value 1.50 and display 1,50. Writing the display back
             // raises TextChanged again with the normalized string, which parses to the same text.
             Value = _context.GetValue();
             ViewValue = _context.GetDisplayValue();

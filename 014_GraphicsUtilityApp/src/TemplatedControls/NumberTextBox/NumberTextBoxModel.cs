@@ -215,7 +215,6 @@ namespace GraphicsUtility.App.TemplatedControls.NumberTextBox
                     num = splitted[1].Substring(0, precision);
                 }
 
-                num = RemoveTrailingZeros(num);
                 var wholeNumber = !string.IsNullOrWhiteSpace(splitted[0])
                     ? Convert.ToInt64(splitted[0]).ToString()
                     : 0.ToString();
@@ -236,28 +235,6 @@ namespace GraphicsUtility.App.TemplatedControls.NumberTextBox
                 res.IsTrailingSeparator = true;
             }
 
-            return res;
-        }
-
-        /// <summary>
-        /// Cuts trailing zeros from fractional digits. It reverses the string, lets the Int64
-        /// conversion drop the zeros that are now leading, and reverses back: 1200 becomes 0021,
-        /// then 21, then 12. A string of only zeros is returned unchanged, because the conversion
-        /// yields 0. Inputs are at most seven digits, well within Int64.
-        /// </summary>
-        private static string RemoveTrailingZeros(string s)
-        {
-            if (string.IsNullOrWhiteSpace(s) ||
-                s.Length == 1 ||
-                !s.Contains('0')) return s;
-            var reversed = string.Join("", s.Reverse());
-            var removed = string.Join("", Convert.ToInt64(reversed).ToString().Reverse());
-            string res;
-            if (removed.Equals("0"))
-            {
-                return s;
-            }
-            res = s.Substring(0, s.IndexOf(removed, StringComparison.Ordinal)) + removed;
             return res;
         }
     }
