@@ -79,6 +79,8 @@ public class ArchiveAndLogTests
 
         device.StartTime = model.StartTime!;
         t.Should().Equal(DateTime.Today.AddHours(8), DateTime.Today.AddHours(8).AddMilliseconds(100), DateTime.Today.AddHours(8).AddMilliseconds(200));
+        device.StartTime = "08:00:00:5"; // the start time's check takes a colon before the fraction too
+        t.First().Should().Be(DateTime.Today.AddHours(8).AddMilliseconds(500));
     }
 
     private static string[] LogFiles() => Directory.Exists(AppConstants.LoggingPath)

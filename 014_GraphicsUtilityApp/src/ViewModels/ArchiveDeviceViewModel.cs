@@ -310,8 +310,9 @@ namespace GraphicsUtility.App.ViewModels
                 }
 
                 // For example, StartTime 08:00:00.5 with a 1000 ms interval gives dateStart of
-                // today at 08:00:00.5 and a one-second step.
-                var startTime = TimeSpan.Parse(StartTime);
+                // today at 08:00:00.5 and a one-second step. A colon before the fraction, which the
+                // check also takes (08:00:00:5), is read as the dot.
+                var startTime = TimeSpan.Parse(StartTime.Remove(8, 1).Insert(8, "."));
 
                 var dateStart = today.Add(startTime);
                 minDate = dateStart;
