@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using System.Windows.Data;
 using WatchCommonAccessLibrary;
 
@@ -30,8 +31,8 @@ namespace WatchModule.DevExpressControls.Converters
             try
             {
                 // Both comma and point become the invariant point, so "1,5" and "1.5" both parse
-                // as 1.5. Group separators are turned into points too, so "1,234.5" fails and
-                // falls to zero.
+                // as 1.5. Group separators are turned into points too, so "1,234.5" fails and is
+                // rejected.
                 return new SimpleValue(float.Parse(value.ToString().Replace(culture.NumberFormat.NumberDecimalSeparator[0],
                     System.Globalization.CultureInfo.InvariantCulture.NumberFormat.NumberDecimalSeparator[0])
                     .Replace(',',
@@ -42,8 +43,9 @@ namespace WatchModule.DevExpressControls.Converters
             }
             catch (Exception)
             {
-                // Null, empty or unparsable text is stored as zero rather than rejected.
-                return new SimpleValue((float) 0);
+                // Null, empty or unparsable text is reported as a conversion error and not written
+                // back.
+                return DependencyProperty.UnsetValue;
             }
 
         }
