@@ -9,7 +9,6 @@
  */
 using System;
 using System.Globalization;
-using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace GraphicsUtility.App.TemplatedControls.NumberTextBox
